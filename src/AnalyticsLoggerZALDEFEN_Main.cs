@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnalyticsLoggerZALDEFEN_Main
+{
+    public static void OnAppStarted()
+    {
+        ZALDEFENAnalytics.Log( "Main", "app.started" );
+    }
+}

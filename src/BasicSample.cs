@@ -1,0 +1,22 @@
+/*
+ * Shows help text set in the inspector through the base help hook, and writes its status text to
+ * the UI at start.
+ */
+using UnityEngine;
+
+public class BasicSample : SampleBase
+{
+    public string helpText = "Help text here";
+    public string statusText = string.Empty;
+
+    protected override string GetHelpText()
+    {
+        return helpText;
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        UI.StatusText = statusText;
+    }
+}

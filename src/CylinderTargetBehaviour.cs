@@ -1,0 +1,10 @@
+/*
+ * Concrete cylinder target component; all of its behaviour is inherited from
+ * CylinderTargetAbstractBehaviour.
+ */
+using UnityEngine;
+
+
+public class CylinderTargetBehaviour : CylinderTargetAbstractBehaviour
+{
+}

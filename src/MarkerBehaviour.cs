@@ -1,0 +1,9 @@
+/*
+ * Concrete marker component created by AddMarkerBehaviour; all of its behaviour is inherited.
+ */
+using UnityEngine;
+
+
+public class MarkerBehaviour : MarkerAbstractBehaviour
+{
+}

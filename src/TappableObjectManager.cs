@@ -1,0 +1,40 @@
+/*
+ * On each left mouse press, casts from the pointer through mainCamera and calls Perform on the
+ * TappableObject of the GameObject that Raycaster reports.
+ */
+using UnityEngine;
+
+public class TappableObjectManager : MonoBehaviour
+{
+    public Camera mainCamera;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0) && mainCamera != null)
+        {
+            CheckTappable(mainCamera);
+        }
+    }
+
+    private void CheckTappable(Camera cam)
+    {
+        Raycaster.Raycast(Input.mousePosition, cam);
+
+        GameObject obj = Raycaster.GetRaycastObject();
+
+        if (obj != null)
+        {
+            // Only the reported object itself is checked, so a TappableObject on a parent is not
+            // found.
+            TappableObject tapObj = obj.GetComponent<TappableObject>();
+            if (tapObj != null)
+            {
+                tapObj.Perform();
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Utils
+{
+	public class SceneNames 
+	{
+		public const string MainSceneName = "CircleCube_v1";
+	}
+}
