@@ -38,7 +38,7 @@ public class EETestDBRecordInitialiser : EEDBRecordInitialiserInterface
 	protected override void InitLogic()
 	{
 		// The as-cast leaves dbManager null when the scene holds no SimpleSQLManager.
-		SimpleSQLManager dbManager = FindObjectOfType(typeof(SimpleSQLManager)) as SimpleSQLManager;
+		SimpleSQLManager dbManager = UnityEngine.Object.FindObjectOfType(typeof(SimpleSQLManager)) as SimpleSQLManager;
 		EESimpleSQLDBInterface sqlDB = new EESimpleSQLDBInterface(dbManager);
 		
 		// Both record types share the one database interface, and it is assigned before the
@@ -127,7 +127,7 @@ public class SyncTestMockDownloader : IDownloader
 		throw new System.NotImplementedException();
 	}
 
-	public void SetTestData(Dictionary<string, string> withJSONTable, string withURL, Dictionary<string, string> withResponseHeaders)
+	public void SetTestData(Dictionary<string, string> withJSONTable, string withURL, Dictionary<string, string> withResponseHeaders = null)
 	{
 		mockJSONTable = withJSONTable;
 		baseURL = withURL;

@@ -1,0 +1,126 @@
+// The host program: applies the options, builds scenes through the scene table, runs the frame
+// loop and turns each stdin command into engine input or a printed view (shared/PLAYER.md).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Player
+{
+	public static string CmsURL = "http://127.0.0.1:8765/", AnalyticsURL = "http://127.0.0.1:8765/";
+
+	/// <summary>Applies the options and loads the start scene (EEVersion's first scene unless one is named).</summary>
+	public static void Start(string[] args)
+	{
+		string scene = null, data = "playerdata";
+		int seed = 0;
+		Application.platform = RuntimePlatform.Android;
+		Application.isEditor = false;
+		for (int i = 0; i < args.Length; i++)
+		{
+			string a = args[i];
+			Func<string> next = () => args[++i];
+			switch (a)
+			{
+				case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), next()); break;
+				case "--editor": Application.isEditor = true; break;
+				case "--width": Screen.width = int.Parse(next()); break;
+				case "--height": Screen.height = int.Parse(next()); break;
+				case "--seed": seed = int.Parse(next()); break;
+				case "--data": data = next(); break;
+				case "--cms": CmsURL = next(); break;
+				case "--analytics": AnalyticsURL = next(); break;
+				default: scene = a; break;
+			}
+		}
+		Host.Reset();
+		UnityEngine.Random.seed = seed;
+		Application.UseDataFolder(Path.GetFullPath(data));
+		Application.Levels = EEVersion.ParseSceneStrings(EEVersion.GetScenesForPlatform(Application.platform) ?? new string[0]);
+		Host.SceneBuilder = Scenes.Build;
+		Host.LoadNow(scene ?? Application.Levels.FirstOrDefault() ?? "Empty");
+	}
+
+	/// <summary>Runs one command line; false at quit.</summary>
+	public static bool Command(string line)
+	{
+		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		Host.Print("> " + line.Trim());
+		Func<int, float> f = i => float.Parse(w[i], CultureInfo.InvariantCulture);
+		switch (w[0])
+		{
+			case "quit": return false;
+			case "frames": Frames(int.Parse(w[1])); break;
+			case "wait": Frames(Mathf.CeilToInt(f(1) / Host.FrameStep)); break;
+			case "click":
+				Input.Mouse(true, f(1), f(2)); Host.Frame();
+				Input.Mouse(false, f(1), f(2)); Host.Frame();
+				break;
+			case "drag":
+				int steps = w.Length > 5 ? int.Parse(w[5]) : 10;
+				Input.Mouse(true, f(1), f(2)); Host.Frame();
+				for (int i = 1; i <= steps; i++) { Input.mousePosition = new Vector3(f(1) + (f(3) - f(1)) * i / steps, f(2) + (f(4) - f(2)) * i / steps, 0); Host.Frame(); }
+				Input.Mouse(false, f(3), f(4)); Host.Frame();
+				break;
+			case "screen": foreach (string s in GUI.LastFrame) Host.Print("  " + s); break;
+			case "scene": foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null)) PrintTree(go.transform, "  "); break;
+			case "prefs": foreach (string s in PlayerPrefs.Dump()) Host.Print("  " + s); break;
+			case "load": Application.LoadLevel(w[1]); Host.Frame(); break;
+			case "add": Add(w); break;
+			default: Host.Print("unknown command: " + w[0]); break;
+		}
+		return true;
+	}
+
+	public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
+
+	static void PrintTree(Transform t, string indent)
+	{
+		GameObject go = t.gameObject;
+		string comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+		Host.Print(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + t.position + (comps.Length > 0 ? " [" + comps + "]" : ""));
+		foreach (Transform child in t) PrintTree(child, indent + "  ");
+	}
+
+	/// <summary>add OBJECT COMPONENT [field=value ...]: as in the editor, the fields are set before Awake.</summary>
+	static void Add(string[] w)
+	{
+		Type type = typeof(EEVersion).Assembly.GetType(w[2]) ?? Type.GetType("UnityEngine." + w[2] + ", UnityEngine");
+		if (type == null) { Host.Print("no component named " + w[2]); return; }
+		Host.Build(() =>
+		{
+			GameObject go = Find(w[1]) ?? new GameObject(w[1]);
+			Component c = go.AddComponent(type);
+			foreach (string pair in w.Skip(3))
+			{
+				string[] kv = pair.Split(new[] { '=' }, 2);
+				FieldInfo field = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (field == null) { Host.Print("no field " + kv[0] + " on " + type.Name); continue; }
+				field.SetValue(c, Value(field.FieldType, kv[1]));
+			}
+		});
+	}
+
+	static GameObject Find(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
+
+	static object Value(Type type, string text)
+	{
+		if (text.StartsWith("@"))
+		{
+			GameObject go = Find(text.Substring(1));
+			return type == typeof(GameObject) ? go : go == null ? null : (object)go.GetComponent(type);
+		}
+		if (type.IsEnum) return Enum.Parse(type, text);
+		return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	static void Main(string[] args)
+	{
+		Start(args);
+		string line;
+		while ((line = Console.ReadLine()) != null && Command(line)) { }
+	}
+}

@@ -1,0 +1,234 @@
+// Stand-in for the Unity 4 engine (UnityEngine.dll): the object model. Objects, GameObjects,
+// components, behaviours and their lifecycle, as shared/PLAYER.md lists. Not the real engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int nextId;
+		readonly int instanceId = ++nextId;
+		internal bool destroyed;
+		string objectName;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public int GetInstanceID() { return instanceId; }
+		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			return an || bn ? an && bn : ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && IsNull(this); }
+		public override int GetHashCode() { return instanceId; }
+
+		public static void Destroy(Object obj) { Host.Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { Host.Destroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+			if (go != null) go.keepOnLoad = true;
+		}
+
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = new List<Object>();
+			foreach (GameObject go in Host.Live())
+			{
+				if (!go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) found.Add(go);
+				foreach (Component c in go.components)
+					if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) found.Add(c);
+			}
+			Array result = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
+			return (Object[])result;
+		}
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfField = true, keepOnLoad;
+		public string tag = "Untagged";
+		public int layer;
+		public Transform transform { get; private set; }
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			transform = new Transform();
+			transform.Attach(this);
+			Host.Register(this);
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		public bool activeSelf { get { return activeSelfField; } }
+		public bool activeInHierarchy
+		{
+			get { return !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value)
+		{
+			if (activeSelfField == value) return;
+			List<GameObject> tree = transform.Tree().Select(t => t.gameObject).ToList();
+			var was = tree.Select(g => g.activeInHierarchy).ToList();
+			activeSelfField = value;
+			Host.ActivationChanged(tree, was);
+		}
+		public void SetActiveRecursively(bool value)
+		{
+			List<GameObject> tree = transform.Tree().Select(t => t.gameObject).ToList();
+			var was = tree.Select(g => g.activeInHierarchy).ToList();
+			foreach (GameObject g in tree) g.activeSelfField = value;
+			Host.ActivationChanged(tree, was);
+		}
+
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
+					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+			var c = (Component)Activator.CreateInstance(type);
+			c.Attach(this);
+			Host.Added(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className) { return AddComponent(Host.FindType(className)); }
+
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type) { Type t = Host.FindType(type); return t == null ? null : GetComponent(t); }
+		public Component[] GetComponents(Type type) { return Host.TypedArray<Component>(type, components.Where(c => !c.destroyed && type.IsInstanceOfType(c))); }
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			var found = transform.Tree().Where(t => includeInactive || t.gameObject.activeInHierarchy)
+				.SelectMany(t => t.gameObject.components).Where(c => !c.destroyed && type.IsInstanceOfType(c));
+			return Host.TypedArray<Component>(type, found);
+		}
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			if (!Host.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool any = false;
+			foreach (Transform t in transform.Tree()) any |= Host.Send(t.gameObject, methodName, value);
+			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public bool CompareTag(string t) { return tag == t; }
+
+		public static GameObject Find(string name)
+		{
+			string[] path = name.TrimStart('/').Split('/');
+			foreach (GameObject go in Host.Live())
+				if (go.activeInHierarchy && go.name == path[path.Length - 1] && go.transform.PathMatches(path)) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+	}
+
+	public class Component : Object
+	{
+		internal GameObject owner;
+		internal bool awoken;
+		internal void Attach(GameObject go) { owner = go; go.components.Add(this); }
+
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner == null ? null : owner.transform; } }
+		public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner == null) base.name = value; else owner.name = value; } }
+		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public bool CompareTag(string t) { return owner.tag == t; }
+
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+		public T GetComponent<T>() { return owner.GetComponent<T>(); }
+		public Component GetComponent(string type) { return owner.GetComponent(type); }
+		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
+		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, null, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		bool enabledField = true;
+		public bool enabled
+		{
+			get { return enabledField; }
+			set
+			{
+				if (enabledField == value) return;
+				enabledField = value;
+				if (awoken && owner != null && owner.activeInHierarchy) Host.Call(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool started;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			return StartCoroutine((IEnumerator)Host.Invoke(this, methodName, value, true));
+		}
+		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
+		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, routine); }
+		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
+		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
+
+		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Host.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+}

@@ -1,0 +1,96 @@
+// Stand-in for Unity 4's Transform: the hierarchy and local position, rotation and scale, with
+// world values computed through the parents. Not the real engine.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		Transform parentField;
+		internal readonly List<Transform> children = new List<Transform>();
+		public Vector3 localPosition = Vector3.zero;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		internal Transform() { }
+
+		public Transform parent
+		{
+			get { return parentField; }
+			set { SetParent(value, true); }
+		}
+		public void SetParent(Transform newParent, bool worldPositionStays = true)
+		{
+			Vector3 p = position; Quaternion r = rotation;
+			List<GameObject> tree = Tree().Select(t => t.gameObject).ToList();
+			var was = tree.Select(g => g.activeInHierarchy).ToList();
+			if (parentField != null) parentField.children.Remove(this);
+			parentField = newParent;
+			if (newParent != null) newParent.children.Add(this);
+			if (worldPositionStays) { position = p; rotation = r; }
+			Host.ActivationChanged(tree, was);
+		}
+		public Transform root { get { return parentField == null ? this : parentField.root; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+		public bool IsChildOf(Transform other) { return this == other || (parentField != null && parentField.IsChildOf(other)); }
+		public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
+
+		internal IEnumerable<Transform> Tree()
+		{
+			yield return this;
+			foreach (Transform c in children.ToList())
+				foreach (Transform t in c.Tree()) yield return t;
+		}
+		internal bool PathMatches(string[] path)
+		{
+			Transform t = this;
+			for (int i = path.Length - 1; i >= 0; i--, t = t.parentField)
+				if (t == null || t.name != path[i]) return false;
+			return true;
+		}
+
+		public Vector3 position
+		{
+			get { return parentField == null ? localPosition : parentField.TransformPoint(localPosition); }
+			set { localPosition = parentField == null ? value : parentField.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
+			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
+		}
+		public Vector3 lossyScale
+		{
+			get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
+			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+		}
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+	}
+}
