@@ -1,6 +1,8 @@
 // The scene table: each scene's GameObjects, components and inspector values, built in code.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using DI_GUI;
 using SimpleSQL;
 using UnityEngine;
 
@@ -10,6 +12,18 @@ public static class Scenes
 	{
 		{ "Empty", Empty },
 		{ "Tests", Tests },
+		{ "SyncScene", SyncScene },
+		{ "Main", MainScene },
+	};
+
+	/// <summary>The CMS's server models and the record classes they fill.</summary>
+	static readonly string[,] SyncMap =
+	{
+		{ "cubes", "CubeDataRecord" }, { "data_sets", "ZALDEFENDataSetRecord" }, { "news", "ZALDEFENNews" },
+		{ "venues", "ZALDEFENVenues" }, { "case_studies", "ZALDEFENCaseStudies" }, { "partners", "ZALDEFENPartner" },
+		{ "features", "ZALDEFENFeature" }, { "maps", "ZALDEFENMap" }, { "map_buttons", "ZALDEFENMap_Button" },
+		{ "events", "ZALDEFENEvent" }, { "apps", "ZALDEFENApp" }, { "videos", "ZALDEFENVideo" },
+		{ "urls", "URLRecord" }, { "articles", "ZALDEFENArticleRecord" },
 	};
 
 	public static bool Build(string name)
@@ -31,6 +45,60 @@ public static class Scenes
 	static void Empty()
 	{
 		MainCamera();
+	}
+
+	static Texture2D Blank(string name)
+	{
+		return new Texture2D(4, 4) { name = name };
+	}
+
+	static Alignment Align(float x, float y, float width, float height, float pivotX, float pivotY, RatioType ratio = RatioType.None)
+	{
+		return new Alignment { RelativeRect = new Rect(x, y, width, height), Pivot = new Vector2(pivotX, pivotY), RatioBehaviour = ratio };
+	}
+
+	/// <summary>The database object: SimpleSQL with its patch, and the app manager that inits the tables.</summary>
+	static GameObject Database()
+	{
+		GameObject db = new GameObject("_DB", typeof(SimpleSQLManager), typeof(EESimpleSQLPatch));
+		string snapshot = Path.Combine(AppContext.BaseDirectory, "Data", "PreloadedData.json");
+		db.AddComponent<ZALDEFENAppManager>().PreloadedData = new TextAsset(File.ReadAllText(snapshot)) { name = "PreloadedData" };
+		return db;
+	}
+
+	/// <summary>The first scene: the database, the CMS sync and the splash with its progress.</summary>
+	static void SyncScene()
+	{
+		MainCamera();
+		Database();
+		GameObject syncObject = new GameObject("EEDBSync");
+		EEDBSync sync = syncObject.AddComponent<EEDBSync>();
+		sync.map = new EEDBSync.ModelToClassMapping[SyncMap.GetLength(0)];
+		for (int i = 0; i < sync.map.Length; i++) sync.map[i] = new EEDBSync.ModelToClassMapping(SyncMap[i, 0], SyncMap[i, 1]);
+		sync.downloader = syncObject.AddComponent<EEDownloader_ZALDEFEN>();
+		sync.decoder = syncObject.AddComponent<EEDecoder_SimpleSQL>();
+		sync.syncURL = Player.CmsURL;
+		sync.failRetryAttempts = 2;
+		syncObject.AddComponent<EEDBSyncWatcher>().ShouldDisplayGUI = true;
+
+		GameObject splash = new GameObject("SyncScene");
+		SyncSceneGUI gui = splash.AddComponent<SyncSceneGUI>();
+		gui.BackgroundCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Blank("SyncBackground") };
+		gui.PreLoadSceneCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Blank("LoadingMain") };
+		gui.ElteraIconTexture = Blank("Icon");
+		gui.ElteraIconStartAlignment = Align(0.5f, 0.3f, 0.3f, 0.3f, 0.5f, 0.5f, RatioType.YScaleDominant);
+		gui.ElteraIconEndAlignment = Align(0.05f, 0.05f, 0.1f, 0.1f, 0, 0, RatioType.YScaleDominant);
+		gui.MainTextAlignment = Align(0.95f, 0.6f, 0.6f, 0.2f, 1, 0);
+		gui.SecondaryTextAlignment = Align(0.5f, 0.9f, 0.8f, 0.05f, 0.5f, 0);
+		gui.FadeOutTransitionDelay = 0.5f;
+		splash.AddComponent<SyncSceneManager>().SyncGUIController = gui;
+	}
+
+	/// <summary>The menu scene: so far its database object only.</summary>
+	static void MainScene()
+	{
+		MainCamera();
+		Database();
 	}
 
 	/// <summary>The in-app self-tests: a database, a sync with its decoder, and EETestApp.</summary>

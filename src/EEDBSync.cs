@@ -308,7 +308,6 @@ public class EEDBSync : MonoBehaviour {
                     }
                     else
                     {
-                        HandleIndividualSyncFailed(kvp.Key.ToString());
                         break;
                     }
                 }

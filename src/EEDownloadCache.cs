@@ -265,7 +265,7 @@ public class EEDownloadCache : MonoBehaviour {
 			{
 				string filepath = preloadFolder + "/" + localFileName;
 				System.IO.File.WriteAllBytes (filepath,download.bytes);
-				EECacheEntry cachee = new EECacheEntry (downloadURL,localCacheSubdir + "/" + localFileName,100, true);
+				EECacheEntry cachee = new EECacheEntry (downloadURL,localCacheSubdir + "/" + localFileName,1, true);
 				cachee.Save ();
 			}
 			else

@@ -89,7 +89,6 @@ public class EEDownloader_FileSaver : EEDownloaderBase
 			catch (Exception e)
 			{
 				Debug.LogError("EEDownloader_FileSaver.PerformDownload: Failed to save bytes to file. URL: " + url + "\n" + e.Message);
-				HandleDownloadFailedEvent(e.Message, url);
 			}
 			
 			if (inStream != null && outStream != null)

@@ -98,7 +98,7 @@ public class SyncSceneGUI : MonoBehaviour {
 		// Eltera icon.
 		
 		elteraIconLerpVal					= (shouldFinish == false) ? 0 : FloatHelper.GetLerpValue(ElteraIconTransitionDuration, timeStopped);
-		fadeOutLerpVal						= (shouldFinish == false) ? 0 :  FloatHelper.GetLerpValue(FadeOutTransitionDuration, timeStopped + FadeOutTransitionDelay);
+		fadeOutLerpVal						= (shouldFinish == false) ? 0 :  FloatHelper.GetLerpValue(FadeOutTransitionDuration, timeStopped - FadeOutTransitionDelay);
 		displayPreLoadSceneLerpVal			= (displayPreLoadSceneGUI == false) ? 0 :  FloatHelper.GetLerpValueFromStartTime(PreloadSceneTransitionDuration, displayPreLoadSceneStartTime + PreloadSceneTransitionDelay);
 		
 		Rect elteraIconStartRect			= ElteraIconStartAlignment.GetCalculatedRect();

@@ -8,6 +8,9 @@ using UnityEngine;
 public abstract class PlayerTest
 {
 	protected List<string> Lines;
+	protected CmsServer Cms;
+	/// <summary>A CMS address where nothing listens.</summary>
+	protected const string Unreachable = "http://127.0.0.1:1/";
 	string data;
 
 	[SetUp]
@@ -22,6 +25,7 @@ public abstract class PlayerTest
 	public void EndRun()
 	{
 		Host.Reset();
+		if (Cms != null) Cms.Stop();
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 	}
 
@@ -36,4 +40,22 @@ public abstract class PlayerTest
 	}
 
 	protected string DataFolder { get { return data; } }
+
+	/// <summary>Starts the CMS replacement on a free port, on a copy of its shipped data, with extra rows per model.</summary>
+	protected string StartCms(params (string model, string rows)[] extra)
+	{
+		string cmsData = Path.Combine(data, "cms");
+		Directory.CreateDirectory(Path.Combine(cmsData, "files"));
+		string shipped = Path.Combine(System.AppContext.BaseDirectory, "cms-data");
+		foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+			File.Copy(f, Path.Combine(cmsData, Path.GetRelativePath(shipped, f)));
+		foreach (var (model, rows) in extra) File.WriteAllText(Path.Combine(cmsData, model + ".json"), rows);
+		Cms = CmsServer.Start(cmsData);
+		return Cms.BaseUrl;
+	}
+
+	protected List<string> CmsLog { get { lock (Cms.Log) return Cms.Log.ToList(); } }
+
+	/// <summary>The last frame's GUI, a line a widget, as the screen command prints it.</summary>
+	protected string[] Screen() { return GUI.LastFrame; }
 }

@@ -40,6 +40,13 @@ namespace UnityEngine
 		/// <summary>Where every printed line goes.</summary>
 		public static Action<string> Output = Console.WriteLine;
 		public static float FrameStep = 1f / 30f;
+		static int pendingIO;
+		/// <summary>Runs background I/O (HTTP) that the frames wait for in real time while it is under way.</summary>
+		public static System.Threading.Tasks.Task Background(Func<System.Threading.Tasks.Task> work)
+		{
+			System.Threading.Interlocked.Increment(ref pendingIO);
+			return System.Threading.Tasks.Task.Run(async () => { try { await work(); } finally { System.Threading.Interlocked.Decrement(ref pendingIO); } });
+		}
 
 		public static void Print(string line) { Output(line); }
 		internal static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed).ToList(); }
@@ -238,6 +245,7 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Start, Update, Invoke and coroutines, LateUpdate, OnGUI, end of frame.</summary>
 		public static void Frame()
 		{
+			if (pendingIO > 0) System.Threading.Thread.Sleep((int)(FrameStep * 1000));
 			Time.Advance(FrameStep);
 			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Behaviours())
@@ -277,6 +285,7 @@ namespace UnityEngine
 			foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingLevel = null;
 			Time.Reset();
+			Input.Reset();
 		}
 	}
 }

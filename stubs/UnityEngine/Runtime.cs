@@ -156,5 +156,33 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
 		public static Camera mainCamera { get { return main; } }
+		public void Render() { }
+	}
+
+	public static class GL
+	{
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public void Play(bool withChildren = true) { isPlaying = true; }
+		public void Stop(bool withChildren = true) { isPlaying = false; }
+	}
+}
+
+namespace UnityEngine
+{
+	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
+
+	public static class Handheld
+	{
+		public static bool PlayFullScreenMovie(string file, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+		{
+			Host.Print("movie played: " + file + " (" + controlMode + ", " + scalingMode + ")");
+			return true;
+		}
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			task = Task.Run(() => Fetch());
+			task = Host.Background(Fetch);
 		}
 		async Task Fetch()
 		{
