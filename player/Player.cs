@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Player
 {
-	public static string CmsURL = "http://127.0.0.1:8765/", AnalyticsURL = "http://127.0.0.1:8765/";
+	public static string CmsURL = "http://127.0.0.1:8765/", AnalyticsURL = "http://127.0.0.1:8765/logs";
 
 	/// <summary>Applies the options and loads the start scene (EEVersion's first scene unless one is named).</summary>
 	public static void Start(string[] args)
@@ -40,6 +40,7 @@ public static class Player
 		Application.UseDataFolder(Path.GetFullPath(data));
 		Application.Levels = EEVersion.ParseSceneStrings(EEVersion.GetScenesForPlatform(Application.platform) ?? new string[0]);
 		Host.SceneBuilder = Scenes.Build;
+		EECustomAnalytics.AnalyticsURL = AnalyticsURL;
 		Host.LoadNow(scene ?? Application.Levels.FirstOrDefault() ?? "Empty");
 	}
 

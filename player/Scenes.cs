@@ -92,6 +92,7 @@ public static class Scenes
 		gui.SecondaryTextAlignment = Align(0.5f, 0.9f, 0.8f, 0.05f, 0.5f, 0);
 		gui.FadeOutTransitionDelay = 0.5f;
 		splash.AddComponent<SyncSceneManager>().SyncGUIController = gui;
+		new GameObject("Analytics", typeof(AnalyticsListenerZALDEFEN_Main), typeof(FlurryIniter));
 	}
 
 	/// <summary>The menu scene: so far its database object only.</summary>

@@ -7,7 +7,7 @@ public class EECustomAnalytics
 
 	private static EECustomAnalytics instance;
 
-	public string AnalyticsURL;
+	public static string AnalyticsURL;
 	public string DefaultURL
 	{
 		get

@@ -29,14 +29,39 @@ public abstract class PlayerTest
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 	}
 
+	static CmsServer analytics;
+	/// <summary>One analytics server for the whole run, as the app keeps one analytics instance for its whole run.</summary>
+	protected static CmsServer Analytics
+	{
+		get
+		{
+			if (analytics == null)
+			{
+				string dir = Path.Combine(Path.GetTempPath(), "player-analytics-" + System.Guid.NewGuid().ToString("N"));
+				Directory.CreateDirectory(dir);
+				analytics = CmsServer.Start(dir);
+			}
+			return analytics;
+		}
+	}
+
+	/// <summary>The analytics logs received so far, a line each.</summary>
+	protected static List<string> AnalyticsLog { get { lock (Analytics.Log) return Analytics.Log.Where(l => l.StartsWith("analytics ")).ToList(); } }
+
 	protected void Start(string scene, params string[] options)
 	{
-		Player.Start(new[] { scene, "--data", data }.Concat(options).ToArray());
+		Player.Start(new[] { scene, "--data", data, "--analytics", Analytics.BaseUrl + "logs" }.Concat(options).ToArray());
 	}
 
 	protected void Run(params string[] commands)
 	{
 		foreach (string c in commands) Player.Command(c);
+	}
+
+	/// <summary>Runs frames until the condition holds, for at most the given game seconds.</summary>
+	protected void RunUntil(System.Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++) Run("frames 1");
 	}
 
 	protected string DataFolder { get { return data; } }

@@ -25,7 +25,7 @@ public class SyncTests : PlayerTest
 	public void SyncFetchesEachModelAfterItsLastSyncTimeAndKeepsTheNewTime()
 	{
 		Start("SyncScene", "--cms", StartCms());
-		Run("wait 2");
+		RunUntil(() => Lines.Contains("SyncSceneManager.OnSyncComplete: "));
 
 		Assert.That(ZALDEFENNews.IDList("id"), Is.EqualTo(new[] { 1, 2, 101, 102 }));
 		Assert.That(PlayerPrefs.GetString("sync.news.lastsync"), Is.EqualTo("2026-01-10T12:30:00Z"));
@@ -39,7 +39,7 @@ public class SyncTests : PlayerTest
 	{
 		string url = StartCms(("news", "[{\"id\":1,\"title\":\"Opening\",\"changed_at\":\"2026-01-05T00:00:00Z\"}]"));
 		Start("SyncScene", "--cms", url);
-		Run("wait 2");
+		RunUntil(() => Lines.Contains("SyncSceneManager.OnSyncComplete: "));
 		ZALDEFENNews local = ZALDEFENNews.Find(1);
 		local.title = "changed here";
 		local.Save();
@@ -47,7 +47,7 @@ public class SyncTests : PlayerTest
 		System.IO.File.WriteAllText(System.IO.Path.Combine(DataFolder, "cms", "news.json"),
 			"[{\"id\":1,\"title\":\"Opening\",\"changed_at\":\"2026-01-05T00:00:00Z\"},{\"id\":2,\"deleted\":1,\"changed_at\":\"2026-01-06T00:00:00Z\"},{\"id\":3,\"title\":\"New\",\"changed_at\":\"2026-01-06T00:00:00Z\"}]");
 		EEDBSync.SyncRequest();
-		Run("frames 30");
+		RunUntil(() => !EEDBSync.Syncing);
 
 		Assert.That(ZALDEFENNews.All("id").Select(n => n.id + ":" + n.title), Is.EqualTo(new[] { "1:changed here", "3:New" }));
 	}
@@ -58,7 +58,7 @@ public class SyncTests : PlayerTest
 		Start("SyncScene", "--cms", StartCms());
 		EEDBSync sync = Object.FindObjectOfType<EEDBSync>();
 		sync.map = new[] { new EEDBSync.ModelToClassMapping("news", "ZALDEFENNews"), new EEDBSync.ModelToClassMapping("nosuch", "ZALDEFENNews") };
-		Run("frames 30");
+		RunUntil(() => Lines.Contains("SyncSceneManager.OnEEDBSyncAborted: "));
 
 		Assert.That(CmsLog.Count(l => l.StartsWith("cms GET /nosuch/sync.json") && l.EndsWith("-> 404")), Is.EqualTo(sync.failRetryAttempts));
 		Assert.That(Lines.Count(l => l == "SyncSceneManager.OnIndividualEEDBSyncFailed: nosuch"), Is.EqualTo(sync.failRetryAttempts));
@@ -97,7 +97,7 @@ public class SyncTests : PlayerTest
 		Run("frames 2");
 		Assert.That(Screen(), Has.Some.EndsWith("\"SYNCING\""));
 		Assert.That(Screen(), Has.Some.Contains("\"0%\""));
-		Run("wait 1");
+		RunUntil(() => Screen().Any(l => l.Contains("\"100%\"")), 5);
 		Assert.That(Screen(), Has.Some.Contains("\"100%\""));
 		Assert.That(Lines, Has.No.Member("scene loaded: Main"));
 		Run("wait 4");
@@ -108,7 +108,7 @@ public class SyncTests : PlayerTest
 	public void SplashShowsSyncFailedAndHoldsTheTextUntilItsFadeDelay()
 	{
 		Start("SyncScene", "--cms", Unreachable);
-		for (int i = 0; i < 60 && !Lines.Contains("SyncSceneManager.OnEEDBSyncAborted: "); i++) Run("frames 1");
+		RunUntil(() => Lines.Contains("SyncSceneManager.OnEEDBSyncAborted: "));
 		Run("frames 3");
 		Assert.That(Screen(), Has.Some.Contains("\"<color=red>SYNC FAILED</color>\""));
 		Assert.That(Screen().Where(l => l.Contains("Please wait")), Has.None.Contains("alpha"));
@@ -122,12 +122,14 @@ public class SyncTests : PlayerTest
 	public void OverlayShowsTheLastStatusAndItsButtonStartsASync()
 	{
 		Start("SyncScene", "--cms", StartCms());
-		Run("wait 1");
+		RunUntil(() => Lines.Contains("SyncSceneManager.OnSyncComplete: "));
+		Run("frames 1");
 		Assert.That(Screen(), Has.Member("label (0, 0, 1024, 20) \"LastStatus: Overall Sync Completed\""));
 		Assert.That(Screen(), Has.Member("label (0, 20, 1024, 20) \"Progress: 1\""));
 
 		int syncs = CmsLog.Count;
-		Run("click 990 30", "wait 1");
+		Run("click 990 30");
+		RunUntil(() => !EEDBSync.Syncing);
 		Assert.That(CmsLog.Count, Is.EqualTo(syncs + 14));
 	}
 }

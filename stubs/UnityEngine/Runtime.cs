@@ -102,6 +102,12 @@ namespace UnityEngine
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string deviceUniqueIdentifier { get { return "player-device"; } }
+		public static int systemMemorySize { get { return 2048; } }
+		public static int processorCount { get { return Environment.ProcessorCount; } }
+		public static string processorType { get { return "player CPU"; } }
+		public static int graphicsPixelFillrate { get { return -1; } }
+		public static int graphicsShaderLevel { get { return 30; } }
+		public static bool supportsShadows { get { return true; } }
 	}
 
 	public static class Screen

@@ -15,6 +15,7 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] data = new byte[0];
 		string status;
+		WWWForm form;
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
@@ -22,12 +23,31 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			task = Host.Background(Fetch);
+			task = Host.Background(() => Fetch(null));
 		}
-		async Task Fetch()
+		/// <summary>A POST of the form's fields, url-encoded.</summary>
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			this.form = form;
+			task = Host.Background(() => Fetch(form));
+		}
+		async Task Fetch(WWWForm form)
 		{
 			try
 			{
+				if (form != null)
+				{
+					var post = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) };
+					foreach (var h in form.headers) post.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					using (HttpResponseMessage r = await client.SendAsync(post))
+					{
+						data = await r.Content.ReadAsByteArrayAsync();
+						status = ((int)r.StatusCode).ToString();
+						if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
+					}
+					return;
+				}
 				if (url.StartsWith("file://")) { data = File.ReadAllBytes(new Uri(url).LocalPath); status = "file"; return; }
 				using (HttpResponseMessage r = await client.GetAsync(url))
 				{
@@ -44,7 +64,7 @@ namespace UnityEngine
 			get
 			{
 				if (!task.IsCompleted) return false;
-				if (status != null) { Host.Print("HTTP GET " + url + " -> " + status); status = null; }
+				if (status != null) { Host.Print("HTTP " + (form == null ? "GET " : "POST ") + url + " -> " + status); status = null; }
 				return true;
 			}
 		}
@@ -52,5 +72,15 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 		public void Dispose() { }
+	}
+}
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 }
