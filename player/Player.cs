@@ -40,6 +40,7 @@ public static class Player
 		Application.UseDataFolder(Path.GetFullPath(data));
 		Application.Levels = EEVersion.ParseSceneStrings(EEVersion.GetScenesForPlatform(Application.platform) ?? new string[0]);
 		Host.SceneBuilder = Scenes.Build;
+		Assets.Register();
 		EECustomAnalytics.AnalyticsURL = AnalyticsURL;
 		Host.LoadNow(scene ?? Application.Levels.FirstOrDefault() ?? "Empty");
 	}
@@ -63,9 +64,16 @@ public static class Player
 			case "drag":
 				int steps = w.Length > 5 ? int.Parse(w[5]) : 10;
 				Input.Mouse(true, f(1), f(2)); Host.Frame();
-				for (int i = 1; i <= steps; i++) { Input.mousePosition = new Vector3(f(1) + (f(3) - f(1)) * i / steps, f(2) + (f(4) - f(2)) * i / steps, 0); Host.Frame(); }
+				for (int i = 1; i <= steps; i++) { Input.MouseMove(f(1) + (f(3) - f(1)) * i / steps, f(2) + (f(4) - f(2)) * i / steps); Host.Frame(); }
 				Input.Mouse(false, f(3), f(4)); Host.Frame();
 				break;
+			case "touch":
+				Input.TouchEvent(int.Parse(w[2]), w[1] == "down" ? TouchPhase.Began : w[1] == "up" ? TouchPhase.Ended : TouchPhase.Moved, f(3), f(4));
+				Host.Frame();
+				break;
+			case "key": Input.Key(Key(w[1]), true); Host.Frame(); Input.Key(Key(w[1]), false); Host.Frame(); break;
+			case "hold": Input.Key(Key(w[1]), true); Host.Frame(); break;
+			case "release": Input.Key(Key(w[1]), false); Host.Frame(); break;
 			case "screen": foreach (string s in GUI.LastFrame) Host.Print("  " + s); break;
 			case "scene": foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null)) PrintTree(go.transform, "  "); break;
 			case "prefs": foreach (string s in PlayerPrefs.Dump()) Host.Print("  " + s); break;
@@ -76,13 +84,21 @@ public static class Player
 		return true;
 	}
 
+	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
+
 	public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
 
 	static void PrintTree(Transform t, string indent)
 	{
 		GameObject go = t.gameObject;
 		string comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
-		Host.Print(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + t.position + (comps.Length > 0 ? " [" + comps + "]" : ""));
+		UILabel label = go.GetComponent<UILabel>();
+		string sounds = string.Join(", ", go.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
+		Camera cam = Camera.main;
+		Vector3 onScreen = cam != null && go.GetComponent<Collider>() != null ? cam.WorldToScreenPoint(t.position) : Vector3.zero;
+		Host.Print(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + t.position + (comps.Length > 0 ? " [" + comps + "]" : "")
+			+ (onScreen.z > 0 ? string.Format(CultureInfo.InvariantCulture, " screen ({0:0}, {1:0})", onScreen.x, onScreen.y) : "")
+			+ (label != null ? " text \"" + label.text + "\"" : "") + (sounds.Length > 0 ? " playing " + sounds : ""));
 		foreach (Transform child in t) PrintTree(child, indent + "  ");
 	}
 

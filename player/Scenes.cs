@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DataAdapter;
 using DI_GUI;
+using Interface;
 using SimpleSQL;
 using UnityEngine;
 
@@ -57,8 +59,8 @@ public static class Scenes
 		return new Alignment { RelativeRect = new Rect(x, y, width, height), Pivot = new Vector2(pivotX, pivotY), RatioBehaviour = ratio };
 	}
 
-	/// <summary>The database object: SimpleSQL with its patch, and the app manager that inits the tables.</summary>
-	static GameObject Database()
+	/// <summary>The database object (also the prefab "Prefabs/Data/_DB"): SimpleSQL with its patch, and the app manager that inits the tables.</summary>
+	public static GameObject Database()
 	{
 		GameObject db = new GameObject("_DB", typeof(SimpleSQLManager), typeof(EESimpleSQLPatch));
 		string snapshot = Path.Combine(AppContext.BaseDirectory, "Data", "PreloadedData.json");
@@ -95,11 +97,20 @@ public static class Scenes
 		new GameObject("Analytics", typeof(AnalyticsListenerZALDEFEN_Main), typeof(FlurryIniter));
 	}
 
-	/// <summary>The menu scene: so far its database object only.</summary>
+	/// <summary>The menu: the cube menu over the data adapter (which brings in the database prefab) and its sounds.</summary>
 	static void MainScene()
 	{
 		MainCamera();
-		Database();
+		GameObject menu = new GameObject("CubeMenu");
+		CubeBehaviour cubes = menu.AddComponent<CubeBehaviour>();
+		cubes.CubePrefab = Host.Prefab(Assets.Cube);
+		cubes.Skin = Assets.Skin();
+		ConnecZALDEFENDataAdapter adapter = menu.AddComponent<ConnecZALDEFENDataAdapter>();
+		adapter.DefaultCubeIconTexture = Assets.Blank("DefaultCubeIcon");
+		adapter.DefaultItemIconTexture = Assets.Blank("DefaultItemIcon");
+		adapter.DefaultArticleIconTexture = Assets.Blank("DefaultArticleIcon");
+		cubes.DataAdapter = adapter;
+		new GameObject("Sounds", typeof(SoundControllerBehaviour));
 	}
 
 	/// <summary>The in-app self-tests: a database, a sync with its decoder, and EETestApp.</summary>

@@ -122,6 +122,14 @@ public class DeviceSpecHelper
         return (toReturn / TotalPossibleScore);
     }
     
+    /// <summary>
+    /// True for a device that scores no better than the minimum device (an iPhone 4), for which layouts are kept small.
+    /// </summary>
+    public static bool MeetsMinimumSpecsForLayout()
+    {
+        return GetDeviceScore() <= GetIphone4DeviceScore();
+    }
+
     /* Check if device supports rendering of shadows */
     public static bool CanRenderShadows()
     {

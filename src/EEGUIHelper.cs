@@ -1,25 +1,80 @@
 /*
- * GUI helpers shared by the app's screens. The EE namespace is the one the screens name in their
- * using directives.
+ * GUI helpers shared by the app's screens: styles copied from a skin, font sizes as a share of a
+ * height, and textures drawn with borders and a material. The EE namespaces are the ones the
+ * screens name in their using directives.
  */
 using UnityEngine;
 
 public class EEGUIHelper
 {
 	/// <summary>
-	/// Sets the style's font size to a share (ratio) of the given height; a ratio of 0 or less uses the whole height.
+	/// A copy of the skin's named style, so that changing it leaves the skin as it is.
 	/// </summary>
-	public static void SetFontHeightInStyle(GUIStyle style, float height, float ratio)
+	public static GUIStyle GetStyleFromSkin(GUISkin skin, string styleName, bool useDynamicFontSize = false, bool useDynamicFontQuality = false)
+	{
+		GUIStyle style = skin != null ? skin.FindStyle(styleName) : null;
+		return style != null ? new GUIStyle(style) : new GUIStyle(GUIStyle.none);
+	}
+
+	/// <summary>
+	/// Sets the style's font size to a share (ratio) of the given height; a ratio of 0 or less uses the whole height.
+	/// The height counts as at least minFontSize, and on a screen narrower than minWidth the size shrinks with the width.
+	/// </summary>
+	public static void SetFontHeightInStyle(GUIStyle style, float height, float ratio, int minFontSize = 0, float minWidth = 0)
 	{
 		if (style == null)
 		{
 			return;
 		}
 
-		style.fontSize = Mathf.RoundToInt(ratio > 0 ? height * ratio : height);
+		float size = Mathf.Max(height, minFontSize) * (ratio > 0 ? ratio : 1f);
+		if (minWidth > 0 && Screen.width < minWidth)
+		{
+			size *= Screen.width / minWidth;
+		}
+		style.fontSize = Mathf.RoundToInt(size);
+	}
+
+	public static void DrawTexture(Texture texture, Rect inRect, EEGUISpecifications specs)
+	{
+		if (texture == null || Event.current == null || Event.current.type != EventType.Repaint)
+		{
+			return;
+		}
+
+		RectOffset b = specs.Borders ?? new RectOffset();
+		Graphics.DrawTexture(inRect, texture, b.left, b.right, b.top, b.bottom, specs.Mat);
+	}
+}
+
+/// <summary>
+/// How EEGUIHelper.DrawTexture draws: the texture's unscaled borders and the material.
+/// </summary>
+public struct EEGUISpecifications
+{
+	public RectOffset Borders;
+	public Material Mat;
+
+	public static EEGUISpecifications StandardGUISpecs
+	{
+		get
+		{
+			EEGUISpecifications specs;
+			specs.Borders = new RectOffset();
+			specs.Mat = null;
+			return specs;
+		}
 	}
 }
 
 namespace EE
+{
+}
+
+namespace EE.Controllers
+{
+}
+
+namespace EE.Extensions
 {
 }

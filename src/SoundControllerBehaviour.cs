@@ -28,6 +28,7 @@ public class SoundControllerBehaviour : MonoBehaviour
     public void PlayItemCubeAudio()
     {
         AudioClip clip = (m_itemCubeAudioSource.clip != null) ? m_itemCubeAudioSource.clip : Interface.ResourceManager.Resources.Sounds.ItemCubeHover.Load();
+        playSound(m_itemCubeAudioSource, clip, true);
     }
 
     public void StopItemCubeAudio()

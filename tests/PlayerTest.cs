@@ -82,5 +82,5 @@ public abstract class PlayerTest
 	protected List<string> CmsLog { get { lock (Cms.Log) return Cms.Log.ToList(); } }
 
 	/// <summary>The last frame's GUI, a line a widget, as the screen command prints it.</summary>
-	protected string[] Screen() { return GUI.LastFrame; }
+	protected string[] ScreenLines() { return GUI.LastFrame; }
 }

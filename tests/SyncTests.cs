@@ -95,10 +95,10 @@ public class SyncTests : PlayerTest
 	{
 		Start("SyncScene", "--cms", StartCms());
 		Run("frames 2");
-		Assert.That(Screen(), Has.Some.EndsWith("\"SYNCING\""));
-		Assert.That(Screen(), Has.Some.Contains("\"0%\""));
-		RunUntil(() => Screen().Any(l => l.Contains("\"100%\"")), 5);
-		Assert.That(Screen(), Has.Some.Contains("\"100%\""));
+		Assert.That(ScreenLines(), Has.Some.EndsWith("\"SYNCING\""));
+		Assert.That(ScreenLines(), Has.Some.Contains("\"0%\""));
+		RunUntil(() => ScreenLines().Any(l => l.Contains("\"100%\"")), 5);
+		Assert.That(ScreenLines(), Has.Some.Contains("\"100%\""));
 		Assert.That(Lines, Has.No.Member("scene loaded: Main"));
 		Run("wait 4");
 		Assert.That(Lines.Last(l => l.StartsWith("scene loaded")), Is.EqualTo("scene loaded: Main"));
@@ -110,10 +110,10 @@ public class SyncTests : PlayerTest
 		Start("SyncScene", "--cms", Unreachable);
 		RunUntil(() => Lines.Contains("SyncSceneManager.OnEEDBSyncAborted: "));
 		Run("frames 3");
-		Assert.That(Screen(), Has.Some.Contains("\"<color=red>SYNC FAILED</color>\""));
-		Assert.That(Screen().Where(l => l.Contains("Please wait")), Has.None.Contains("alpha"));
+		Assert.That(ScreenLines(), Has.Some.Contains("\"<color=red>SYNC FAILED</color>\""));
+		Assert.That(ScreenLines().Where(l => l.Contains("Please wait")), Has.None.Contains("alpha"));
 		Run("wait 1");
-		Assert.That(Screen().Where(l => l.Contains("Please wait")), Has.All.Contains("alpha"));
+		Assert.That(ScreenLines().Where(l => l.Contains("Please wait")), Has.All.Contains("alpha"));
 		Run("wait 4");
 		Assert.That(Lines, Has.Member("scene loaded: Main"));
 	}
@@ -124,8 +124,8 @@ public class SyncTests : PlayerTest
 		Start("SyncScene", "--cms", StartCms());
 		RunUntil(() => Lines.Contains("SyncSceneManager.OnSyncComplete: "));
 		Run("frames 1");
-		Assert.That(Screen(), Has.Member("label (0, 0, 1024, 20) \"LastStatus: Overall Sync Completed\""));
-		Assert.That(Screen(), Has.Member("label (0, 20, 1024, 20) \"Progress: 1\""));
+		Assert.That(ScreenLines(), Has.Member("label (0, 0, 1024, 20) \"LastStatus: Overall Sync Completed\""));
+		Assert.That(ScreenLines(), Has.Member("label (0, 20, 1024, 20) \"Progress: 1\""));
 
 		int syncs = CmsLog.Count;
 		Run("click 990 30");

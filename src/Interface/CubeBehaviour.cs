@@ -173,7 +173,7 @@ namespace Interface
 				float forcedRadius = ForcedRadiusSize;
 				float gameObjectScale = tempCubeInstance.transform.localScale.x;	//scale of the ui item cube
 				float scaleToBaseSizeProportion = gameObjectScale / cubeEdgeSize;	//how much bigger is ui item cube from base cube
-				float radiusAccountingForScaling = forcedRadius * (Mathf.Sin(fragmentAngle) / 1.5f); //figure out proper radius accounting for scale
+				float radiusAccountingForScaling = forcedRadius * (Mathf.Sin(Mathf.Min(fragmentAngle, Mathf.PI * 0.5f)) / 1.5f); //figure out proper radius accounting for scale (one or two cubes are sized as four)
 				float itemCubeScale = scaleToBaseSizeProportion * radiusAccountingForScaling; //calc the new scale we need
 
 				//check if we should use the minimum specs for our jankiness
@@ -1162,6 +1162,7 @@ namespace Interface
 
 			protected override void TouchTap (Vector3 touchPosition, GameObject tappedGameObject)
 			{
+				if(tappedGameObject == null) return;
 				if(tappedGameObject == m_moreCubeGameObject)
 				{
 					m_parent.state = new FoldState(m_parent, FoldState.PageIndex + 1);
@@ -1176,7 +1177,7 @@ namespace Interface
 					m_parent.state = new FetchThreeSixtyState(m_parent, tappedGameObject.name);
 					m_parent.SoundManger.PlayEffect(ResourceManager.Resources.Sounds.Select);
 				}
-				else if (tappedGameObject.tag == ItemType.Scene.ToString())
+				else if (tappedGameObject.tag == ItemType.Scene.ToString() || tappedGameObject.tag == ItemType.Application.ToString())
 				{
 					m_parent.state = new SceneState(m_parent, tappedGameObject.name); 
 					m_parent.SoundManger.PlayEffect(ResourceManager.Resources.Sounds.Select);

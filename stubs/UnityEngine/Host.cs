@@ -51,7 +51,125 @@ namespace UnityEngine
 		public static void Print(string line) { Output(line); }
 		internal static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed).ToList(); }
 		public static IReadOnlyList<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToList(); } }
-		internal static void Register(GameObject go) { objects.Add(go); }
+		internal static void Register(GameObject go) { if (assetDepth > 0) go.isAsset = true; else objects.Add(go); }
+
+		// -- assets: prefabs and Resources ----------------------------------------------------
+		static int assetDepth;
+		static readonly Dictionary<string, Func<Object>> assetMakers = new Dictionary<string, Func<Object>>();
+		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		/// <summary>Builds a prefab: objects made by build are assets, outside every scene, and never woken.</summary>
+		public static GameObject Prefab(Func<GameObject> build)
+		{
+			assetDepth++;
+			try { return build(); } finally { assetDepth--; }
+		}
+		/// <summary>Registers what Resources.Load gives for a path; made on first load, then kept.</summary>
+		public static void Asset(string path, Func<Object> make) { assetMakers[path] = make; assets.Remove(path); }
+		internal static Object LoadAsset(string path)
+		{
+			if (!assets.TryGetValue(path, out Object found) && assetMakers.TryGetValue(path, out Func<Object> make))
+			{
+				found = assets[path] = make();
+				if (found != null && string.IsNullOrEmpty(found.name)) found.name = path.Substring(path.LastIndexOf('/') + 1);
+			}
+			return found;
+		}
+
+		/// <summary>Instantiate: deep-clones a GameObject hierarchy (references inside it point at the clone), or copies an asset.</summary>
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		{
+			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject root = original as GameObject ?? (original as Component)?.gameObject;
+			if (root == null) return original.CopyAsset();
+			var map = new Dictionary<object, object>();
+			GameObject copy = null;
+			Build(() =>
+			{
+				copy = CloneTree(root.transform, null, map).gameObject;
+				copy.name = root.name + "(Clone)";
+				foreach (var pair in map.ToList())
+					if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+				if (position.HasValue) copy.transform.position = position.Value;
+				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+			});
+			return original is GameObject ? copy : (Object)map[original];
+		}
+		static Transform CloneTree(Transform from, Transform parent, Dictionary<object, object> map)
+		{
+			GameObject src = from.gameObject, go = new GameObject(src.name);
+			go.activeSelfField = src.activeSelfField; go.tag = src.tag; go.layer = src.layer;
+			go.transform.localPosition = from.localPosition; go.transform.localRotation = from.localRotation; go.transform.localScale = from.localScale;
+			if (parent != null) { go.transform.SetParentQuiet(parent); }
+			map[src] = go; map[from] = go.transform;
+			foreach (Component c in src.components)
+			{
+				if (c is Transform || c.destroyed) continue;
+				var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+				InitSerialized(nc);
+				nc.Attach(go);
+				map[c] = nc;
+			}
+			foreach (Transform child in from.children) CloneTree(child, go.transform, map);
+			foreach (Component c in go.components) if (!(c is Transform)) Added(c);
+			return go.transform;
+		}
+		/// <summary>As Unity's serializer does, a script's serialized fields of [Serializable] classes, arrays and lists are never null.</summary>
+		internal static void InitSerialized(Component c)
+		{
+			if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Host).Assembly) return;
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.GetValue(c) != null || f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+				}
+		}
+
+		/// <summary>Copies what Unity serializes: engine components whole, scripts' public and [SerializeField] fields.</summary>
+		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
+		{
+			bool script = from is MonoBehaviour;
+			for (Type t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					bool engine = t.Assembly == typeof(Host).Assembly;
+					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (!engine && script && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!engine && script && f.Name.Contains(">k__BackingField")) continue;
+					if (engine && typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					f.SetValue(to, CopyValue(f.GetValue(from), map, engine));
+				}
+		}
+		static object CopyValue(object value, Dictionary<object, object> map, bool engine)
+		{
+			if (value == null) return null;
+			if (value is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+			Type type = value.GetType();
+			if (type.IsPrimitive || type.IsEnum || value is string || engine) return value;
+			if (value is Array array)
+			{
+				Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
+				for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, false), i);
+				return copy;
+			}
+			if (value is System.Collections.IList list && type.IsGenericType)
+			{
+				var copy = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (object item in list) copy.Add(CopyValue(item, map, false));
+				return copy;
+			}
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsValueType || type.IsValueType && type.Assembly != typeof(Host).Assembly && !type.IsPrimitive)
+			{
+				object copy = type.IsValueType ? value : Activator.CreateInstance(type, true);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(copy, CopyValue(f.GetValue(value), map, false));
+				return copy;
+			}
+			return value;
+		}
 
 		internal static Type FindType(string name)
 		{
@@ -113,6 +231,7 @@ namespace UnityEngine
 		static List<Component> building;
 		internal static void Added(Component c)
 		{
+			if (c.gameObject.isAsset) return;
 			if (building != null) building.Add(c);
 			else if (c.gameObject.activeInHierarchy) Wake(c);
 		}
@@ -283,7 +402,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in Live().Where(g => g.transform.parent == null)) DestroyNow(go);
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingLevel = null;
+			objects.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingLevel = null;
 			Time.Reset();
 			Input.Reset();
 		}

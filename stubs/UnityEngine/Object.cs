@@ -10,7 +10,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		readonly int instanceId = ++nextId;
+		int instanceId = ++nextId;
 		internal bool destroyed;
 		string objectName;
 
@@ -38,6 +38,12 @@ namespace UnityEngine
 			if (go != null) go.keepOnLoad = true;
 		}
 
+		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
+		/// <summary>A shallow copy with its own identity, for assets such as textures and materials.</summary>
+		internal Object CopyAsset() { var copy = (Object)MemberwiseClone(); copy.instanceId = ++nextId; return copy; }
+
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
@@ -62,10 +68,16 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelfField = true, keepOnLoad;
+		internal bool activeSelfField = true, keepOnLoad, isAsset;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; private set; }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -80,7 +92,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy
 		{
-			get { return !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return !destroyed && !isAsset && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
@@ -104,7 +116,8 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
 					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-			var c = (Component)Activator.CreateInstance(type);
+			var c = (Component)Activator.CreateInstance(type, true);
+			Host.InitSerialized(c);
 			c.Attach(this);
 			Host.Added(c);
 			return c;
@@ -166,6 +179,12 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public bool CompareTag(string t) { return owner.tag == t; }
 
+		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return owner.GetComponent<AudioSource>(); } }
+		public Collider collider { get { return owner.GetComponent<Collider>(); } }
+		public Rigidbody rigidbody { get { return owner.GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return owner.GetComponent<Camera>(); } }
+		public ParticleSystem particleSystem { get { return owner.GetComponent<ParticleSystem>(); } }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
@@ -198,7 +217,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool started;
+		[NonSerialized] internal bool started;
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }

@@ -103,16 +103,36 @@ namespace UnityEngine
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string deviceUniqueIdentifier { get { return "player-device"; } }
 		public static int systemMemorySize { get { return 2048; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
+		public static int processorCount { get { return 2; } }
 		public static string processorType { get { return "player CPU"; } }
 		public static int graphicsPixelFillrate { get { return -1; } }
 		public static int graphicsShaderLevel { get { return 30; } }
 		public static bool supportsShadows { get { return true; } }
+		public static bool supportsGyroscope { get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; } }
 	}
 
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 	public static class Screen
 	{
 		public static int width = 1024, height = 768;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static bool showCursor = true;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public struct WebCamDevice
+	{
+		public string name { get; internal set; }
+		public bool isFrontFacing { get; internal set; }
+	}
+	public class WebCamTexture : Texture
+	{
+		/// <summary>The device's cameras: one back camera on the mobile platforms.</summary>
+		public static WebCamDevice[] devices
+		{
+			get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? new[] { new WebCamDevice { name = "Camera" } } : new WebCamDevice[0]; }
+		}
 	}
 
 	public class TextAsset : Object
@@ -151,18 +171,51 @@ namespace UnityEngine
 
 	public static class Resources
 	{
+		public static Object Load(string path) { return Host.LoadAsset(path); }
+		public static Object Load(string path, Type systemTypeInstance) { Object o = Host.LoadAsset(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 	}
 }
 
 namespace UnityEngine
 {
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	/// <summary>A perspective (or orthographic) camera: rays and screen points from its transform, field of view and the screen.</summary>
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
+		public float aspect { get { Rect r = pixelRect; return r.height > 0 ? r.width / r.height : 1f; } }
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
 		public static Camera mainCamera { get { return main; } }
+		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
 		public void Render() { }
+
+		public Ray ViewportPointToRay(Vector3 v)
+		{
+			float x = v.x * 2f - 1f, y = v.y * 2f - 1f;
+			if (orthographic)
+				return new Ray(transform.position + transform.rotation * new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0), transform.forward);
+			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Ray(transform.position, transform.rotation * new Vector3(x * t * aspect, y * t, 1f));
+		}
+		public Ray ScreenPointToRay(Vector3 p) { Rect r = pixelRect; return ViewportPointToRay(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, 0)); }
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			if (orthographic) return new Vector3((l.x / (orthographicSize * aspect) + 1f) / 2f, (l.y / orthographicSize + 1f) / 2f, l.z);
+			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), z = Mathf.Abs(l.z) < 1e-6f ? 1e-6f : l.z;
+			return new Vector3((l.x / (z * t * aspect) + 1f) / 2f, (l.y / (z * t) + 1f) / 2f, l.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 v) { return ViewportPointToRay(v).GetPoint(v.z); }
+		public Vector3 ScreenToWorldPoint(Vector3 p) { Rect r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
+		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 	}
 
 	public static class GL
@@ -172,6 +225,9 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
+		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f;
+		public Color startColor = Color.white;
+		public bool loop = true, enableEmission = true, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren = true) { isPlaying = true; }
 		public void Stop(bool withChildren = true) { isPlaying = false; }

@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
+	public enum Space { World = 0, Self = 1 }
+
 	public class Transform : Component, IEnumerable
 	{
 		Transform parentField;
@@ -32,6 +34,7 @@ namespace UnityEngine
 			if (worldPositionStays) { position = p; rotation = r; }
 			Host.ActivationChanged(tree, was);
 		}
+		internal void SetParentQuiet(Transform newParent) { parentField = newParent; newParent.children.Add(this); }
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
@@ -90,6 +93,32 @@ namespace UnityEngine
 			Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
+		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		{
+			Quaternion q = Quaternion.Euler(eulerAngles);
+			if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+		{
+			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis); else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+		}
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		/// <summary>Unity 4's obsolete form: the angle in radians about a world axis.</summary>
+		public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.World); }
+		/// <summary>Unity 4's obsolete form: the angle in radians about a local axis.</summary>
+		public void RotateAroundLocal(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.Self); }
+		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 	}
