@@ -162,7 +162,7 @@ namespace UnityEngine
 			if (e == null) return false;
 			if (groups.Count > 0) { r.x += groups.Peek().x; r.y += groups.Peek().y; }
 			if (!matrix.isIdentity) { Vector3 a = matrix.MultiplyPoint(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint(new Vector3(r.xMax, r.yMax, 0)); r = new Rect(a.x, a.y, b.x - a.x, b.y - a.y); }
-			if (e.type == EventType.Repaint) drawn.Add(kind + " " + r + (text == null ? "" : " \"" + text + "\"") + (color.a < 1f ? " alpha " + color.a.ToString("0.00") : ""));
+			if (e.type == EventType.Repaint) drawn.Add(kind + " " + r + (text == null ? "" : " \"" + text + "\"") + (color.a < 0.995f ? " alpha " + color.a.ToString("0.00") : ""));
 			return e.type == EventType.MouseUp && enabled && r.Contains(e.mousePosition);
 		}
 		public static bool Button(Rect position, string text) { return Widget("button", position, text); }

@@ -40,7 +40,8 @@ namespace UnityEngine
 			time += deltaTime;
 			realtimeSinceStartup += step;
 		}
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelLoadTime = 0f; frameCount = 0; timeScale = 1f; }
+		/// <summary>A new run in the same process: the clocks and the frame count go on, as statics of the scripts may hold them.</summary>
+		internal static void Reset() { timeScale = 1f; }
 	}
 
 	public static class Application
