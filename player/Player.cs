@@ -1,6 +1,7 @@
 // The host program: applies the options, builds scenes through the scene table, runs the frame
 // loop and turns each stdin command into engine input or a printed view (shared/PLAYER.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -123,13 +124,24 @@ public static class Player
 
 	static GameObject Find(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
 
+	/// <summary>A field's value from its text: @NAME is a scene object (or its component), an asset type takes a
+	/// Resources path, lists and arrays take values separated by commas.</summary>
 	static object Value(Type type, string text)
 	{
+		Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		if (element != null)
+		{
+			object[] items = text.Split(',').Select(t => Value(element, t)).ToArray();
+			Array array = Array.CreateInstance(element, items.Length);
+			for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+			return type.IsArray ? array : Activator.CreateInstance(type, array);
+		}
 		if (text.StartsWith("@"))
 		{
 			GameObject go = Find(text.Substring(1));
 			return type == typeof(GameObject) ? go : go == null ? null : (object)go.GetComponent(type);
 		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Resources.Load(text, type);
 		if (type.IsEnum) return Enum.Parse(type, text);
 		return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}

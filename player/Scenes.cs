@@ -16,6 +16,8 @@ public static class Scenes
 		{ "Tests", Tests },
 		{ "SyncScene", SyncScene },
 		{ "Main", MainScene },
+		{ "MapScene_Sydney", () => MapScene(1, "SYDNEY") },
+		{ "MapScene_Melbourne", () => MapScene(2, "MELBOURNE") },
 	};
 
 	/// <summary>The CMS's server models and the record classes they fill.</summary>
@@ -111,6 +113,37 @@ public static class Scenes
 		adapter.DefaultArticleIconTexture = Assets.Blank("DefaultArticleIcon");
 		cubes.DataAdapter = adapter;
 		new GameObject("Sounds", typeof(SoundControllerBehaviour));
+	}
+
+	/// <summary>A venue's map: its own database object, the quitter with the navigation bar, and the map manager over the venue's map.</summary>
+	static void MapScene(int mapId, string title)
+	{
+		GameObject cameraObject = MainCamera();
+		cameraObject.transform.position = new Vector3(0, 10, 0);
+		cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Database();
+		new GameObject("Quitter").AddComponent<InterfaceSceneQuitter>().SceneName = title;
+		MapSceneManager map = new GameObject("MapSceneManager").AddComponent<MapSceneManager>();
+		map.MapID = mapId;
+		map.MapCamera = cameraObject.GetComponent<Camera>();
+		map.MapCameraMovementCapX = new Vector2(-4, 4);
+		map.MapCameraMovementCapY = new Vector2(-3, 3);
+		map.MapPlaneSize = new Vector2(10, 8);
+		map.MapFloorMaterial = new Material(Shader.Find("Diffuse")) { name = "MapFloor" };
+		map.MapPrefab = Host.Prefab(() =>
+		{
+			GameObject floor = new GameObject("MapFloor", typeof(MeshRenderer));
+			floor.renderer.sharedMaterial = map.MapFloorMaterial;
+			return floor;
+		});
+		map.CubeButtonPrefab = Host.Prefab(() =>
+		{
+			GameObject hotspot = new GameObject("Hotspot");
+			GameObject cube = new GameObject("HotspotCube", typeof(BoxCollider), typeof(MeshRenderer));
+			cube.transform.parent = hotspot.transform;
+			cube.transform.localPosition = new Vector3(0, 0.5f, 0);
+			return hotspot;
+		});
 	}
 
 	/// <summary>The in-app self-tests: a database, a sync with its decoder, and EETestApp.</summary>

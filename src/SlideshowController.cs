@@ -67,6 +67,7 @@ public class SlideshowController : MonoBehaviour
 	#region CALLBACKS - SETUP
 	private void OnSliderButtonPressed(string texName)
 	{
+		Debug.Log("SlideshowController.OnSliderButtonPressed: " + texName);
 	}
 	#endregion
 	

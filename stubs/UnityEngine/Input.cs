@@ -44,6 +44,7 @@ namespace UnityEngine
 		static readonly List<(int id, TouchPhase phase, Vector2 at)> touchEvents = new List<(int, TouchPhase, Vector2)>();
 		static Touch[] frameTouches = new Touch[0];
 		public static Vector3 mousePosition;
+		internal static Vector3 mouseDownPosition;
 		public static readonly Gyroscope gyro = new Gyroscope();
 		public static readonly Compass compass = new Compass();
 		public static bool multiTouchEnabled = true;
@@ -70,7 +71,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down = nextDown; up = nextUp; nextDown = nextUp = false;
-			if (down) held = true;
+			if (down) { held = true; mouseDownPosition = mousePosition; }
 			keysDown.Clear(); keysDown.UnionWith(nextKeysDown); keysUp.Clear(); keysUp.UnionWith(nextKeysUp);
 			keysHeld.UnionWith(keysDown); nextKeysDown.Clear(); nextKeysUp.Clear();
 			foreach (int id in touchState.Keys.ToList())
@@ -105,7 +106,7 @@ namespace UnityEngine
 			gyro.attitude = Quaternion.identity; compass.magneticHeading = compass.trueHeading = 0;
 		}
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButton(int button) { return button == 0 && held && !up; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		/// <summary>The touches of a mobile device's screen; none elsewhere.</summary>
 		public static Touch[] touches { get { return Mobile ? DeviceTouches : new Touch[0]; } }
@@ -124,7 +125,7 @@ namespace UnityEngine
 		}
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
+		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key) && !keysUp.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool anyKeyDown { get { return keysDown.Count > 0 || down; } }
 		public static bool anyKey { get { return keysHeld.Count > 0 || held; } }
@@ -163,7 +164,8 @@ namespace UnityEngine
 			if (groups.Count > 0) { r.x += groups.Peek().x; r.y += groups.Peek().y; }
 			if (!matrix.isIdentity) { Vector3 a = matrix.MultiplyPoint(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint(new Vector3(r.xMax, r.yMax, 0)); r = new Rect(a.x, a.y, b.x - a.x, b.y - a.y); }
 			if (e.type == EventType.Repaint) drawn.Add(kind + " " + r + (text == null ? "" : " \"" + text + "\"") + (color.a < 0.995f ? " alpha " + color.a.ToString("0.00") : ""));
-			return e.type == EventType.MouseUp && enabled && r.Contains(e.mousePosition);
+			var pressedAt = new Vector2(Input.mouseDownPosition.x, Screen.height - Input.mouseDownPosition.y);
+			return e.type == EventType.MouseUp && enabled && r.Contains(e.mousePosition) && (kind != "button" || r.Contains(pressedAt));
 		}
 		public static bool Button(Rect position, string text) { return Widget("button", position, text); }
 		public static bool Button(Rect position, GUIContent content) { return Widget("button", position, content.text); }
