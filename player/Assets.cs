@@ -6,7 +6,7 @@ using Interface;
 using SimpleSQL;
 using UnityEngine;
 
-public static class Assets
+public static partial class Assets
 {
 	static readonly string[] Textures =
 	{

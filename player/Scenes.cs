@@ -2,13 +2,22 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DataAdapter;
 using DI_GUI;
 using Interface;
 using SimpleSQL;
 using UnityEngine;
 
-public static class Scenes
+/// <summary>Marks a scene builder of the table kept in other files of the player.</summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class SceneAttribute : Attribute
+{
+	public readonly string Name;
+	public SceneAttribute(string name) { Name = name; }
+}
+
+public static partial class Scenes
 {
 	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
 	{
@@ -30,10 +39,17 @@ public static class Scenes
 		{ "urls", "URLRecord" }, { "articles", "ZALDEFENArticleRecord" },
 	};
 
+	/// <summary>Builds a scene of the table, or one whose builder method carries [Scene(name)].</summary>
 	public static bool Build(string name)
 	{
 		Action build;
-		if (!table.TryGetValue(name, out build)) return false;
+		if (!table.TryGetValue(name, out build))
+		{
+			System.Reflection.MethodInfo method = typeof(Scenes).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+				.FirstOrDefault(m => m.GetCustomAttributes(typeof(SceneAttribute), false).Any(a => ((SceneAttribute)a).Name == name));
+			if (method == null) return false;
+			build = () => method.Invoke(null, null);
+		}
 		build();
 		return true;
 	}

@@ -8,16 +8,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction
+	public partial class YieldInstruction { }
+	public sealed partial class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
+	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner; internal IEnumerator routine; internal bool done; internal object waiting;
 		internal float resumeAt; internal int steppedFrame = -1;
 	}
-	public class AsyncOperation : YieldInstruction
+	public partial class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
@@ -26,7 +26,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The engine side that the host program drives: not part of Unity's API.</summary>
-	public static class Host
+	public static partial class Host
 	{
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();

@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch
+	public partial struct Touch
 	{
 		public int fingerId, tapCount;
 		public Vector2 position, deltaPosition;
@@ -22,21 +22,21 @@ namespace UnityEngine
 		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
 		Mouse0 = 323
 	}
-	public class Gyroscope
+	public partial class Gyroscope
 	{
 		public bool enabled;
 		public Quaternion attitude = Quaternion.identity;
 		public Vector3 gravity = new Vector3(0, -1, 0), rotationRate, userAcceleration;
 		public float updateInterval = 1f / 60f;
 	}
-	public class Compass
+	public partial class Compass
 	{
 		public bool enabled;
 		public float magneticHeading, trueHeading, headingAccuracy;
 	}
 
 	/// <summary>Input as the host feeds it: mouse button 0, touches, keys, gyroscope and compass.</summary>
-	public static class Input
+	public static partial class Input
 	{
 		static bool down, held, up, nextDown, nextUp;
 		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), nextKeysDown = new HashSet<KeyCode>(), nextKeysUp = new HashSet<KeyCode>();
@@ -133,7 +133,7 @@ namespace UnityEngine
 	}
 
 	public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Layout = 8 }
-	public class Event
+	public partial class Event
 	{
 		public EventType type;
 		public Vector2 mousePosition;
@@ -216,9 +216,9 @@ namespace UnityEngine
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public class Font : Object { }
-	public class GUIStyleState { public Color textColor = Color.white; public Texture2D background; }
-	public class GUIContent
+	public partial class Font : Object { }
+	public partial class GUIStyleState { public Color textColor = Color.white; public Texture2D background; }
+	public partial class GUIContent
 	{
 		public string text;
 		public Texture image;
@@ -226,7 +226,7 @@ namespace UnityEngine
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
 	}
-	public class GUIStyle
+	public partial class GUIStyle
 	{
 		public string name = "";
 		public int fontSize;
@@ -247,7 +247,7 @@ namespace UnityEngine
 			return LineHeight * (wordWrap && width > 0 ? Mathf.Max(1f, Mathf.Ceil(w / width)) : 1f);
 		}
 	}
-	public class GUISkin : Object
+	public partial class GUISkin : Object
 	{
 		public Font font;
 		public GUIStyle label = new GUIStyle { name = "label" };
@@ -264,7 +264,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public static class GUIUtility
+	public static partial class GUIUtility
 	{
 		/// <summary>A point in GUI coordinates (inside groups) to screen GUI coordinates.</summary>
 		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return GUI.GroupOffset() + guiPoint; }

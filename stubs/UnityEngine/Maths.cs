@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public struct Vector2
+	public partial struct Vector2
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -29,7 +29,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
-	public struct Vector3
+	public partial struct Vector3
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -73,7 +73,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
-	public struct Quaternion
+	public partial struct Quaternion
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -152,7 +152,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
-	public static class Mathf
+	public static partial class Mathf
 	{
 		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Infinity = float.PositiveInfinity, Epsilon = float.Epsilon;
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -187,7 +187,7 @@ namespace UnityEngine
 		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
 	}
 
-	public struct Rect
+	public partial struct Rect
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
@@ -201,7 +201,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:0.#}, {1:0.#}, {2:0.#}, {3:0.#})", x, y, width, height); }
 	}
 
-	public struct Matrix4x4
+	public partial struct Matrix4x4
 	{
 		float[] m;
 		float this[int r, int c] { get { return m == null ? (r == c ? 1f : 0f) : m[r * 4 + c]; } set { if (m == null) m = Identity(); m[r * 4 + c] = value; } }
@@ -230,7 +230,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class RectOffset
+	public partial class RectOffset
 	{
 		public int left, right, top, bottom;
 		public RectOffset() { }
@@ -239,7 +239,7 @@ namespace UnityEngine
 		public int vertical { get { return top + bottom; } }
 	}
 
-	public struct Color
+	public partial struct Color
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -262,7 +262,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
-	public static class Random
+	public static partial class Random
 	{
 		static System.Random rng = new System.Random(0);
 		public static int seed { set { rng = new System.Random(value); } }

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AudioClip : Object
+	public partial class AudioClip : Object
 	{
 		public float length = 1f;
 		/// <summary>Host: a silent clip with a name and a length.</summary>
 		public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
 
-	public class AudioSource : Behaviour
+	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
@@ -30,18 +30,18 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { if (clip != null) Host.Print("audio played: " + clip.name + " at " + position); }
 	}
 
-	public class AudioListener : Behaviour
+	public partial class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
 		public static bool pause;
 	}
 
-	public class Shader : Object
+	public partial class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
-	public class Material : Object
+	public partial class Material : Object
 	{
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Shader shader;
@@ -63,7 +63,7 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
 	}
 
-	public class Renderer : Component
+	public partial class Renderer : Component
 	{
 		public bool enabled = true, castShadows, receiveShadows;
 		Material shared;
@@ -84,10 +84,10 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
-	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
+	public partial class MeshRenderer : Renderer { }
+	public partial class SkinnedMeshRenderer : Renderer { }
 
-	public static class Graphics
+	public static partial class Graphics
 	{
 		public static void DrawTexture(Rect screenRect, Texture texture, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Material mat = null)
 		{

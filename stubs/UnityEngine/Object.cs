@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		static int nextId;
 		int instanceId = ++nextId;
@@ -65,7 +65,7 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfField = true, keepOnLoad, isAsset;
@@ -167,7 +167,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
 
-	public class Component : Object
+	public partial class Component : Object
 	{
 		internal GameObject owner;
 		internal bool awoken;
@@ -200,7 +200,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, null, options); }
 	}
 
-	public class Behaviour : Component
+	public partial class Behaviour : Component
 	{
 		bool enabledField = true;
 		public bool enabled
@@ -215,7 +215,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MonoBehaviour : Behaviour
+	public partial class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool started;
 		public bool useGUILayout = true;
@@ -240,7 +240,7 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
+	public sealed partial class RequireComponent : Attribute
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }

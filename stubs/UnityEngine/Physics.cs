@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public struct Ray
+	public partial struct Ray
 	{
 		Vector3 dir;
 		public Vector3 origin;
@@ -15,7 +15,7 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
 	}
 
-	public struct RaycastHit
+	public partial struct RaycastHit
 	{
 		public Vector3 point, normal;
 		public float distance;
@@ -24,7 +24,7 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponent<Rigidbody>(); } }
 	}
 
-	public struct Bounds
+	public partial struct Bounds
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
@@ -33,7 +33,7 @@ namespace UnityEngine
 		public Vector3 max { get { return center + extents; } }
 	}
 
-	public struct Plane
+	public partial struct Plane
 	{
 		public Vector3 normal;
 		public float distance;
@@ -48,7 +48,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct LayerMask
+	public partial struct LayerMask
 	{
 		/// <summary>Layer names; the host adds the project's own.</summary>
 		public static readonly List<string> Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
@@ -59,7 +59,7 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 	}
 
-	public abstract class Collider : Component
+	public abstract partial class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
 		public Bounds bounds { get { return WorldBounds(); } }
@@ -76,7 +76,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class BoxCollider : Collider
+	public partial class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero, size = Vector3.one;
 		internal override Bounds WorldBounds()
@@ -115,7 +115,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
+	public partial class SphereCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
@@ -135,9 +135,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : BoxCollider { }
+	public partial class MeshCollider : BoxCollider { }
 
-	public class Rigidbody : Component
+	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, drag, angularDrag = 0.05f;
@@ -150,7 +150,7 @@ namespace UnityEngine
 	}
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-	public static class Physics
+	public static partial class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);

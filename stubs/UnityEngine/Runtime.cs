@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
-	public static class Debug
+	public static partial class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Host.Print(Convert.ToString(message, CultureInfo.InvariantCulture)); }
@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static void LogException(Exception e) { Host.Print("EXCEPTION: " + e); }
 	}
 
-	public static class Time
+	public static partial class Time
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
@@ -44,7 +44,7 @@ namespace UnityEngine
 		internal static void Reset() { timeScale = 1f; }
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static bool isEditor;
@@ -72,7 +72,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class PlayerPrefs
+	public static partial class PlayerPrefs
 	{
 		static Dictionary<string, string> values = new Dictionary<string, string>();
 		static string file;
@@ -97,7 +97,7 @@ namespace UnityEngine
 		public static IEnumerable<string> Dump() { return values.OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + " = " + kv.Value.Substring(2)); }
 	}
 
-	public static class SystemInfo
+	public static partial class SystemInfo
 	{
 		public static string deviceModel { get { return "Player"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
@@ -113,8 +113,8 @@ namespace UnityEngine
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-	public static class Screen
+	public static partial class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+	public static partial class Screen
 	{
 		public static int width = 1024, height = 768;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
@@ -122,12 +122,12 @@ namespace UnityEngine
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
-	public struct WebCamDevice
+	public partial struct WebCamDevice
 	{
 		public string name { get; internal set; }
 		public bool isFrontFacing { get; internal set; }
 	}
-	public class WebCamTexture : Texture
+	public partial class WebCamTexture : Texture
 	{
 		/// <summary>The device's cameras: one back camera on the mobile platforms.</summary>
 		public static WebCamDevice[] devices
@@ -136,7 +136,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class TextAsset : Object
+	public partial class TextAsset : Object
 	{
 		readonly byte[] data;
 		public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
@@ -145,13 +145,13 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 	}
 
-	public class Texture : Object
+	public partial class Texture : Object
 	{
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
 	}
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public class Texture2D : Texture
+	public partial class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
@@ -170,7 +170,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Resources
+	public static partial class Resources
 	{
 		public static Object Load(string path) { return Host.LoadAsset(path); }
 		public static Object Load(string path, Type systemTypeInstance) { Object o = Host.LoadAsset(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
@@ -182,7 +182,7 @@ namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	/// <summary>A perspective (or orthographic) camera: rays and screen points from its transform, field of view and the screen.</summary>
-	public class Camera : Behaviour
+	public partial class Camera : Behaviour
 	{
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f;
 		public bool orthographic;
@@ -219,12 +219,12 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 	}
 
-	public static class GL
+	public static partial class GL
 	{
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
 	}
 
-	public class ParticleSystem : Component
+	public partial class ParticleSystem : Component
 	{
 		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f;
 		public Color startColor = Color.white;
@@ -240,7 +240,7 @@ namespace UnityEngine
 	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
 	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
 
-	public static class Handheld
+	public static partial class Handheld
 	{
 		public static bool PlayFullScreenMovie(string file, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
 		{

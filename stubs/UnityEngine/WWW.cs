@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public partial class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task task;
@@ -77,7 +77,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	public class WWWForm
+	public partial class WWWForm
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
