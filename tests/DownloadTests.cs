@@ -32,7 +32,7 @@ public class DownloadTests : PlayerTest
 		Downloader<EEDownloader_FileSaver>(cms + "blank.png").SavePath = "saved/blank.png";
 		Downloader<EEDownloader_UniWeb>(cms + "urls/sync.json");
 		Downloader<EEDownloader_ZALDEFEN>(cms + "urls/sync.json");
-		Run("wait 1");
+		RunUntil(() => results.Count == 5);
 
 		string saved = Application.temporaryCachePath + "/saved/blank.png";
 		Assert.That(results.Count(r => r.StartsWith("EEDownloader_Text done {\"urls\":[{\"id\":101,")), Is.EqualTo(1));
@@ -50,7 +50,7 @@ public class DownloadTests : PlayerTest
 		Start("Empty");
 		Downloader<EEDownloader_Text>(cms + "missing.png");
 		Downloader<EEDownloader_WWW>(cms + "blank.png", timeCap: 0);
-		Run("wait 1");
+		RunUntil(() => results.Count == 2);
 		Assert.That(results, Is.EquivalentTo(new[] { "EEDownloader_Text failed", "EEDownloader_WWW failed" }));
 	}
 
@@ -61,6 +61,7 @@ public class DownloadTests : PlayerTest
 		Start("Empty");
 		File.WriteAllText(Application.temporaryCachePath + "/taken", "a file where a folder is needed");
 		Downloader<EEDownloader_FileSaver>(cms + "blank.png").SavePath = "taken/blank.png";
+		RunUntil(() => results.Count > 0);
 		Run("wait 1");
 		Assert.That(results, Is.EqualTo(new[] { "EEDownloader_FileSaver failed" }));
 	}
@@ -72,7 +73,7 @@ public class DownloadTests : PlayerTest
 		Start("Empty");
 		Texture2D texture = EEDBRecord<ZALDEFENNews>.TextureFromURL(url);
 		Assert.That(EEDBRecord<ZALDEFENNews>.TextureProgress(url), Is.EqualTo(0f));
-		Run("wait 1");
+		RunUntil(() => EEDownloadCache.LookupUrl(url).done);
 
 		EEDownloadCache.EECacheEntry entry = EEDownloadCache.LookupUrl(url);
 		Assert.That(entry.done, Is.True);
@@ -94,7 +95,7 @@ public class DownloadTests : PlayerTest
 		string url = StartCms() + "missing.png";
 		Start("Empty");
 		EEDownloadCache.DownloadUrl(url);
-		Run("wait 2");
+		RunUntil(() => EEDownloadCache.downloadList.Count == 0);
 		Assert.That(CmsLog.Count(l => l.StartsWith("cms GET /missing.png")), Is.EqualTo(4));
 		Assert.That(EEDownloadCache.downloadList, Is.Empty);
 	}
