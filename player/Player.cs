@@ -75,6 +75,11 @@ public static class Player
 			case "key": Input.Key(Key(w[1]), true); Host.Frame(); Input.Key(Key(w[1]), false); Host.Frame(); break;
 			case "hold": Input.Key(Key(w[1]), true); Host.Frame(); break;
 			case "release": Input.Key(Key(w[1]), false); Host.Frame(); break;
+			case "found":
+			case "lost":
+				if (TrackableBehaviour.Report(w[1], w[0] == "found") == 0) Host.Print("no trackable named " + w[1]);
+				Host.Frame();
+				break;
 			case "screen": foreach (string s in GUI.LastFrame) Host.Print("  " + s); break;
 			case "scene": foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null)) PrintTree(go.transform, "  "); break;
 			case "prefs": foreach (string s in PlayerPrefs.Dump()) Host.Print("  " + s); break;
