@@ -148,7 +148,7 @@ public class AnimationSequenceManager : MonoBehaviour
             if(playAnim != null)
             {
                 DesiredAnimSpeed = toSpeed;
-                currentAnimState.speed = toSpeed;
+                playAnim.speed = toSpeed;
             }
         }
     }

@@ -8,5 +8,7 @@ public class GoalScoreEffect : MonoBehaviour {
 	public ParticleSystem goalEffect2;
 	
 	public void showEffect(){
+		goalEffect1.Play();
+		goalEffect2.Play();
 	}
 }

@@ -101,7 +101,28 @@ public class QualaRenGUI : MonoBehaviour {
     
     public static void DrawScoreBoard(string textToDisplay)
     {
-    	
+	    if(gamesSkin != null)
+	    {
+		    Rect boardRect = DI_GUI.Calculation.CalculateDIRect(
+			    new Rect(0, 0, 0.3f, 0.15f),
+			    DisplayRect,
+			    DI_GUI.RatioType.YScaleDominant,
+			    1.0f,
+			    new Vector2(0, 0));
+
+		    GUI.DrawTexture(boardRect, gamesSkin.FindStyle("Blue").normal.background);
+
+			Rect labelRect = DI_GUI.Calculation.CalculateDIRect(
+				new Rect(0.1f, 0.47f, 0.8f, 0.5f),
+				boardRect,
+				RatioType.None,
+				1.0f,
+				new Vector2(0.0f, 0));
+
+			GUIStyle textStyle = new GUIStyle(gamesSkin.FindStyle("Text"));
+			textStyle.fontSize = (int)(labelRect.height * 0.8f);
+			GUI.Label(labelRect, textToDisplay, textStyle);
+	    }
     }
     
     public static int DrawGameOverDialogue( )

@@ -24,6 +24,7 @@ public class SceneQuitter : MonoBehaviour
 	
 	void OnQuitFinished()
 	{
+        SendMessage("OnZALDEFENAppWillExit", SendMessageOptions.DontRequireReceiver);
         Application.LoadLevel ( QuitToSceneName );
 	}
 }

@@ -17,7 +17,7 @@ public class Sound : MonoBehaviour
     public bool isPaused;
     public float _savedTime;
 	
-	public void Start()
+	public void Awake()
 	{
         _Audio = gameObject.GetComponent<AudioSource>();
 	}

@@ -21,7 +21,7 @@ public class SoundManager : MonoBehaviour
 
     private static SoundManager instance;
 
-    void Start()
+    void Awake()
     {
         instance = this;
 
@@ -34,14 +34,12 @@ public class SoundManager : MonoBehaviour
 
     public static void PlayClip(string InName)
     {
-        foreach (Sound sound in Instance._Sounds)
-        {
-            if (sound._SoundName == InName)
-            {
-                sound.Play();
-                return;
-            }
-        }
+        PlayClip(InName, false, 1f);
+    }
+
+    public static void PlayClip(string InName, bool InLooping)
+    {
+        PlayClip(InName, InLooping, 1f);
     }
 
     public static void PlayClip(string InName, bool InLooping, float InVolume, float delay = 0)

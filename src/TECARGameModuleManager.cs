@@ -219,7 +219,7 @@ public class TECARGameModuleManager : MonoBehaviour
 				//subscribing scripts are: TotalScoreGUI and CharacterDisplayer
 				if(OnGameDestroyed != null)
 				{
-					OnGameDestroyed(CurrentARGAme.gameName);
+					OnGameDestroyed(CurrentARGAme.gameMarker);
 				}
 				CurrentARGAme.End();
 			}

@@ -270,8 +270,8 @@ public class TicTacToeController : MonoBehaviour {
 			}
 		}
 		
-		// A mouse click always counts; other keys count only when it is not O's turn.
-		if (Input.GetMouseButtonDown (0) || (Input.anyKeyDown && currentPlayersTurn != 2))
+		// A click or a key counts only when it is not O's turn.
+		if ((Input.GetMouseButtonDown (0) || Input.anyKeyDown) && currentPlayersTurn != 2)
 		{
 			if (_currentMarkedTileScript != null)
 			{

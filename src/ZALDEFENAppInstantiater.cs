@@ -38,6 +38,8 @@ public GameObject refToInstantiatedGame;
 			refToInstantiatedGame = Instantiate(refToInstantiatedGame,transform.position, Quaternion.identity) as GameObject;
 			refToInstantiatedGame.transform.parent = transform;
 			TECARGame tarGame = refToInstantiatedGame.GetComponent<TECARGame>();
+			TECARGameModuleManager.Instance.FindNewGames();
+			if(tarGame != null) TECARGameModuleManager.Instance.InitialiseGame(tarGame);
 		}
 	}
 	

@@ -373,6 +373,7 @@ namespace UnityEngine
 			RunInvokes();
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb)) Call(mb, "LateUpdate");
+			foreach (Animation a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).Where(a => a.enabled && !a.destroyed).ToList()) a.Advance(Time.deltaTime);
 			GUI.RunFrame(Behaviours());
 			StepCoroutines(true);
 			foreach (var d in pendingDestroy.Where(d => d.at <= Time.time).ToList()) { pendingDestroy.Remove(d); DestroyNow(d.obj); }

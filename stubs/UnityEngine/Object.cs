@@ -78,6 +78,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -185,6 +187,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return owner.GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return owner.GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return owner.GetComponent<ParticleSystem>(); } }
+		public Animation animation { get { return owner.GetComponent<Animation>(); } }
+		public ParticleEmitter particleEmitter { get { return owner.GetComponent<ParticleEmitter>(); } }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }

@@ -1,0 +1,8 @@
+/// <summary>
+/// The device orientation MetrikGUI lays its design resolution out for.
+/// </summary>
+public enum Orientation
+{
+	PORTRAIT,
+	LANDSCAPE
+}
