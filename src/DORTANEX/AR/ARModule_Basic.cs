@@ -56,7 +56,7 @@ public class ARModule_Basic : MonoARModule
 	
 	protected override bool ShouldActivateOnTrackingFound
 	{
-		get { return ModuleShouldDeactivateOnTrackingLost; }
+		get { return true; }
 	}
 	
 	protected override bool ShouldDeactivateOnTrackingLost
