@@ -373,6 +373,7 @@ namespace UnityEngine
 			RunInvokes();
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb)) Call(mb, "LateUpdate");
+			Render();
 			GUI.RunFrame(Behaviours());
 			StepCoroutines(true);
 			foreach (var d in pendingDestroy.Where(d => d.at <= Time.time).ToList()) { pendingDestroy.Remove(d); DestroyNow(d.obj); }

@@ -1,0 +1,6 @@
+/*
+ * The colour changer under the name the buffer displays and buttons use.
+ */
+public class MaterialColorChanger : MaterialColorChanger_ZALDEFENEdit
+{
+}
