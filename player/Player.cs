@@ -80,6 +80,8 @@ public static class Player
 				if (TrackableBehaviour.Report(w[1], w[0] == "found") == 0) Host.Print("no trackable named " + w[1]);
 				Host.Frame();
 				break;
+			case "gyro": Input.gyro.attitude = new Quaternion(f(1), f(2), f(3), f(4)); Host.Frame(); break;
+			case "heading": Input.compass.magneticHeading = Input.compass.trueHeading = f(1); Host.Frame(); break;
 			case "screen": foreach (string s in GUI.LastFrame) Host.Print("  " + s); break;
 			case "scene": foreach (GameObject go in Host.Objects.Where(g => g.transform.parent == null)) PrintTree(go.transform, "  "); break;
 			case "prefs": foreach (string s in PlayerPrefs.Dump()) Host.Print("  " + s); break;
@@ -99,12 +101,14 @@ public static class Player
 		GameObject go = t.gameObject;
 		string comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
 		UILabel label = go.GetComponent<UILabel>();
+		TextMesh mesh = go.GetComponent<TextMesh>();
 		string sounds = string.Join(", ", go.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
 		Camera cam = Camera.main;
 		Vector3 onScreen = cam != null && go.GetComponent<Collider>() != null ? cam.WorldToScreenPoint(t.position) : Vector3.zero;
 		Host.Print(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + t.position + (comps.Length > 0 ? " [" + comps + "]" : "")
 			+ (onScreen.z > 0 ? string.Format(CultureInfo.InvariantCulture, " screen ({0:0}, {1:0})", onScreen.x, onScreen.y) : "")
-			+ (label != null ? " text \"" + label.text + "\"" : "") + (sounds.Length > 0 ? " playing " + sounds : ""));
+			+ (go.GetComponent<Camera>() != null ? " facing " + t.forward + " up " + t.up : "")
+			+ (label != null ? " text \"" + label.text + "\"" : mesh != null ? " text \"" + mesh.text + "\"" : "") + (sounds.Length > 0 ? " playing " + sounds : ""));
 		foreach (Transform child in t) PrintTree(child, indent + "  ");
 	}
 

@@ -129,6 +129,7 @@ public static partial class Scenes
 		adapter.DefaultArticleIconTexture = Assets.Blank("DefaultArticleIcon");
 		cubes.DataAdapter = adapter;
 		new GameObject("Sounds", typeof(SoundControllerBehaviour));
+		menu.AddComponent<SecretInputAccess>();
 	}
 
 	/// <summary>A venue's map: its own database object, the quitter with the navigation bar, and the map manager over the venue's map.</summary>

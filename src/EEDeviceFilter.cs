@@ -1,5 +1,5 @@
 /*
- * When the component starts, checks the device against the shadow and gyroscope requirements
+ * When the component starts, checks the device against the shadow, camera and gyroscope requirements
  * ticked on it and stores the result in the static didPassTest. Because that flag is static,
  * several filters overwrite one another and the last Start to run wins.
  */
@@ -31,6 +31,12 @@ public class EEDeviceFilter: MonoBehaviour
 				ret = false;
 				return ret;
 			}
+		}
+		
+		//----[Check camera]---------
+		if( doesRequireCamera && !DoesHaveCamera() )
+		{
+			return false;
 		}
 		
 		//----[Check gyro]-----------

@@ -93,6 +93,8 @@ public class EESoundManager : MonoBehaviour
 		}
 		
 		m_Instance = this;
+		VolumeMusic = PlayerPrefs.GetFloat("EESoundManager.MusicVolume", m_VolumeMusic);
+		VolumeSound = PlayerPrefs.GetFloat("EESoundManager.SoundVolume", m_VolumeSound);
 	}
 	
 	void registerListeners()
@@ -262,6 +264,7 @@ public class EESoundManager : MonoBehaviour
 			EESound _soundComponent = _soundGO.GetComponent<EESound>();
 			
 			_soundComponent.m_SoundName = withName;
+			_soundComponent.init();
 			
 			_soundComponent.Clip = _ac;
 			

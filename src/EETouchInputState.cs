@@ -278,7 +278,7 @@ public class EETouchInputState
 				}
 				case EESimpleGestureDeterminationMethod.DurationDistance:
 				{
-					if((this.TapDuration > this.TapThresholdDuration) && (this.TapDistance > this.TapThresholdDistance))
+					if((this.TapDuration > this.TapThresholdDuration) || (this.TapDistance > this.TapThresholdDistance))
 					{
 						return EESimpleGestureState.Drag;
 					}

@@ -116,7 +116,7 @@ public class FrameBasedGameObjectActivator : MonoBehaviour
 	{
 		if(null != FrameBasedGameObjectActivator.Instance)
 		{
-			if((null != goToChange) && (frameNumber <= Time.frameCount))
+			if((null != goToChange) && (frameNumber >= Time.frameCount))
 			{
 				FrameBasedActivatorCondition newCondition = new FrameBasedActivatorCondition();
 				newCondition.activateType = when;

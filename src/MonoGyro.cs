@@ -129,14 +129,14 @@ public class MonoGyro : MonoBehaviour
 	//the offset necessary in the absence of the gyro's forward vector
 	void fixScreenOrientation()
 	{
-		// Both landscape sides share one multiplier, and portrait and upside-down differ only in
-		// the sign of z. Any other orientation keeps the previous quatMult.
+		// Each pair of opposite sides differs by half a turn about the view axis. Any other
+		// orientation keeps the previous quatMult.
 		camParent.transform.eulerAngles = new Vector3(90,0,0);
 		
 		if (Screen.orientation == ScreenOrientation.LandscapeLeft)
 		    quatMult = new Quaternion(0,0,1,0); 
 		else if (Screen.orientation == ScreenOrientation.LandscapeRight)
-		    quatMult = new Quaternion(0,0,1,0); 
+		    quatMult = new Quaternion(0,0,0,1); 
 		else if (Screen.orientation == ScreenOrientation.Portrait)
 		    quatMult = new Quaternion(0,0,0.7071f,0.7071f); 
 		else if (Screen.orientation == ScreenOrientation.PortraitUpsideDown)
