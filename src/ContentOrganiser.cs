@@ -114,7 +114,7 @@ public class ContentOrganiser
 		float totalHorizSpacing = (numColsX - 1) * DesiredHorizontalSpacing;
 		float totalVertSpacing = (numRowsY - 1) * DesiredVerticalSpacing;
 		
-		calculatedRect = this.ContainerRect;
+		calculatedRect = withinRect;
 		float availableWidth = calculatedRect.width - (totalHorizSpacing * calculatedRect.width);
 		float availableHeight = calculatedRect.height - (totalVertSpacing * calculatedRect.height);
 		
@@ -135,7 +135,7 @@ public class ContentOrganiser
 			calculatedWidth *= reductionMultiplier;
 			availableWidth *= reductionMultiplier;
             calculatedXStartPos = calculatedRect.center.x - (calculatedRect.width*reductionMultiplier)*ContentPivot.x;
-            calculatedYStartPos = calculatedRect.center.y - (calculatedRect.height*reductionMultiplier)*ContentPivot.y;
+            calculatedYStartPos = calculatedRect.center.y - calculatedRect.height*ContentPivot.y;
             
 			calculatedXGap *= reductionMultiplier;
 			calculatedYGap *= reductionMultiplier;

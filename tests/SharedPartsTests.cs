@@ -275,6 +275,15 @@ public class SharedPartsTests : PlayerTest
 	}
 
 	[Test]
+	public void ContentOrganiserFitsItsGridInsideTheGivenRect()
+	{
+		Start("Empty");
+		ContentOrganiser grid = new ContentOrganiser { TotalContent = 2, ContentPivot = new Vector2(0.5f, 0.5f) };
+		grid.InitialiseRect(new Rect(0, 0, 100, 100));
+		Assert.That(new[] { grid.PositionContent(0), grid.PositionContent(1) }, Is.EqualTo(new[] { new Rect(25, 0, 50, 50), new Rect(25, 50, 50, 50) }));
+	}
+
+	[Test]
 	public void BasicSampleShowsItsHelpAndStatus()
 	{
 		Start("Empty");
