@@ -1,8 +1,0 @@
-/// <summary>
-/// The device orientation MetrikGUI lays its design resolution out for.
-/// </summary>
-public enum Orientation
-{
-	PORTRAIT,
-	LANDSCAPE
-}
