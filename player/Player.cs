@@ -99,12 +99,13 @@ public static class Player
 		GameObject go = t.gameObject;
 		string comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
 		UILabel label = go.GetComponent<UILabel>();
+		TextMesh mesh = go.GetComponent<TextMesh>();
 		string sounds = string.Join(", ", go.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
 		Camera cam = Camera.main;
 		Vector3 onScreen = cam != null && go.GetComponent<Collider>() != null ? cam.WorldToScreenPoint(t.position) : Vector3.zero;
 		Host.Print(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " at " + t.position + (comps.Length > 0 ? " [" + comps + "]" : "")
 			+ (onScreen.z > 0 ? string.Format(CultureInfo.InvariantCulture, " screen ({0:0}, {1:0})", onScreen.x, onScreen.y) : "")
-			+ (label != null ? " text \"" + label.text + "\"" : "") + (sounds.Length > 0 ? " playing " + sounds : ""));
+			+ (label != null ? " text \"" + label.text + "\"" : mesh != null ? " text \"" + mesh.text + "\"" : "") + (sounds.Length > 0 ? " playing " + sounds : ""));
 		foreach (Transform child in t) PrintTree(child, indent + "  ");
 	}
 

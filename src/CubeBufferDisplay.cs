@@ -9,7 +9,7 @@ public class CubeBufferDisplay : MonoBuffer {
     public Vector3 BufferSliderMaxScale = new Vector3(1.0f, 1.0f, 1.0f);
     public bool FinishWhenComplete;
     public Transform BufferSliderForeground;
-    public MaterialColorChanger[] MaterialChangers;
+    public MaterialColorChanger_ZALDEFENEdit[] MaterialChangers;
     public ParticleSystem FinishParticles;
 
     private bool started = false;
@@ -35,11 +35,11 @@ public class CubeBufferDisplay : MonoBuffer {
         //-- Change the cube material color
         if(MaterialChangers != null)
         {
-            foreach(MaterialColorChanger changer in MaterialChangers)
+            foreach(MaterialColorChanger_ZALDEFENEdit changer in MaterialChangers)
             {
                 if(changer != null)
                 {
-                    changer.StartSequence(true, MaterialColorChanger.MaterialColorChangeStopType.AtColor2, true);
+                    changer.StartSequence(true, MaterialColorChanger_ZALDEFENEdit.MaterialColorChangeStopType.AtColor2, true);
                 }
             }
         }
@@ -51,11 +51,11 @@ public class CubeBufferDisplay : MonoBuffer {
     {
         if(MaterialChangers != null)
         {
-            foreach(MaterialColorChanger changer in MaterialChangers)
+            foreach(MaterialColorChanger_ZALDEFENEdit changer in MaterialChangers)
             {
                 if(changer != null)
                 {
-                    changer.StartSequence(false, MaterialColorChanger.MaterialColorChangeStopType.AtColor1, true);
+                    changer.StartSequence(false, MaterialColorChanger_ZALDEFENEdit.MaterialColorChangeStopType.AtColor1, true);
                 }
             }
         }

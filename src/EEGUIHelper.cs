@@ -45,6 +45,16 @@ public class EEGUIHelper
 		RectOffset b = specs.Borders ?? new RectOffset();
 		Graphics.DrawTexture(inRect, texture, b.left, b.right, b.top, b.bottom, specs.Mat);
 	}
+
+	/// <summary>
+	/// Draws the texture stretched over the rect with its slices (borders) kept unscaled.
+	/// </summary>
+	public static void DrawSplicedTexture(Texture texture, Rect inRect, RectOffset slices)
+	{
+		EEGUISpecifications specs = EEGUISpecifications.StandardGUISpecs;
+		specs.Borders = slices;
+		DrawTexture(texture, inRect, specs);
+	}
 }
 
 /// <summary>

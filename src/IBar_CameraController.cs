@@ -204,7 +204,7 @@ public class IBar_CameraController : MonoBehaviour {
 		Transform toMove = CameraToAffect.transform;
 		Vector3 positionToUse = (desiredPosition - CenterTransform.position).normalized * (IBar_WorldInformation.GetWorldRadius() * currentCameraDistance);
 
-		toMove.position = positionToUse;
+		toMove.position = CenterTransform.position + positionToUse;
 
 		//Look at center.
 		toMove.LookAt(CenterTransform.position);

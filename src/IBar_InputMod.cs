@@ -10,7 +10,7 @@ using System.Reflection;
 
 using DI_GUI;
 
-public class IBar_InputMod : MonoBehaviour, iInputParser {
+public class IBar_InputMod : MonoBehaviour, TUIO_InputParser.iInputParser {
 	///////
 	//Nested.
 	[Serializable]
@@ -41,7 +41,7 @@ public class IBar_InputMod : MonoBehaviour, iInputParser {
 	//Local.
 	private FieldInfo cachedTouchPositionField;
 
-	Vector2 iInputParser.ParseTouch(Vector2 toParse) {
+	Vector2 TUIO_InputParser.iInputParser.ParseTouch(Vector2 toParse) {
 		if (!ShouldParse) {
 			return toParse;
 		}

@@ -192,7 +192,7 @@ public class IBar_State_Idle : MonoBehaviour {
 						GUIController.DisplayWebView();
 						Vector3 touchPoint = hit.point;
 						Vector3 worldCentre = IBar_WorldInformation.GetWorldCentre();
-						Vector2 latLong = LatLongHelper.CalculateLatLong(touchPoint - worldCentre);
+						Vector2 latLong = LatLongHelper.CalculateLatLong(touchPoint - worldCentre, IBar_WorldInformation.GetLatLongOffset());
 
 						GUIController.SetWebViewLatLong(latLong);
 					}

@@ -13,7 +13,7 @@ public class IBar_UIButton : MonoBehaviour {
 	////////////
 	//Serialisable.
 	public ButtonBehaviourType ButtonType;
-	public MaterialColorChanger ColorChanger;
+	public MaterialColorChanger_ZALDEFENEdit ColorChanger;
 
 	//NodeToggle Exlusive
 	public IBar_Data_Node.IBar_NodeType NodeToggle_Type;
@@ -101,7 +101,7 @@ public class IBar_UIButton : MonoBehaviour {
 				float setTo = toActiveColor ? 1 : 0;
 				ColorChanger.SetColorAndStopSequence(setTo);
 			} else {
-				ColorChanger.StartSequence(toActiveColor, MaterialColorChanger.MaterialColorChangeStopType.AtColor1Or2, true);
+				ColorChanger.StartSequence(toActiveColor, MaterialColorChanger_ZALDEFENEdit.MaterialColorChangeStopType.AtColor1Or2, true);
 			}
 		}
 	}
