@@ -112,7 +112,7 @@ public static class Player
 	/// <summary>add OBJECT COMPONENT [field=value ...]: as in the editor, the fields are set before Awake.</summary>
 	static void Add(string[] w)
 	{
-		Type type = typeof(EEVersion).Assembly.GetType(w[2]) ?? Type.GetType("UnityEngine." + w[2] + ", UnityEngine");
+		Type type = typeof(EEVersion).Assembly.GetType(w[2]) ?? Type.GetType("UnityEngine." + w[2] + ", UnityEngine") ?? Type.GetType(w[2] + ", UnityEngine");
 		if (type == null) { Host.Print("no component named " + w[2]); return; }
 		Host.Build(() =>
 		{

@@ -291,10 +291,10 @@ public class IBar_WebViewController : MonoBehaviour {
 				bool reachedZoomLimit = false;
 				if (distanceChangePercentage > 0.5f) {
 					reachedZoomLimit = true;
-					zoomLevel += 1;
+					zoomLevel -= 1;
 				} else if (distanceChangePercentage < -0.5f) {
 					reachedZoomLimit = true;
-					zoomLevel -= 1;
+					zoomLevel += 1;
 				}
 
 				if (reachedZoomLimit) {
