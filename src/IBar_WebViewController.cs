@@ -181,6 +181,7 @@ public class IBar_WebViewController : MonoBehaviour {
 			enabled = false;
 		} else {
 			mapWebView.LoadFinished = OnWebViewLoadFinished;
+			mapWebViewLoaded = false;
 			RaiseWebViewResetEvent();
 			fadingIn = false;
 			fadeTimer = fadeDuration;

@@ -107,6 +107,7 @@ public class IBarTests : PlayerTest
 	{
 		int before = AnalyticsLog.Count;
 		Kiosk();
+		Run("wait 1");
 		Tap(512, 384);
 		Assert.That(LastScript, Does.Contain("setlatlong(-24.99").And.Contain(", 135, 5)"));
 
@@ -123,6 +124,15 @@ public class IBarTests : PlayerTest
 		Assert.That(Lines, Has.Some.EqualTo("web view MapView hidden"));
 		RunUntil(() => AnalyticsLog.Count >= before + 4);
 		Assert.That(string.Join("\n", AnalyticsLog.Skip(before)), Does.Contain("webview.opened").And.Contain("webview.latlongreq").And.Contain("webview.closed"));
+	}
+
+	[Test]
+	public void NoMapIsAskedForWhileTheRecreatedViewLoads()
+	{
+		Kiosk(() => Find<IBar_WebViewController>().ResetWebViewDuration = 3);
+		Run("wait 3");
+		Tap(512, 384);
+		Assert.That(LastScript, Is.Null);
 	}
 
 	[Test]
@@ -143,7 +153,7 @@ public class IBarTests : PlayerTest
 			Find<IBar_WorldInformation>().LatLongOffset = new Vector2(10, 40);
 		});
 		Cam.MoveTo(new Vector2(-25, 135));
-		Run("frames 5");
+		Run("wait 1");
 		Assert.That(Cam.GetCurrentLatLong(), Is.EqualTo(new Vector2(-25, 135)));
 
 		Tap(512, 384);

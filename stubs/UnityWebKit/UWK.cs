@@ -1,5 +1,5 @@
 // Stand-in for the UnityWebKit plug-in (UWKCore, UWKView): no web page is rendered. Each call the kiosk makes
-// is printed, a view reports its page loaded on its first frame, and drawing it puts a label on the screen.
+// is printed, a view reports its page loaded half a second after it is made, and drawing it puts a label on the screen.
 using UnityEngine;
 
 public class UWKCore
@@ -26,6 +26,7 @@ public class UWKView : MonoBehaviour
 	public LoadFinishedDelegate LoadFinished;
 	public string URL;
 	bool active, loaded;
+	float madeAt = Time.time;
 
 	public bool Active
 	{
@@ -35,7 +36,7 @@ public class UWKView : MonoBehaviour
 
 	void Update()
 	{
-		if (!loaded)
+		if (!loaded && Time.time >= madeAt + 0.5f)
 		{
 			loaded = true;
 			Host.Print("web view " + name + " loaded " + URL);
