@@ -181,6 +181,7 @@ public class IBar_WebViewController : MonoBehaviour {
 			enabled = false;
 		} else {
 			mapWebView.LoadFinished = OnWebViewLoadFinished;
+			mapWebViewLoaded = false;
 			RaiseWebViewResetEvent();
 			fadingIn = false;
 			fadeTimer = fadeDuration;
@@ -291,10 +292,10 @@ public class IBar_WebViewController : MonoBehaviour {
 				bool reachedZoomLimit = false;
 				if (distanceChangePercentage > 0.5f) {
 					reachedZoomLimit = true;
-					zoomLevel += 1;
+					zoomLevel -= 1;
 				} else if (distanceChangePercentage < -0.5f) {
 					reachedZoomLimit = true;
-					zoomLevel -= 1;
+					zoomLevel += 1;
 				}
 
 				if (reachedZoomLimit) {

@@ -122,7 +122,8 @@ public class MenuTests : PlayerTest
 	{
 		StartAtTheRing();
 		OpenCategory("APPS|5");
-		OpenItem("ZALDEFENApp|1");
+		Tap(Named("ZALDEFENApp|1"));
+		RunUntil(() => Menu.state is CubeBehaviour.SceneState, 2);
 		Assert.That(Menu.state, Is.InstanceOf<CubeBehaviour.SceneState>());
 		RunUntil(() => Lines.Any(l => l.StartsWith("scene") && l.EndsWith("AR_QualaRen")), 3);
 		Assert.That(Lines.Last(l => l.StartsWith("scene")), Does.EndWith(": AR_QualaRen"));
