@@ -75,6 +75,13 @@ public static class Player
 			case "key": Input.Key(Key(w[1]), true); Host.Frame(); Input.Key(Key(w[1]), false); Host.Frame(); break;
 			case "hold": Input.Key(Key(w[1]), true); Host.Frame(); break;
 			case "release": Input.Key(Key(w[1]), false); Host.Frame(); break;
+			case "hit":
+			case "enter":
+				GameObject a = Find(w[1]), b = Find(w[2]);
+				if (a == null || b == null) Host.Print("no object named " + (a == null ? w[1] : w[2]));
+				else Host.Report(a, b, w[0] == "enter");
+				Host.Frame();
+				break;
 			case "found":
 			case "lost":
 				if (TrackableBehaviour.Report(w[1], w[0] == "found") == 0) Host.Print("no trackable named " + w[1]);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] GameSounds = { "cross_drop", "circle_drop", "win", "lose", "draw", "kick", "goal", "boo", "whistle", "crowd", "piece_move", "piece_taken", "red_taken", "blue_taken", "game_over" };
+	static readonly string[] GameSounds = { "cross_drop", "CrowdLoop", "cheer4", "cheer_0", "cheer_1", "kick_0", "kick_1", "bounce_0", "bounce_1", "whistlePitchUp", "boo" };
 
 	static GameObject Child(GameObject parent, string name, params System.Type[] components)
 	{
@@ -67,11 +67,68 @@ public static partial class Scenes
 		return tile;
 	}
 
+	static AudioClip[] Clips(string prefix, int count)
+	{
+		var clips = new AudioClip[count];
+		for (int i = 0; i < count; i++) clips[i] = new AudioClip(prefix + i);
+		return clips;
+	}
+
+	/// <summary>The penalty shoot-out: the goal with its net trigger, the penalty line, the power bar and the door animation.</summary>
+	static GameObject Shootout()
+	{
+		GameObject game = new GameObject("Shootout");
+		Controller controller = game.AddComponent<Controller>();
+		controller.ballHolder = Child(game, "BallHolder");
+		controller.marker = game;
+		controller.penaltyLine = Child(game, "PenaltyLine", typeof(MeshRenderer));
+		controller.penaltyLine.transform.localPosition = new Vector3(0, 0, -8);
+		controller.penaltyLine.transform.localScale = new Vector3(0.8f, 1, 1);
+		controller.powerBarHolder = Child(game, "PowerBar");
+		controller.powerBarScript = controller.powerBarHolder.AddComponent<PowerBar>();
+		controller.powerBarScript.powerBarMeter = Child(controller.powerBarHolder, "Meter");
+		controller.startUpUI = Child(game, "StartUpUI");
+		controller.inGameUI = Child(game, "InGameUI");
+		controller.gameOverUI = Child(game, "GameOverUI");
+		controller.finalScoreText = Child(controller.gameOverUI, "FinalScore", typeof(UILabel)).GetComponent<UILabel>();
+		controller.endGameConfetti = Child(game, "Confetti");
+		controller.kickSounds = Clips("kick_", 2);
+		controller.goalSounds = Clips("cheer_", 2);
+		controller.InstructionsTex = Assets.Blank("ShootoutInstructions");
+		GameObject door = Child(game, "Door", typeof(Animation));
+		door.GetComponent<Animation>().AddClip(new AnimationClip("Take 001", 1.5f), "Take 001");
+		controller.doorAnimation = door.AddComponent<AnimationSequenceManager>();
+		controller._goalScoredEffect = Child(game, "GoalEffects").AddComponent<GoalScoreEffect>();
+		controller._goalScoredEffect.goalEffect1 = Child(controller._goalScoredEffect.gameObject, "Effect1", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		controller._goalScoredEffect.goalEffect2 = Child(controller._goalScoredEffect.gameObject, "Effect2", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		GameObject net = Child(game, "Net", typeof(BoxCollider));
+		net.GetComponent<BoxCollider>().isTrigger = true;
+		net.transform.localPosition = new Vector3(0, 1, 2);
+		net.AddComponent<NetScript>()._controllerScript = controller;
+		return game;
+	}
+
+	static GameObject SoccerBall()
+	{
+		GameObject ball = new GameObject("Ball", typeof(SphereCollider), typeof(MeshRenderer), typeof(TrailRenderer));
+		ball.tag = "Ball";
+		BallScript script = ball.AddComponent<BallScript>();
+		script._trail = ball.GetComponent<TrailRenderer>();
+		script.ballShadow = Child(ball, "Shadow", typeof(MeshRenderer));
+		script.pointingArrow = Child(ball, "Arrow");
+		script.ballBounceSounds = Clips("bounce_", 2);
+		return ball;
+	}
+
 	[Scene("AR_QualaRen")]
 	static void QualaRen()
 	{
 		Host.Asset("Games/TicTacToe", () => Host.Prefab(TicTacToe));
 		Host.Asset("Tile", () => Host.Prefab(TicTacToeTile));
+		Host.Asset("Games/Shootout", () => Host.Prefab(Shootout));
+		Host.Asset("Ball", () => Host.Prefab(SoccerBall));
+		Host.Asset("GoalMessage", () => Host.Prefab(() => new GameObject("GoalMessage", typeof(GoalMessageScript))));
+		Host.Asset("BallDeath", () => Host.Prefab(() => new GameObject("BallDeath", typeof(BallDeathScript))));
 		foreach (string sound in GameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 
 		GameObject arCamera = MainCamera();
@@ -79,6 +136,7 @@ public static partial class Scenes
 		arCamera.transform.position = new Vector3(0, 40, 0);
 		arCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
 
+		Database();
 		GameObject host = new GameObject("GameHost");
 		host.AddComponent<AppSaver>().projectName = "QualaRen";
 		SoundManager sounds = host.AddComponent<SoundManager>();
@@ -97,5 +155,6 @@ public static partial class Scenes
 		manager.skin = GamesSkin();
 
 		Marker("TicTacToe", "Games/TicTacToe");
+		Marker("Shootout", "Games/Shootout");
 	}
 }

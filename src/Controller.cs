@@ -112,7 +112,7 @@ public class Controller : MonoBehaviour {
 	
 	public void startGame(){
 		if (initialAnimationFinished) {
-			HasGameStarted = false;
+			HasGameStarted = true;
 			gameState = GS_START_NEW_ROUND; 
 		}
 	}
@@ -261,10 +261,8 @@ public class Controller : MonoBehaviour {
 		
 		GameObject effect = (GameObject) Instantiate(Resources.Load("GoalMessage"));
 		
-		// pos is replaced, so every goal message appears at the same point whatever position the
-		// net passes in. Only its yaw varies, by up to 20 degrees either way.
-		pos = new Vector3(0.0f, 0.0f, -0.35f);
-		
+		// The goal message appears where the net reports the goal; its yaw varies by up to 20
+		// degrees either way.
 		float randomRot = Random.Range(-20f, 20f);
 		
 		Vector3 rot = new Vector3(0, randomRot, 0);
@@ -329,11 +327,11 @@ public class Controller : MonoBehaviour {
 	}
 	
 	void evaluateAfterShot() {
-		// With time left, the next ball is set up at once. Otherwise ballCounter stays below 1, so
-		// this runs every frame until no Ball-tagged object remains, and then the game ends.
+		// With time left, the next ball is set up after a short wait. Otherwise ballCounter stays
+		// below 1, so this runs every frame until no Ball-tagged object remains, and then the game ends.
 		if (timeRemaining > 0.0f) {
 			ballCounter = 30;
-			ballState = BS_SETUP_NEW_BALL;
+			ballState = BS_WAIT_TO_ALLOW_NEW_BALL;
 		} else {
 			//check how many balls are left.  If there are none then game over
 			GameObject[] balls = GameObject.FindGameObjectsWithTag("Ball");
@@ -372,9 +370,8 @@ public class Controller : MonoBehaviour {
 			}
 			break;
 		case BS_WAIT_FOR_SHOT:
-			// GetMouseButton is true for as long as the button is held, but the state changes
-			// right after the launch, so a held press fires only one kick.
-			if (Input.GetMouseButton(0)) {
+			// Only a new press kicks, so a held press fires one kick.
+			if (Input.GetMouseButtonDown(0)) {
 				Debug.Log("launch ball");
 				launchBall();
 				ballCounter = 30;

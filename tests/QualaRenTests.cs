@@ -1,0 +1,99 @@
+using System.Linq;
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>Jobs 18, 20, 21 and 29: the AR game host with its services, tic-tac-toe and the penalty shoot-out.</summary>
+public class QualaRenTests : PlayerTest
+{
+	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
+
+	[Test]
+	public void FoundMarkerSpawnsItsGameLostHidesItAndLeavingRestoresTime()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found TicTacToe", "frames 2");
+		GameObject game = Named("TicTacToe(Clone)");
+		Assert.That(game.transform.parent, Is.EqualTo(Named("TicTacToeTarget").transform));
+		Assert.That(Object.FindObjectOfType<SceneQuitter>().enabled, Is.False);
+
+		Run("lost TicTacToe");
+		Assert.That(game.activeInHierarchy, Is.False);
+		Assert.That(Object.FindObjectOfType<SceneQuitter>().enabled, Is.True);
+		Run("found TicTacToe");
+		Assert.That(game.activeInHierarchy, Is.True);
+		Assert.That(Host.Objects.Count(g => g.name == "TicTacToe(Clone)"), Is.EqualTo(1));
+
+		Run("lost TicTacToe");
+		Time.timeScale = 0.0001f;
+		Run("key Escape", "frames 1");
+		Assert.That(Application.loadedLevelName, Is.EqualTo("Main"));
+		Assert.That(Time.timeScale, Is.EqualTo(1f));
+	}
+
+	Tile[] Tiles { get { return Object.FindObjectsOfType<Tile>().OrderBy(t => t.tileID).ToArray(); } }
+
+	void AimAt(Tile tile) { Camera.main.transform.LookAt(tile.transform.position); }
+
+	[Test]
+	public void TicTacToeTakesXAtTheViewsCentreAndOAnswersButNotTheOtherWayRound()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found TicTacToe", "wait 3", "click 500 400", "wait 3");
+		Assert.That(Tiles.Length, Is.EqualTo(9));
+		AimAt(Tiles[4]);
+		Run("click 500 400", "frames 5");
+		Assert.That(Tiles[4].playerIdAssigned, Is.EqualTo(1));
+		Assert.That(Lines, Has.Member("audio played: cross_drop on cross_drop"));
+
+		AimAt(Tiles[0]);
+		Run("click 500 400");
+		RunUntil(() => Tiles.Count(t => t.playerIdAssigned == 2) == 1, 5);
+		Assert.That(Tiles.Count(t => t.playerIdAssigned == 1), Is.EqualTo(1), "no X during O's turn");
+		Assert.That(Tiles.Count(t => t.playerIdAssigned == 2), Is.EqualTo(1));
+	}
+
+	[Test]
+	public void ShootoutKicksOnAPressScoresInTheNetAndKeepsTheBestScore()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found Shootout", "wait 2", "click 500 400");
+		Controller controller = Object.FindObjectOfType<Controller>();
+		Assert.That(controller.HasGameStarted, Is.True);
+		RunUntil(() => Named("PowerBar").activeSelf, 5);
+
+		Input.Mouse(true, 500, 400);
+		Run("wait 3");
+		Input.Mouse(false, 500, 400);
+		Run("frames 1");
+		Assert.That(Lines.Count(l => l == "launch ball"), Is.EqualTo(1), "a held press kicks once");
+
+		GameObject ball = Host.Objects.First(g => g.name == "Ball(Clone)" && g.GetComponent<Rigidbody>() != null);
+		ball.transform.position = new Vector3(1, 2, 3);
+		Run("enter Net Ball(Clone)", "frames 1");
+		Assert.That(ScreenLines(), Has.Some.EndsWith("\"1pts\""));
+		Assert.That(Named("GoalMessage(Clone)").transform.position, Is.EqualTo(new Vector3(1, 2, 3)));
+		Assert.That(controller._goalScoredEffect.goalEffect1.isPlaying, Is.True);
+
+		Run("wait 30", "click 500 400");
+		RunUntil(() => Lines.Contains("GAME OVER"), 15);
+		Assert.That(Lines, Has.Member("GAME OVER"));
+		Assert.That(PlayerPrefs.GetInt("PenaltyShootout"), Is.EqualTo(1));
+	}
+
+	[Test]
+	public void SoundsPlayByNameFromResourcesPauseAndStop()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2");
+		SoundManager.PlayClip("boo");
+		SoundManager.PlayClip("CrowdLoop", true);
+		Run("frames 2");
+		Assert.That(Lines, Has.Member("audio played: boo on boo").And.Member("audio played: CrowdLoop (loop) on CrowdLoop"));
+		SoundManager.PauseAll();
+		Run("frames 1");
+		Assert.That(Lines, Has.Member("audio paused: CrowdLoop on CrowdLoop"));
+		SoundManager.DestroyAll();
+		Run("frames 2");
+		Assert.That(Named("CrowdLoop"), Is.Null);
+	}
+}
