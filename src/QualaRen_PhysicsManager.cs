@@ -1,7 +1,7 @@
 /*
  * Holds the gravity for a scene. Enabling applies scenePhysics to Physics.gravity, SetScenePhysics
- * changes both, and disabling resets only the stored field to standard gravity, so Physics.gravity
- * keeps its last value. SharedInstance points to whichever instance ran Awake last.
+ * changes both, and disabling puts Physics.gravity back to standard gravity while the stored field
+ * keeps the scene's value. SharedInstance points to whichever instance ran Awake last.
  */
 using UnityEngine;
 
@@ -34,7 +34,7 @@ public class QualaRen_PhysicsManager : MonoBehaviour
 	
 	private void ResetPhysics( )
 	{
-		scenePhysics = new Vector3(0, -9.81f, 0);
+		Physics.gravity = new Vector3(0, -9.81f, 0);
 	}
 	
 	public void SetScenePhysics( Vector3 dir )

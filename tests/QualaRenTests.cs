@@ -78,6 +78,10 @@ public class QualaRenTests : PlayerTest
 		RunUntil(() => Lines.Contains("GAME OVER"), 15);
 		Assert.That(Lines, Has.Member("GAME OVER"));
 		Assert.That(PlayerPrefs.GetInt("PenaltyShootout"), Is.EqualTo(1));
+		Assert.That(Physics.gravity, Is.EqualTo(new Vector3(0, 0, -10)));
+
+		Run("lost Shootout", "key Escape", "frames 1");
+		Assert.That(Physics.gravity, Is.EqualTo(new Vector3(0, -9.81f, 0)), "the scene's gravity ends with the scene");
 	}
 
 	[Test]
