@@ -80,6 +80,12 @@ public static class Player
 				if (TrackableBehaviour.Report(w[1], w[0] == "found") == 0) Host.Print("no trackable named " + w[1]);
 				Host.Frame();
 				break;
+			case "hit":
+			case "enter":
+				if (Find(w[1]) == null || Find(w[2]) == null) Host.Print("no object named " + (Find(w[1]) == null ? w[1] : w[2]));
+				else Host.Report(Find(w[1]), Find(w[2]), w[0] == "enter");
+				Host.Frame();
+				break;
 			case "gyro": Input.gyro.attitude = new Quaternion(f(1), f(2), f(3), f(4)); Host.Frame(); break;
 			case "heading": Input.compass.magneticHeading = Input.compass.trueHeading = f(1); Host.Frame(); break;
 			case "screen": foreach (string s in GUI.LastFrame) Host.Print("  " + s); break;

@@ -97,5 +97,6 @@ public static partial class Scenes
 		manager.skin = GamesSkin();
 
 		Marker("TicTacToe", "Games/TicTacToe");
+		QualaRenGames();
 	}
 }

@@ -21,6 +21,7 @@ public class BasketballBall : MonoBehaviour
 			Timer+= 1.0f*Time.deltaTime;
 			if(Timer > TimeToDie)
 			{
+				(FindObjectOfType(typeof(ZALDEFENBasketball_App)) as ZALDEFENBasketball_App).NewBall();
 				Destroy(this.gameObject);
 			}
 		}

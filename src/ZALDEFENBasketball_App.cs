@@ -283,6 +283,7 @@ public class ZALDEFENBasketball_App : TECARGame
 	{
 		if(feedbackParticle)
 			StartCoroutine(EmitParticle(feedbackParticle));
+		AddToGameScore(1);
 		SoundManager.PlayClip("swish",false,0.5f,0);
 		SoundManager.PlayClip("crowdcheer",false,0.5f,0);
 		BallCheck1.ResetCheck();

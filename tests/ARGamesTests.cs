@@ -1,0 +1,41 @@
+using System.Linq;
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>Jobs 22 to 28 and 34: the AR games on the game host of AR_QualaRen, and video on a texture.</summary>
+public class ARGamesTests : PlayerTest
+{
+	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
+
+	/// <summary>Finds the game's marker and taps the instructions away.</summary>
+	T Play<T>(string marker) where T : TECARGame
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found " + marker, "wait 2", "click 512 384", "frames 2");
+		return Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	[Test]
+	public void BasketballScoresABallThroughBothHoopChecksAndSavesTheBestAfterTheCountdown()
+	{
+		ZALDEFENBasketball_App game = Play<ZALDEFENBasketball_App>("Basketball");
+		Run("click 512 384", "wait 3", "enter HoopCheck1 Basketball(Clone)", "enter HoopCheck2 Basketball(Clone)", "frames 2");
+
+		Assert.That(game.gameScore, Is.EqualTo(1));
+		Assert.That(Lines, Does.Contain("audio played: swish on swish"));
+		Run("wait 30");
+		Assert.That(game.gameComplete, Is.True);
+		Run("lost Basketball");
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(1));
+	}
+
+	[Test]
+	public void BasketballGetsANewBallWhenTheThrownOneTimesOut()
+	{
+		Play<ZALDEFENBasketball_App>("Basketball");
+		Run("click 512 384", "wait 6", "click 512 384", "wait 3");
+
+		Assert.That(Lines.Count(l => l == "audio played: Whoosh on Whoosh"), Is.EqualTo(2));
+		Assert.That(Named("Basketball(Clone)").GetComponent<BasketballBall>().bThrown, Is.True);
+	}
+}
