@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce" };
+	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh" };
 
 	static T Game<T>(GameObject root, string gameName, string marker) where T : TECARGame
 	{
@@ -47,14 +47,56 @@ public static partial class Scenes
 		return root;
 	}
 
+	static GameObject Effect(string name)
+	{
+		return new GameObject(name, typeof(ParticleSystem));
+	}
+
+	static GameObject Pirate()
+	{
+		GameObject root = new GameObject("PirateGame");
+		ZALDEFENPirateShootout_App game = Game<ZALDEFENPirateShootout_App>(root, "2", "Pirate");
+		game.ShipsAnim = Clips(Child(root, "Ships", typeof(Animation)), "Take 001", "10");
+		game.UnfoldAnim = Clips(Child(root, "Unfold", typeof(Animation)), "Take 001", "1");
+		game.gameShips = new System.Collections.Generic.List<PirateShip>();
+		GameObject sinking = Effect("Sinking");
+		for (int i = 1; i <= 2; i++)
+		{
+			GameObject holder = Child(game.ShipsAnim.gameObject, "ShipHolder" + i);
+			holder.transform.localPosition = new Vector3(i * 4 - 6, 0, 6);
+			Collider(holder, "ship" + i, Vector3.zero, typeof(PirateShip)).GetComponent<PirateShip>().SinkingParticles = sinking;
+		}
+		Collider(root, "Water", new Vector3(0, -1, 0));
+		return root;
+	}
+
+	static GameObject PirateCannon()
+	{
+		GameObject root = new GameObject("Pirate Cannon");
+		PirateCannon cannon = root.AddComponent<PirateCannon>();
+		cannon.muzzlePoint = Child(root, "Muzzle");
+		cannon.muzzleParticle = Child(root, "MuzzleFlash", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		cannon.targetRet = Child(root, "Target");
+		cannon.projectile = new GameObject("CannonBall", typeof(SphereCollider), typeof(Rigidbody), typeof(PirateCannonBall));
+		PirateCannonBall ball = cannon.projectile.GetComponent<PirateCannonBall>();
+		ball.hitParticle = Effect("Sparks");
+		ball.missParticleWater = Effect("Splash");
+		return root;
+	}
+
 	static void QualaRenGames()
 	{
 		Host.Asset("Games/Basketball", () => Host.Prefab(Basketball));
+		Host.Asset("Games/Pirate", () => Host.Prefab(Pirate));
+		Host.Asset("Apps/QualaRen/Modules/Pirate Cannon", () => Host.Prefab(PirateCannon));
 		foreach (string sound in ARGameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 
 		Transform arCamera = GameObject.Find("ARCamera").transform;
 		Child(arCamera.gameObject, "BasketballSpawnPos").transform.localPosition = new Vector3(0, 0, 5);
 
+		Child(arCamera.gameObject, "PirateCannonSpawner").transform.localPosition = new Vector3(0, -2, 3);
+
 		Marker("Basketball", "Games/Basketball");
+		Marker("Pirate", "Games/Pirate");
 	}
 }

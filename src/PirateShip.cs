@@ -48,10 +48,8 @@ public class PirateShip : MonoBehaviour
 		
 		StopAllCoroutines();
 		
-		//store it for future use
-		ShipOriginalParent = transform.parent;
 		
-		transform.parent = transform.parent.transform;
+		transform.parent = ShipOriginalParent;
 		
 		hasReallySunk = false;
 		isShipSunk = false;

@@ -38,4 +38,29 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Lines.Count(l => l == "audio played: Whoosh on Whoosh"), Is.EqualTo(2));
 		Assert.That(Named("Basketball(Clone)").GetComponent<BasketballBall>().bThrown, Is.True);
 	}
+
+	[Test]
+	public void PirateCannonSinksShipsAndTheLastSunkShipEndsTheGame()
+	{
+		ZALDEFENPirateShootout_App game = Play<ZALDEFENPirateShootout_App>("Pirate");
+		Run("wait 2", "click 512 384", "hit CannonBall(Clone) Water", "wait 2", "click 512 384", "hit CannonBall(Clone) ship1", "wait 2", "click 512 384", "hit CannonBall(Clone) ship2", "frames 2");
+
+		Assert.That(Named("Splash(Clone)"), Is.Not.Null);
+		Assert.That(Lines.Count(l => l == "audio played: ship_crash on ship_crash"), Is.EqualTo(2));
+		Assert.That(game.gameScore, Is.EqualTo(2));
+		Assert.That(game.gameComplete, Is.True);
+		Run("lost Pirate");
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__2"), Is.EqualTo(2));
+	}
+
+	[Test]
+	public void PirateCannonWaitsBetweenShotsAndANewRoundPutsTheShipsBack()
+	{
+		Play<ZALDEFENPirateShootout_App>("Pirate");
+		Run("wait 2", "click 512 384", "click 512 384", "hit CannonBall(Clone) ship1", "wait 2", "click 512 384", "hit CannonBall(Clone) ship2", "wait 1", "click 460 345", "frames 2");
+
+		Assert.That(Lines.Count(l => l == "audio played: canon on canon"), Is.EqualTo(2));
+		Assert.That(Named("ship1").transform.parent.name, Is.EqualTo("ShipHolder1"));
+		Assert.That(Named("ship2").transform.position, Is.EqualTo(new Vector3(2, 0, 6)));
+	}
 }
