@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh" };
+	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit" };
 
 	static T Game<T>(GameObject root, string gameName, string marker) where T : TECARGame
 	{
@@ -84,11 +84,25 @@ public static partial class Scenes
 		return root;
 	}
 
+	static GameObject TargetRange()
+	{
+		GameObject root = new GameObject("TargetRangeGame");
+		ZALDEFENTargetPractice_App game = Game<ZALDEFENTargetPractice_App>(root, "5", "TargetRange");
+		game.GameAnim = Clips(root, "Take 001", "1");
+		game.anim = root.animation;
+		game.TimeUntilGameEnds = 30;
+		game.baseBall = new GameObject("Baseball", typeof(SphereCollider), typeof(Rigidbody), typeof(MeshRenderer), typeof(RangeBaseball));
+		game.baseBall.GetComponent<RangeBaseball>().TimeToDie = 2;
+		for (int i = 1; i <= 3; i++) Collider(root, "Target" + i, new Vector3(i * 3 - 6, 0, 4), typeof(RangeTarget));
+		return root;
+	}
+
 	static void QualaRenGames()
 	{
 		Host.Asset("Games/Basketball", () => Host.Prefab(Basketball));
 		Host.Asset("Games/Pirate", () => Host.Prefab(Pirate));
 		Host.Asset("Apps/QualaRen/Modules/Pirate Cannon", () => Host.Prefab(PirateCannon));
+		Host.Asset("Games/TargetRange", () => Host.Prefab(TargetRange));
 		foreach (string sound in ARGameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 
 		Transform arCamera = GameObject.Find("ARCamera").transform;
@@ -98,5 +112,6 @@ public static partial class Scenes
 
 		Marker("Basketball", "Games/Basketball");
 		Marker("Pirate", "Games/Pirate");
+		Marker("TargetRange", "Games/TargetRange");
 	}
 }

@@ -18,6 +18,7 @@ public class RangeTarget : MonoBehaviour
 	public void TurnTargetDown()
 	{
 		SoundManager.PlayClip("woodhit");
+		TECARGameModuleManager.Instance.AddToCurrentGameScore(1);
 		//rotate to the new euler angles to simulate shot down
 		{
 			hasBeenKnockedDown = true;

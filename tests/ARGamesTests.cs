@@ -63,4 +63,19 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Named("ship1").transform.parent.name, Is.EqualTo("ShipHolder1"));
 		Assert.That(Named("ship2").transform.position, Is.EqualTo(new Vector3(2, 0, 6)));
 	}
+
+	[Test]
+	public void TargetRangeBaseballKnocksATargetDownForAPointUntilTheCountdownEnds()
+	{
+		ZALDEFENTargetPractice_App game = Play<ZALDEFENTargetPractice_App>("TargetRange");
+		Run("wait 1", "click 512 384", "click 512 384", "hit Baseball(Clone) Target1", "wait 2");
+
+		Assert.That(Lines.Count(l => l == "audio played: Whoosh2 on Whoosh2"), Is.EqualTo(1));
+		Assert.That(game.gameScore, Is.EqualTo(1));
+		Assert.That(Named("Target1").transform.eulerAngles.z, Is.EqualTo(270).Within(1));
+		Run("wait 30");
+		Assert.That(game.gameComplete, Is.True);
+		Run("lost TargetRange");
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__5"), Is.EqualTo(1));
+	}
 }
