@@ -156,5 +156,6 @@ public static partial class Scenes
 
 		Marker("TicTacToe", "Games/TicTacToe");
 		Marker("Shootout", "Games/Shootout");
+		QualaRenGames();
 	}
 }

@@ -1,0 +1,117 @@
+// The seven AR games of AR_QualaRen: each game's prefab under its Resources path, its sounds, its
+// marker, and the scene objects the games look up by name.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit" };
+
+	static T Game<T>(GameObject root, string gameName, string marker) where T : TECARGame
+	{
+		T game = root.AddComponent<T>();
+		game.gameName = gameName;
+		game.gameMarker = marker;
+		game.skin = GamesSkin();
+		game.instructionsTex = Assets.Blank(marker + "Instructions");
+		return game;
+	}
+
+	static AnimationSequenceManager Clips(GameObject root, params string[] namesAndLengths)
+	{
+		AnimationSequenceManager sequence = root.AddComponent<AnimationSequenceManager>();
+		for (int i = 0; i < namesAndLengths.Length; i += 2)
+			root.animation.AddClip(new AnimationClip(namesAndLengths[i], float.Parse(namesAndLengths[i + 1], System.Globalization.CultureInfo.InvariantCulture)), namesAndLengths[i]);
+		root.animation.playAutomatically = false;
+		return sequence;
+	}
+
+	static GameObject Collider(GameObject parent, string name, Vector3 localPosition, params System.Type[] components)
+	{
+		GameObject go = Child(parent, name, components);
+		go.AddComponent<BoxCollider>();
+		go.transform.localPosition = localPosition;
+		return go;
+	}
+
+	static GameObject Basketball()
+	{
+		GameObject root = new GameObject("BasketballGame");
+		ZALDEFENBasketball_App game = Game<ZALDEFENBasketball_App>(root, "4", "Basketball");
+		game.BasketballAnimation = Clips(root, "opening", "1", "circle", "1", "Circle", "1");
+		game.textMesh = Child(root, "Timer", typeof(TextMesh)).GetComponent<TextMesh>();
+		game.MoveableObjects = new System.Collections.Generic.List<GameObject>();
+		game.BallCheck1 = Collider(root, "HoopCheck1", new Vector3(0, 5, 0), typeof(BallHoopCheck)).GetComponent<BallHoopCheck>();
+		game.BallCheck2 = Collider(root, "HoopCheck2", new Vector3(0, 4, 0), typeof(BallHoopCheck)).GetComponent<BallHoopCheck>();
+		Collider(root, "Kill", new Vector3(0, -1, 0));
+		game.basketball = new GameObject("Basketball", typeof(SphereCollider), typeof(MeshRenderer), typeof(BasketballBall));
+		return root;
+	}
+
+	static GameObject Effect(string name)
+	{
+		return new GameObject(name, typeof(ParticleSystem));
+	}
+
+	static GameObject Pirate()
+	{
+		GameObject root = new GameObject("PirateGame");
+		ZALDEFENPirateShootout_App game = Game<ZALDEFENPirateShootout_App>(root, "2", "Pirate");
+		game.ShipsAnim = Clips(Child(root, "Ships", typeof(Animation)), "Take 001", "10");
+		game.UnfoldAnim = Clips(Child(root, "Unfold", typeof(Animation)), "Take 001", "1");
+		game.gameShips = new System.Collections.Generic.List<PirateShip>();
+		GameObject sinking = Effect("Sinking");
+		for (int i = 1; i <= 2; i++)
+		{
+			GameObject holder = Child(game.ShipsAnim.gameObject, "ShipHolder" + i);
+			holder.transform.localPosition = new Vector3(i * 4 - 6, 0, 6);
+			Collider(holder, "ship" + i, Vector3.zero, typeof(PirateShip)).GetComponent<PirateShip>().SinkingParticles = sinking;
+		}
+		Collider(root, "Water", new Vector3(0, -1, 0));
+		return root;
+	}
+
+	static GameObject PirateCannon()
+	{
+		GameObject root = new GameObject("Pirate Cannon");
+		PirateCannon cannon = root.AddComponent<PirateCannon>();
+		cannon.muzzlePoint = Child(root, "Muzzle");
+		cannon.muzzleParticle = Child(root, "MuzzleFlash", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		cannon.targetRet = Child(root, "Target");
+		cannon.projectile = new GameObject("CannonBall", typeof(SphereCollider), typeof(Rigidbody), typeof(PirateCannonBall));
+		PirateCannonBall ball = cannon.projectile.GetComponent<PirateCannonBall>();
+		ball.hitParticle = Effect("Sparks");
+		ball.missParticleWater = Effect("Splash");
+		return root;
+	}
+
+	static GameObject TargetRange()
+	{
+		GameObject root = new GameObject("TargetRangeGame");
+		ZALDEFENTargetPractice_App game = Game<ZALDEFENTargetPractice_App>(root, "5", "TargetRange");
+		game.GameAnim = Clips(root, "Take 001", "1");
+		game.anim = root.animation;
+		game.TimeUntilGameEnds = 30;
+		game.baseBall = new GameObject("Baseball", typeof(SphereCollider), typeof(Rigidbody), typeof(MeshRenderer), typeof(RangeBaseball));
+		game.baseBall.GetComponent<RangeBaseball>().TimeToDie = 2;
+		for (int i = 1; i <= 3; i++) Collider(root, "Target" + i, new Vector3(i * 3 - 6, 0, 4), typeof(RangeTarget));
+		return root;
+	}
+
+	static void QualaRenGames()
+	{
+		Host.Asset("Games/Basketball", () => Host.Prefab(Basketball));
+		Host.Asset("Games/Pirate", () => Host.Prefab(Pirate));
+		Host.Asset("Apps/QualaRen/Modules/Pirate Cannon", () => Host.Prefab(PirateCannon));
+		Host.Asset("Games/TargetRange", () => Host.Prefab(TargetRange));
+		foreach (string sound in ARGameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
+
+		Transform arCamera = GameObject.Find("ARCamera").transform;
+		Child(arCamera.gameObject, "BasketballSpawnPos").transform.localPosition = new Vector3(0, 0, 5);
+
+		Child(arCamera.gameObject, "PirateCannonSpawner").transform.localPosition = new Vector3(0, -2, 3);
+
+		Marker("Basketball", "Games/Basketball");
+		Marker("Pirate", "Games/Pirate");
+		Marker("TargetRange", "Games/TargetRange");
+	}
+}
