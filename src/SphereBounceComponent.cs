@@ -1,6 +1,6 @@
 /*
- * On start, records the position as col, then moves the object 10 units up and stores that
- * position as aimCol. Each frame it sets matCol to col bobbing ±3 units vertically.
+ * On start, records the position as col and the point 10 units above it as aimCol. Each frame it
+ * sets matCol to col bobbing ±3 units vertically.
  */
 using UnityEngine;
 
@@ -15,7 +15,7 @@ public class SphereBounceComponent : MonoBehaviour {
 	
 	void Start () {
 		col = transform.position;
-		aimCol = transform.position += new Vector3(0, 10, 0);
+		aimCol = transform.position + new Vector3(0, 10, 0);
 	}
 	
 	// Update is called once per frame

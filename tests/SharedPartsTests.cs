@@ -229,6 +229,11 @@ public class SharedPartsTests : PlayerTest
 		Named("Signal").particleSystem.GetParticles(particles);
 		Assert.That(particles.Select(p => p.position.x), Is.EqualTo(new[] { 10f, 15f, 20f }));
 		Assert.That(Named("Spin").transform.eulerAngles.y, Is.EqualTo(90).Within(0.5f));
+
+		Run("add Bounce SphereBounceComponent", "frames 2");
+		SphereBounceComponent bounce = Named("Bounce").GetComponent<SphereBounceComponent>();
+		Assert.That(Named("Bounce").transform.position, Is.EqualTo(Vector3.zero), "the bounce keeps its object in place");
+		Assert.That(bounce.aimCol, Is.EqualTo(new Vector3(0, 10, 0)));
 	}
 
 	[Test]

@@ -67,3 +67,11 @@ namespace UnityEngine
 		public int fontSize;
 	}
 }
+
+namespace UnityEngine
+{
+	public partial class Rigidbody
+	{
+		public bool freezeRotation;
+	}
+}
