@@ -156,6 +156,7 @@ public static partial class Scenes
 
 		Marker("TicTacToe", "Games/TicTacToe");
 		Marker("Shootout", "Games/Shootout");
+		CheckersGame();
 		QualaRenGames();
 	}
 }
