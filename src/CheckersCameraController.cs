@@ -33,10 +33,10 @@ public class CheckersCameraController : MonoBehaviour
 			// Position the cursor at that location
 			_cursorObject.transform.position = hitInfo.point;
 			
-			// The highlight changes only when a different object is hit, so looking at the same
-			// tile over several frames does not highlight it again. Every hit collider is expected
-			// to carry a CheckersTile.
-			if (lastSelectedObject != hitInfo.collider.gameObject)
+			// The highlight changes only when a different object is hit, or the same one again after
+			// a miss, so looking at the same tile over several frames does not highlight it again.
+			// Every hit collider is expected to carry a CheckersTile.
+			if (lastSelectedObject != hitInfo.collider.gameObject || currentSelectedTile == null)
 			{
 				if(lastSelectedObject != null)
 				{

@@ -196,7 +196,6 @@ public class PieceManager : MonoBehaviour {
 				_soundManager.PlayRedPieceTakenSound();
 				chosenX--;
 				
-				_soundManager.PlayRedPieceTakenSound();
 				chosenY+=currentlySelectedPiece.moveDirection;
 			}
 
