@@ -145,7 +145,7 @@ public static partial class Scenes
 		host.AddComponent<QualaRen_PhysicsManager>();
 		host.AddComponent<QualaRenGUI>().QualaRenSkin = GamesSkin();
 		SceneQuitter quitter = host.AddComponent<SceneQuitter>();
-		quitter.QuitButton.alignment = Align(1, 1, 0.1f, 0.1f, 1, 1, DI_GUI.RatioType.YScaleDominant);
+		quitter.QuitButton.alignment = Align(0, 1, 0.1f, 0.1f, 0, 1, DI_GUI.RatioType.YScaleDominant);
 		quitter.QuitButton.texture = Assets.Blank("Quit");
 		host.AddComponent<TGameModuleDeactivator>();
 		TECARGameModuleManager manager = host.AddComponent<TECARGameModuleManager>();

@@ -100,4 +100,30 @@ public class QualaRenTests : PlayerTest
 		Run("frames 2");
 		Assert.That(Named("CrowdLoop"), Is.Null);
 	}
+
+	[Test]
+	public void HostCreatesTheFoundGamePausesItWhenLostAndShowsTheScoreSummary()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found Basketball", "frames 2");
+		TECARGameModuleManager host = TECARGameModuleManager.Instance;
+		Assert.That(host.CurrentARGAme, Is.InstanceOf<ZALDEFENBasketball_App>());
+		Assert.That(host.CurrentARGAme.isActive, Is.True);
+		host.AddToCurrentGameScore(3);
+
+		Run("lost Basketball");
+		Assert.That(Time.timeScale, Is.EqualTo(0.0001f));
+		Assert.That(host.CurrentARGAme.isActive, Is.False);
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(3));
+		Assert.That(ScreenLines(), Has.Some.EndsWith("\"FindTheMarker\""));
+
+		string share = ScreenLines().First(l => l.StartsWith("button") && l.EndsWith("\"\""));
+		float[] r = share.Substring(share.IndexOf('(') + 1, share.IndexOf(')') - share.IndexOf('(') - 1).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", r[0] + r[2] / 2, UnityEngine.Screen.height - r[1] - r[3] / 2), "wait 1");
+		Assert.That(ScreenLines(), Has.Some.Contains("BASKETBALL SHOOTOUT \t | \t3"));
+
+		Run("found Basketball");
+		Assert.That(Time.timeScale, Is.EqualTo(1f));
+		Assert.That(host.CurrentARGAme.isActive, Is.True);
+	}
 }
