@@ -4,3 +4,4 @@
 namespace DORTANEX.Debugging { }
 namespace DGS.CMS.DM { }
 namespace QCAR { }
+namespace EE.Wrapper { }

@@ -135,7 +135,7 @@ public class ValmevexARVideoDownloadManager : MonoBehaviour
 	
 	private void KickOffDownloader(string key, string urlToUse)
 	{
-        PlayerPrefs.DeleteKey(urlToUse);
+        PlayerPrefs.DeleteKey("EEDCACHE_" + urlToUse);
 		EEDownloadCache.EECacheEntry dl = EEDownloadCache.DownloadUrl(urlToUse, ".mp4");
 		if(dl != null)
 		{

@@ -164,7 +164,6 @@ public class ValmevexAvatarManager : MonoBehaviour
 
     private void init()
     {
-        VideoName_IdleBs = new List<string>();
     }
 
     #endregion

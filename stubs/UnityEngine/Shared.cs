@@ -118,11 +118,11 @@ namespace UnityEngine
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
-	/// <summary>Legacy animation: the cross-fades asked for are printed.</summary>
+	/// <summary>Legacy animation: the cross-fades asked for are printed and played.</summary>
 	public partial class Animation : Behaviour
 	{
-		public bool CrossFade(string animation, float fadeLength) { Host.Print("animation cross-fade to " + animation + " over " + fadeLength + "s on " + name); return true; }
-		public void CrossFadeQueued(string animation, float fadeLength) { Host.Print("animation cross-fade queued: " + animation + " over " + fadeLength + "s on " + name); }
+		public bool CrossFade(string animation, float fadeLength) { Host.Print("animation cross-fade to " + animation + " over " + fadeLength + "s on " + name); return Play(animation); }
+		public void CrossFadeQueued(string animation, float fadeLength) { Host.Print("animation cross-fade queued: " + animation + " over " + fadeLength + "s on " + name); PlayQueued(animation); }
 	}
 
 	public partial class ParticleSystem : Component
