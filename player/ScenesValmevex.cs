@@ -84,7 +84,11 @@ public static partial class Scenes
 
 		// The ground: its animation and the video material the segments play on.
 		GameObject ground = Part("Ground", presenter.transform, new Vector3(0, -1, 0), typeof(MeshRenderer));
-		Clips(ground, "Intro", 1f, "ClearMarker", 1f, "TileIdle", 2f, "FillMarker", 1f, "FlipToVideo", 1f, "FlipToMarker", 1f);
+		Animation groundClips = Clips(ground, "Intro", 1f, "ClearMarker", 1f, "TileIdle", 2f, "FillMarker", 1f, "FlipToVideo", 1f, "FlipToMarker", 1f);
+		// The clips' events, as the ground's animations call the sequencers' sound and fade methods.
+		string[] introEvents = { "PlayTap", "FireTickerBoard1", "FireTickerBoard2", "FireTickerBoard3", "FireTickerBoard4", "fadePresenter_Start" };
+		for (int i = 0; i < introEvents.Length; i++) groundClips.GetClip("Intro").AddEvent(new AnimationEvent { time = 0.1f + i * 0.15f, functionName = introEvents[i] });
+		groundClips.GetClip("FlipToVideo").AddEvent(new AnimationEvent { time = 0.1f, functionName = "fireSwoosh" });
 		ground.GetComponent<Animation>().playAutomatically = false;
 		AnimationSequenceManager_ZALDEFENEdit groundAnim = ground.AddComponent<AnimationSequenceManager_ZALDEFENEdit>();
 		Material groundVideo = new Material(Shader.Find("Unlit/Texture")) { name = "GroundVideo" };

@@ -45,12 +45,14 @@ public class ValmevexTests : PlayerTest
 		Assert.That(ScreenLines(), Has.None.Contains("FindTheMarker"));
 		Assert.That(Lines, Has.Member("audio played: Scan1 on Scan1"));
 		Assert.That(Lines, Has.Member("animation cross-fade to ClearMarker over 0.3s on Ground"));
+		Assert.That(Lines, Has.Member("audio played: Tap on Tap").And.Member("audio played: TickerBoard4 on TickerBoard4"), "the intro's events sound");
 
 		Run("click 312 251");
 		Assert.That(State, Is.EqualTo(ValmevexAvatarManager.AvatarBehaviourType.InteractiveExperience));
 		RunUntil(() => Played("ar_interactive"), 15);
 		Assert.That(Played("woman_interactiveexperience"), Is.True);
 		Assert.That(Lines, Has.Member("animation cross-fade to FlipToVideo over 0.3s on Ground"));
+		Assert.That(Lines, Has.Member("audio played: Whoosh2 on Whoosh2"));
 
 		Run("click 712 584");
 		Assert.That(Lines, Has.Member("audio played: Button3 on Button3"));

@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's legacy Animation: named states with time, length, speed and enabled; a
 // played state ends after its clip's length (looping ones go on); queued states follow. Clip lengths
-// come from the scene's set-up. Nothing is drawn.
+// come from the scene's set-up, and so do the clips' events, sent to the object's scripts as the
+// time passes them. Nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,7 +85,9 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in states.Where(s => s.enabled).ToList())
 			{
+				float before = s.time;
 				s.time += deltaTime * s.speed;
+				if (s.speed > 0) FireEvents(s, before, Mathf.Min(s.time, s.length));
 				if (s.Loops) { if (s.wrapMode == WrapMode.Loop && s.length > 0) s.time = Mathf.Repeat(s.time, s.length); continue; }
 				if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) { s.enabled = false; s.time = s.speed >= 0 ? s.length : 0; }
 			}
@@ -128,5 +131,32 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>A call a clip makes at its time: the named method of the animated object's scripts.</summary>
+	public sealed partial class AnimationEvent
+	{
+		public float time;
+		public string functionName, stringParameter;
+	}
+
+	public partial class AnimationClip
+	{
+		internal readonly System.Collections.Generic.List<AnimationEvent> clipEvents = new System.Collections.Generic.List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
+	}
+
+	public partial class Animation
+	{
+		/// <summary>Sends the events of the state's clip whose time lies in (from, to], or at the start.</summary>
+		internal void FireEvents(AnimationState state, float from, float to)
+		{
+			foreach (AnimationEvent e in state.clip.clipEvents)
+				if (e.time > from && e.time <= to || e.time == 0 && from == 0 && to > 0)
+					Host.Send(gameObject, e.functionName, e.stringParameter);
+		}
 	}
 }
