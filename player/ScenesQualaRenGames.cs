@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit" };
+	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit", "whack", "molehit_1" };
 
 	static T Game<T>(GameObject root, string gameName, string marker) where T : TECARGame
 	{
@@ -97,12 +97,39 @@ public static partial class Scenes
 		return root;
 	}
 
+	static GameObject WhackAMole()
+	{
+		GameObject root = new GameObject("WhackAMoleGame");
+		ZALDEFENWhackAMole_App game = Game<ZALDEFENWhackAMole_App>(root, "3", "Moles");
+		game.timeTillGameOver = 60;
+		Collider(root, "Ground", new Vector3(0, -0.5f, 0)).GetComponent<BoxCollider>().size = new Vector3(20, 1, 20);
+		game.spawnList = new System.Collections.Generic.List<ZALDEFENMoleSpawn>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject spawn = Child(root, "MoleSpawn" + i, typeof(ZALDEFENMoleSpawn));
+			spawn.transform.localPosition = new Vector3(i * 3 - 6, 0, 0);
+			game.spawnList.Add(spawn.GetComponent<ZALDEFENMoleSpawn>());
+		}
+
+		game.mole = new GameObject("Mole", typeof(BoxCollider), typeof(ZALDEFENMole));
+		game.mole.tag = "Mole";
+		ZALDEFENMole mole = game.mole.GetComponent<ZALDEFENMole>();
+		mole.moleAnimator = Child(game.mole, "MoleModel", typeof(Animation)).GetComponent<Animation>();
+		Clips(mole.moleAnimator.gameObject, "mole_popup", "0.5", "hit", "0.5", "miss", "0.5");
+		mole.stars = Child(game.mole, "Stars", typeof(MeshRenderer));
+
+		game.hammer = new GameObject("Hammer");
+		Child(game.hammer, "HammerHead", typeof(BoxCollider), typeof(MeshRenderer), typeof(ZALDEFENHammer));
+		return root;
+	}
+
 	static void QualaRenGames()
 	{
 		Host.Asset("Games/Basketball", () => Host.Prefab(Basketball));
 		Host.Asset("Games/Pirate", () => Host.Prefab(Pirate));
 		Host.Asset("Apps/QualaRen/Modules/Pirate Cannon", () => Host.Prefab(PirateCannon));
 		Host.Asset("Games/TargetRange", () => Host.Prefab(TargetRange));
+		Host.Asset("Games/WhackAMole", () => Host.Prefab(WhackAMole));
 		foreach (string sound in ARGameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 
 		Transform arCamera = GameObject.Find("ARCamera").transform;
@@ -113,5 +140,6 @@ public static partial class Scenes
 		Marker("Basketball", "Games/Basketball");
 		Marker("Pirate", "Games/Pirate");
 		Marker("TargetRange", "Games/TargetRange");
+		Marker("Moles", "Games/WhackAMole");
 	}
 }

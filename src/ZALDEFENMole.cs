@@ -132,6 +132,7 @@ public class ZALDEFENMole : MonoBehaviour {
 				moleAnimator.Play("hit");
 				StartCoroutine(Fade());
 				SoundManager.PlayClip("molehit_1" , false , 0.6f , 0f);
+				TECARGameModuleManager.Instance.AddToCurrentGameScore(1);
 				
 				
 			}

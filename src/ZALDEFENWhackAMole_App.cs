@@ -43,6 +43,8 @@ public class ZALDEFENWhackAMole_App : TECARGame {
 		Timer = timeTillGameOver;
 		gameScore = 0;
 		gameComplete = false;
+		DifficultySpeedMin = 2f;
+		DifficultySpeedMax = 5f;
 
 		yield return true;
 	}

@@ -88,7 +88,7 @@ namespace UnityEngine
 				copy = CloneTree(root.transform, null, map).gameObject;
 				copy.name = root.name + "(Clone)";
 				foreach (var pair in map.ToList())
-					if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+					if (pair.Key is Component from && !(from is Transform)) { CopyFields(from, (Component)pair.Value, map); (from as Animation)?.CopyStatesTo((Animation)pair.Value); }
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			});

@@ -1,0 +1,45 @@
+using System.Linq;
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>Jobs 25 to 28 and 34: whack-a-mole, the dinosaur wall and the videos of AR_QualaRen, and video on a texture.</summary>
+public class ARVideoGamesTests : PlayerTest
+{
+	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
+
+	/// <summary>Finds the game's marker and taps the instructions away.</summary>
+	T Play<T>(string marker) where T : TECARGame
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found " + marker, "wait 2", "click 512 384", "frames 2");
+		return Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	[Test]
+	public void WhackAMoleHammerWhacksAMoleForAPointUntilTheTimerEnds()
+	{
+		ZALDEFENWhackAMole_App game = Play<ZALDEFENWhackAMole_App>("Moles");
+		Run("click 512 384", "frames 2", "hit HammerHead Mole(Clone)", "frames 2");
+
+		Assert.That(Lines, Does.Contain("audio played: whack on whack"));
+		Assert.That(Lines, Does.Contain("audio played: molehit_1 on molehit_1"));
+		Assert.That(game.gameScore, Is.EqualTo(1));
+		Run("wait 60");
+		Assert.That(game.gameComplete, Is.True);
+		Run("lost Moles");
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__3"), Is.EqualTo(1));
+	}
+
+	[Test]
+	public void WhackAMoleMolesLiveShorterInTheSecondHalfOnlyOfEachRound()
+	{
+		ZALDEFENWhackAMole_App game = Play<ZALDEFENWhackAMole_App>("Moles");
+		Run("wait 35");
+		Assert.That(game.DifficultySpeedMax, Is.EqualTo(3f));
+		Run("wait 30", "click 460 345", "frames 2", "click 512 384", "frames 2");
+
+		Assert.That(game.gameComplete, Is.False);
+		Assert.That(game.DifficultySpeedMin, Is.EqualTo(2f));
+		Assert.That(game.DifficultySpeedMax, Is.EqualTo(5f));
+	}
+}
