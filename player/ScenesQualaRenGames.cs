@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit", "whack", "molehit_1" };
+	static readonly string[] ARGameSounds = { "affirm", "Whoosh", "swish", "crowdcheer", "basketballbounce", "daveyjones", "kraken", "sailer", "canon", "ship_crash", "argh", "Whoosh2", "circus", "woodhit", "whack", "molehit_1", "forest", "growl1", "growl2", "footstep1", "footstep2", "roar_zzzz", "roar22", "roar3" };
 
 	static T Game<T>(GameObject root, string gameName, string marker) where T : TECARGame
 	{
@@ -123,6 +123,30 @@ public static partial class Scenes
 		return root;
 	}
 
+	static GameObject Dinosaur()
+	{
+		GameObject root = new GameObject("DinosaurGame");
+		ZALDEFENDinosaur_App game = Game<ZALDEFENDinosaur_App>(root, "6", "Dinosaur");
+		game.AnimationSequence = Clips(root, "DinosaurPlaySequence", "18");
+		game.RockWall = Child(root, "marker_geo_wall");
+		string[] wall = { "rock1", "dino_head", "rock2" };
+		for (int i = 0; i < wall.Length; i++)
+		{
+			GameObject piece = Collider(game.RockWall, wall[i], new Vector3(i * 2 - 2, 0, 0), typeof(Rigidbody), typeof(ZALDEFENSleepOnAwake));
+			piece.transform.localScale = Vector3.one * (i + 1);
+		}
+		game.capsuleStartPos = Child(root, "CapsuleStart");
+		game.capsuleStartPos.transform.localPosition = new Vector3(0, 0, -5);
+		game.capsule = Child(root, "Capsule", typeof(ZALDEFENCapsuleShooter)).GetComponent<ZALDEFENCapsuleShooter>();
+		game.capsule.transform.localPosition = new Vector3(0, 0, -5);
+		game.capsule.force = 0.01f;
+		game.cracker = Child(root, "ScreenCrack", typeof(ZALDEFENScreenCrack)).GetComponent<ZALDEFENScreenCrack>();
+		game.cracker.glass1 = Assets.Blank("glass1");
+		game.cracker.glass2 = Assets.Blank("glass2");
+		game.cracker.glass3 = Assets.Blank("glass3");
+		return root;
+	}
+
 	static void QualaRenGames()
 	{
 		Host.Asset("Games/Basketball", () => Host.Prefab(Basketball));
@@ -130,6 +154,7 @@ public static partial class Scenes
 		Host.Asset("Apps/QualaRen/Modules/Pirate Cannon", () => Host.Prefab(PirateCannon));
 		Host.Asset("Games/TargetRange", () => Host.Prefab(TargetRange));
 		Host.Asset("Games/WhackAMole", () => Host.Prefab(WhackAMole));
+		Host.Asset("Games/Dinosaur", () => Host.Prefab(Dinosaur));
 		foreach (string sound in ARGameSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 
 		Transform arCamera = GameObject.Find("ARCamera").transform;
@@ -141,5 +166,6 @@ public static partial class Scenes
 		Marker("Pirate", "Games/Pirate");
 		Marker("TargetRange", "Games/TargetRange");
 		Marker("Moles", "Games/WhackAMole");
+		Marker("Dinosaur", "Games/Dinosaur");
 	}
 }

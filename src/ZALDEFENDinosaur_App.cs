@@ -184,8 +184,8 @@ public class ZALDEFENDinosaur_App : TECARGame
                     obj.rigidbody.Sleep();
                 }
                 obj.GetComponent<ZALDEFENSleepOnAwake>().ignoreSleep = false;
-                i++;
             }
+            i++;
         }
 
         capsule.isEnabled = false;
@@ -210,8 +210,8 @@ public class ZALDEFENDinosaur_App : TECARGame
                 obj.transform.localPosition = RockWallPositions[i];
                 obj.transform.localEulerAngles = RockWallEuler[i];
                 obj.transform.localScale = RockWallScale[i];
-                i++;
             }
+            i++;
         }
     }
 

@@ -66,10 +66,13 @@ public class ZALDEFENScreenCrack : MonoBehaviour {
         currentGlassTex = null;
         yield return new WaitForSeconds(7.2f);
         SoundManager.PlayClip("roar_zzzz", false, 0.7f, 0);
+        SwitchTexture(glass1);
         yield return new WaitForSeconds(4.3f);
         SoundManager.PlayClip("roar22", false, 0.5f, 0);
+        SwitchTexture(glass2);
         yield return new WaitForSeconds(1.1f);
         SoundManager.PlayClip("roar3", false, 0.7f, 0);
+        SwitchTexture(glass3);
         yield return new WaitForSeconds(3f);
         yield return true;
     }
@@ -78,6 +81,7 @@ public class ZALDEFENScreenCrack : MonoBehaviour {
     {
 		if (!isPaused && currentGlassTex != null)
         {
+            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), currentGlassTex);
         }
     }
 }

@@ -42,4 +42,33 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(game.DifficultySpeedMin, Is.EqualTo(2f));
 		Assert.That(game.DifficultySpeedMax, Is.EqualTo(5f));
 	}
+
+	[Test]
+	public void DinosaurWallTapPlaysTheGrowlsFootstepsAndRoarsWithTheCracksThenRestartsTheSequence()
+	{
+		Play<ZALDEFENDinosaur_App>("Dinosaur");
+		Run("wait 2", "scene");
+		Assert.That(Lines, Does.Contain("audio played: growl1 on growl1"));
+		Assert.That(Named("Capsule").transform.localPosition.z, Is.GreaterThan(-5f));
+		Run("wait 8", "screen");
+		Assert.That(Lines, Does.Contain("audio played: roar_zzzz on roar_zzzz"));
+		Assert.That(ScreenLines(), Has.Some.Contains("\"glass1\""));
+		Run("wait 5", "screen");
+		Assert.That(ScreenLines(), Has.Some.Contains("\"glass3\""));
+		Run("wait 5", "screen");
+
+		Assert.That(Lines, Does.Contain("Finish"));
+		Assert.That(ScreenLines(), Has.None.Contains("glass"));
+		Assert.That(Named("Capsule").transform.localPosition.z, Is.LessThan(-4.5f));
+	}
+
+	[Test]
+	public void DinosaurWallIsRestoredPieceByPieceWhenTheGameIsMadeAgain()
+	{
+		Play<ZALDEFENDinosaur_App>("Dinosaur");
+		Run("wait 2", "lost Dinosaur", "frames 2", "found Moles", "frames 2", "lost Moles", "frames 2", "found Dinosaur", "frames 2");
+
+		Assert.That(Named("rock2").transform.localPosition, Is.EqualTo(new Vector3(2, 0, 0)));
+		Assert.That(Named("rock2").transform.localScale, Is.EqualTo(Vector3.one * 3));
+	}
 }

@@ -285,7 +285,7 @@ namespace UnityEngine
 			{
 				foreach (Transform t in go.transform.Tree().Reverse().ToList())
 				{
-					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+					foreach (Component c in t.gameObject.components.OrderBy(c => c is MonoBehaviour ? 0 : 1).ToList()) DestroyComponent(c);
 					t.gameObject.destroyed = true;
 				}
 				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
