@@ -167,5 +167,6 @@ public static partial class Scenes
 		Marker("TargetRange", "Games/TargetRange");
 		Marker("Moles", "Games/WhackAMole");
 		Marker("Dinosaur", "Games/Dinosaur");
+		QualaRenVideo();
 	}
 }

@@ -71,4 +71,20 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(Named("rock2").transform.localPosition, Is.EqualTo(new Vector3(2, 0, 0)));
 		Assert.That(Named("rock2").transform.localScale, Is.EqualTo(Vector3.one * 3));
 	}
+
+	[Test]
+	public void DavidTeleportsInOnATapPlaysHisVideoOnATextureAndTeleportsOutAtItsEnd()
+	{
+		ZALDEFENDavid_App game = Play<ZALDEFENDavid_App>("David");
+		Run("wait 7");
+
+		Assert.That(Lines, Does.Contain("audio played: teleportIn on teleportIn"));
+		Assert.That(Lines, Does.Contain("movie played: ElteraGames/david.mp4 (on texture, from 0 s)"));
+		Assert.That(Named("DavidVideo").renderer.enabled, Is.True);
+		Assert.That(Named("DavidVideo").renderer.material.mainTexture, Is.SameAs(Named("VideoPlayback(Clone)").GetComponent<EEVideoPlaybackBehaviour>().GetVideoTexture()));
+		Run("wait 12");
+		Assert.That(Lines, Does.Contain("audio played: teleportOut on teleportOut"));
+		Assert.That(game.gameComplete, Is.True);
+		Assert.That(Named("DavidVideo").renderer.enabled, Is.False);
+	}
 }

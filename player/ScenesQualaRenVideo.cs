@@ -1,0 +1,40 @@
+// The video games of AR_QualaRen: the David hologram and the Clever Australians video, each playing on a
+// texture through UIVideoPlaybackController and its EEVideoPlaybackBehaviour prefab; their sounds and markers.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static readonly string[] ARVideoSounds = { "transform1", "teleportIn", "teleportOut", "portalIdle", "wind" };
+
+	/// <summary>A video screen: the controller on a renderer whose material shows the video's texture.</summary>
+	static UIVideoPlaybackController VideoScreen(GameObject parent, string name)
+	{
+		GameObject screen = Child(parent, name, typeof(MeshRenderer), typeof(UIVideoPlaybackController));
+		UIVideoPlaybackController controller = screen.GetComponent<UIVideoPlaybackController>();
+		controller.videoMaterials = new[] { screen.renderer.material };
+		controller.defaultVideoTex = Assets.Blank(name + "Default");
+		controller.videoPlayerPrefab = new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour));
+		return controller;
+	}
+
+	static GameObject David()
+	{
+		GameObject root = new GameObject("DavidGame");
+		ZALDEFENDavid_App game = Game<ZALDEFENDavid_App>(root, "David", "David");
+		GameObject david = Child(root, "David", typeof(Animation), typeof(DavidRotateToCameraAxis), typeof(ZALDEFENDavid_Sounds));
+		Clips(david, "david_talk", "12");
+		game.anim = david.animation;
+		game.GlowManRenderer = Child(root, "GlowMan", typeof(MeshRenderer)).renderer;
+		game.DavidVideoPlayer = VideoScreen(david, "DavidVideo");
+		game.ParticleSystems = new System.Collections.Generic.List<ParticleSystem> { Child(root, "Teleport", typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
+		return root;
+	}
+
+	static void QualaRenVideo()
+	{
+		Host.Asset("Games/David", () => Host.Prefab(David));
+		foreach (string sound in ARVideoSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
+		VideoPlayerHelper.Lengths["ElteraGames/david.mp4"] = 12f;
+		Marker("David", "Games/David");
+	}
+}
