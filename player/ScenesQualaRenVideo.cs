@@ -30,11 +30,31 @@ public static partial class Scenes
 		return root;
 	}
 
+	static GameObject CleverAustralians()
+	{
+		GameObject root = new GameObject("CleverAustraliansGame");
+		ZALDEFENCleverAustraliansVideo_App game = Game<ZALDEFENCleverAustraliansVideo_App>(root, "CleverAustralians", "CleverAustralians");
+		game.identifierForAppVideo = "CleverAustralians";
+		game.videoAssetController = VideoScreen(root, "VideoScreen");
+		game.BufferImage = Child(root, "Buffering", typeof(MeshRenderer)).renderer;
+		game.BufferPercentage = Child(root, "BufferPercentage", typeof(TextMesh)).GetComponent<TextMesh>();
+		game.Controls = Child(root, "Controls", typeof(MeshRenderer)).renderer;
+		string[] controls = { "Play", "Pause", "Skip", "Restart" };
+		for (int i = 0; i < controls.Length; i++) Collider(game.Controls.gameObject, controls[i], new Vector3(i * 3 - 4.5f, 0, -6));
+		ZALDEFENCleverAustraliansVideoController_App controller = root.AddComponent<ZALDEFENCleverAustraliansVideoController_App>();
+		controller.videoController = game.videoAssetController;
+		controller.TimeLabel = Child(root, "TimeLabel", typeof(TextMesh)).GetComponent<TextMesh>();
+		return root;
+	}
+
 	static void QualaRenVideo()
 	{
 		Host.Asset("Games/David", () => Host.Prefab(David));
 		foreach (string sound in ARVideoSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 		VideoPlayerHelper.Lengths["ElteraGames/david.mp4"] = 12f;
+		VideoPlayerHelper.DefaultLength = 120f;
 		Marker("David", "Games/David");
+		Host.Asset("Games/CleverAustralians", () => Host.Prefab(CleverAustralians));
+		Marker("CleverAustralians", "Games/CleverAustralians");
 	}
 }

@@ -87,4 +87,34 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(game.gameComplete, Is.True);
 		Assert.That(Named("DavidVideo").renderer.enabled, Is.False);
 	}
+
+	/// <summary>From the app's start, with the Clever Australians row and its file on the CMS replacement, to its marker found.</summary>
+	void FindCleverAustralians()
+	{
+		string cms = StartCms(("videos", "[{\"id\": 1, \"venue_id\": 1, \"identifier\": \"CleverAustralians\", \"category\": \"CleverAustralians\", \"enabled\": true, \"format\": \"mp4\", \"startson\": \"2026-01-10 09:00:00\", \"video_url\": \"{cms}cleveraustralians.mp4\", \"changed_at\": \"2026-02-01T10:00:00Z\"}]"));
+		Start("SyncScene", "--cms", cms);
+		RunUntil(() => Application.loadedLevelName == "Main");
+		Run("load AR_QualaRen", "frames 2", "found CleverAustralians", "wait 1");
+	}
+
+	static string TimeLabel { get { return Named("TimeLabel").GetComponent<TextMesh>().text; } }
+
+	[Test]
+	public void CleverAustraliansVideoIsDownloadedThroughTheCacheThenPlaysWithItsControlsAndTimeLabel()
+	{
+		FindCleverAustralians();
+		Assert.That(CmsLog, Has.Some.StartsWith("cms GET /cleveraustralians.mp4"));
+		Assert.That(Lines, Has.Some.Matches("^movie played: .*/EECache/.*\\.mp4 \\(on texture, from 0 s\\)$"));
+		Run("wait 2");
+		Assert.That(TimeLabel, Is.EqualTo("00:02 / 02:00"));
+
+		Run("click 487 284", "wait 3");
+		Assert.That(TimeLabel, Is.EqualTo("00:02 / 02:00"));
+		Run("click 537 284", "frames 1");
+		Assert.That(TimeLabel, Is.EqualTo("00:12 / 02:00"));
+		Run("click 437 284", "wait 2");
+		Assert.That(TimeLabel, Is.EqualTo("00:14 / 02:00"));
+		Run("click 587 284", "wait 1");
+		Assert.That(TimeLabel, Is.EqualTo("00:01 / 02:00"));
+	}
 }
