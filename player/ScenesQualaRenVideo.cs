@@ -49,6 +49,7 @@ public static partial class Scenes
 
 	static void QualaRenVideo()
 	{
+		Host.Asset("Video/VideoPlayback", () => Host.Prefab(() => new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour))));
 		Host.Asset("Games/David", () => Host.Prefab(David));
 		foreach (string sound in ARVideoSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 		VideoPlayerHelper.Lengths["ElteraGames/david.mp4"] = 12f;

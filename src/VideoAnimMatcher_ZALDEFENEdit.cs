@@ -70,7 +70,7 @@ public class VideoAnimMatcher_ZALDEFENEdit : MonoBehaviour
     {
         Debug.Log( "VideoAnimMatcher.OnEnable: OnVideoStarted: " );
 
-        PlayAnimation();
+        if( !IsOneShot || OneShotAllowedToPlayAnimation ) PlayAnimation();
     }
 
     void PlayAnimation()

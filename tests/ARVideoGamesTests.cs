@@ -117,4 +117,47 @@ public class ARVideoGamesTests : PlayerTest
 		Run("click 587 284", "wait 1");
 		Assert.That(TimeLabel, Is.EqualTo("00:01 / 02:00"));
 	}
+
+	/// <summary>A video screen with its news manager and a one-shot animation matcher, put in place as in the editor.</summary>
+	UIVideoPlaybackController VideoScreenWithOneShotMatcher()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "add Screen MeshRenderer", "add Screen UIVideoPlaybackController videoPlayerPrefab=Video/VideoPlayback",
+			"add News NewsVideoManager_Vuforia VideoInterface=@Screen VideoName=ElteraGames/david.mp4 PlayAutomatically=true",
+			"add Dancer AnimationSequenceManager",
+			"add Matcher VideoAnimMatcher_ZALDEFENEdit VideoControllerToWatch=@News AnimationManagerToPlay=@Dancer AnimationNameToPlay=dance IsOneShot=true OneShotAllowedToPlayAnimation=true");
+		return Named("Screen").GetComponent<UIVideoPlaybackController>();
+	}
+
+	[Test]
+	public void VideoOnATexturePlaysOnRequestStartsItsOneShotAnimationOnceAndReachesItsEnd()
+	{
+		UIVideoPlaybackController screen = VideoScreenWithOneShotMatcher();
+		Run("wait 3");
+		Assert.That(Lines, Does.Contain("movie played: ElteraGames/david.mp4 (on texture, from 0 s)"));
+		Assert.That(screen.CurrentMediaState, Is.EqualTo(VideoPlayerHelper.MediaState.PLAYING));
+		Assert.That(Named("News").GetComponent<NewsVideoManager_Vuforia>().IsPlaying(), Is.True);
+		Assert.That(Lines.Count(l => l == "Playing the anim: dance"), Is.EqualTo(1));
+
+		Run("key D", "wait 10");
+		Assert.That(Lines.Count(l => l == "Playing the anim: dance"), Is.EqualTo(1));
+		Assert.That(screen.VidFinished, Is.True);
+		Assert.That(Named("News").GetComponent<NewsVideoManager_Vuforia>().IsPlaying(), Is.False);
+	}
+
+	[Test]
+	public void VideoControllerPausesAndSeeksInSecondsOrByItsLength()
+	{
+		UIVideoPlaybackController screen = VideoScreenWithOneShotMatcher();
+		Run("wait 3");
+		Named("News").GetComponent<NewsVideoManager_Vuforia>().PauseRequest();
+		Run("frames 2");
+		Assert.That(screen.CurrentMediaState, Is.EqualTo(VideoPlayerHelper.MediaState.PAUSED));
+
+		Assert.That(screen.SetPlaybackPosition(0.5f, true), Is.True);
+		Assert.That(screen.CurrentPlaybackPosition, Is.EqualTo(6f));
+		screen.IncrementPlaybackPosition(2f);
+		Assert.That(screen.CurrentPlaybackPosition, Is.EqualTo(8f));
+		Assert.That(screen.CurrentRelativePlaybackPosition, Is.EqualTo(8f / 12f).Within(0.001f));
+	}
 }
