@@ -160,4 +160,20 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(screen.CurrentPlaybackPosition, Is.EqualTo(8f));
 		Assert.That(screen.CurrentRelativePlaybackPosition, Is.EqualTo(8f / 12f).Within(0.001f));
 	}
+
+	[Test]
+	public void FullScreenNewsVideoStartsItsMatchedAnimationOnRequestAndEndsWhenThePluginReportsIt()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "add Full NewsVideoManager_Fullscreen VideoName=news.mp4", "add Dancer AnimationSequenceManager",
+			"add Matcher VideoAnimMatcher VideoControllerToWatch=@Full AnimationManagerToPlay=@Dancer AnimationNameToPlay=dance");
+		NewsVideoManager_Fullscreen video = Named("Full").GetComponent<NewsVideoManager_Fullscreen>();
+		video.PlayRequest();
+		Run("frames 2");
+
+		Assert.That(video.IsPlaying(), Is.True);
+		Assert.That(Lines, Does.Contain("Playing the anim: dance"));
+		Run("key K", "frames 1");
+		Assert.That(video.IsPlaying(), Is.False);
+	}
 }
