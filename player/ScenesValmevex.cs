@@ -49,6 +49,7 @@ public static partial class Scenes
 	[Scene("AR_Valmevex")]
 	static void Valmevex()
 	{
+		VideoPlayerHelper.DefaultLength = 3f;
 		foreach (string sound in ValmevexSounds) { string s = sound; Host.Asset("Sounds/Valmevex/" + s, () => new AudioClip(s, 1f)); }
 		GameObject cam = ARCamera();
 		cam.transform.position = new Vector3(0, 0, -10);

@@ -23,7 +23,7 @@ public class ValmevexTests : PlayerTest
 
 	string File(string video) { return EEDownloadCache.EECacheEntry.FindCacheEntry(cms + "valmevex_" + video + ".mp4").filepath; }
 
-	bool Played(string video) { return Lines.Contains("video played: " + File(video)); }
+	bool Played(string video) { return Lines.Any(l => l.StartsWith("movie played: " + File(video) + " (on texture")); }
 
 	void IdleAfterIntro()
 	{

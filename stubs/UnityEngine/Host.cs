@@ -88,7 +88,7 @@ namespace UnityEngine
 				copy = CloneTree(root.transform, null, map).gameObject;
 				copy.name = root.name + "(Clone)";
 				foreach (var pair in map.ToList())
-					if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+					if (pair.Key is Component from && !(from is Transform)) { CopyFields(from, (Component)pair.Value, map); (from as Animation)?.CopyStatesTo((Animation)pair.Value); }
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			});
@@ -285,7 +285,7 @@ namespace UnityEngine
 			{
 				foreach (Transform t in go.transform.Tree().Reverse().ToList())
 				{
-					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+					foreach (Component c in t.gameObject.components.OrderBy(c => c is MonoBehaviour ? 0 : 1).ToList()) DestroyComponent(c);
 					t.gameObject.destroyed = true;
 				}
 				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
