@@ -5,16 +5,6 @@ using UnityEngine;
 /// <summary>Jobs 22 to 28 and 34: the AR games on the game host of AR_QualaRen, and video on a texture.</summary>
 public class ARGamesTests : PlayerTest
 {
-	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
-
-	/// <summary>Finds the game's marker and taps the instructions away.</summary>
-	T Play<T>(string marker) where T : TECARGame
-	{
-		Start("AR_QualaRen");
-		Run("frames 2", "found " + marker, "wait 2", "click 512 384", "frames 2");
-		return Object.FindObjectOfType(typeof(T)) as T;
-	}
-
 	[Test]
 	public void BasketballScoresABallThroughBothHoopChecksAndSavesTheBestAfterTheCountdown()
 	{

@@ -5,7 +5,6 @@ using UnityEngine;
 /// <summary>Jobs 30 to 33: Vuforia plumbing, the AR module framework, the CSU markers and full-screen video.</summary>
 public class ARTests : PlayerTest
 {
-	static GameObject Named(string name) { return Host.Objects.First(g => g.name == name); }
 
 	static T Module<T>(string name) where T : Component { return Named(name).GetComponent<T>(); }
 

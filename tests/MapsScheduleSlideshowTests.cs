@@ -8,8 +8,6 @@ using UnityEngine;
 /// <summary>Jobs 15 to 17: the venue map scenes, the daily schedule and the texture slideshow.</summary>
 public class MapsScheduleSlideshowTests : PlayerTest
 {
-	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
-
 	void Click(Vector3 world)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(world);

@@ -17,8 +17,6 @@ public class MenuTests : PlayerTest
 		RunUntil(() => Menu.state is CubeBehaviour.IdleState);
 	}
 
-	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
-
 	void Tap(GameObject target)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);

@@ -66,6 +66,16 @@ public abstract class PlayerTest
 
 	protected string DataFolder { get { return data; } }
 
+	protected static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
+
+	/// <summary>Finds an AR game's marker in AR_QualaRen and taps the instructions away.</summary>
+	protected T Play<T>(string marker) where T : TECARGame
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found " + marker, "wait 2", "click 512 384", "frames 2");
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
 	/// <summary>Starts the CMS replacement on a free port, on a copy of its shipped data, with extra rows per model.</summary>
 	protected string StartCms(params (string model, string rows)[] extra)
 	{

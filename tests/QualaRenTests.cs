@@ -5,8 +5,6 @@ using UnityEngine;
 /// <summary>Jobs 18, 20, 21 and 29: the AR game host with its services, tic-tac-toe and the penalty shoot-out.</summary>
 public class QualaRenTests : PlayerTest
 {
-	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
-
 	[Test]
 	public void FoundMarkerSpawnsItsGameLostHidesItAndLeavingRestoresTime()
 	{

@@ -19,7 +19,6 @@ public class TwoFrameLevel : EELevel
 /// <summary>Jobs 46-48 and 51-60: the shared parts and Gyro_Scene.</summary>
 public class SharedPartsTests : PlayerTest
 {
-	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
 	List<string> Logged(string prefix) { return Lines.Where(l => l.StartsWith(prefix)).ToList(); }
 
 	[TearDown]
