@@ -1,7 +1,6 @@
 /*
  * GUI helpers shared by the app's screens: styles copied from a skin, font sizes as a share of a
- * height, and textures drawn with borders and a material. The EE namespaces are the ones the
- * screens name in their using directives.
+ * height, and textures drawn with borders and a material.
  */
 using UnityEngine;
 
@@ -75,16 +74,4 @@ public struct EEGUISpecifications
 			return specs;
 		}
 	}
-}
-
-namespace EE
-{
-}
-
-namespace EE.Controllers
-{
-}
-
-namespace EE.Extensions
-{
 }

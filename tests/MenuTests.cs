@@ -33,11 +33,6 @@ public class MenuTests : PlayerTest
 	}
 
 	/// <summary>A GUI button by its rect's left and top and its size, clicked in screen pixels (y up).</summary>
-	void ClickGUI(float x, float y, float width, float height)
-	{
-		Run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", x + width / 2, Screen.height - (y + height / 2)));
-	}
-
 	[Test]
 	public void RingDropsInSpinsOnADragAndACategoryFoldsOntoTheWall()
 	{
@@ -62,14 +57,6 @@ public class MenuTests : PlayerTest
 		Quaternion before = Named("ItemCubeYaw").transform.localRotation;
 		Run("drag 300 400 700 400 5", "frames 5");
 		Assert.That(Quaternion.Angle(before, Named("ItemCubeYaw").transform.localRotation), Is.GreaterThan(5f));
-	}
-
-	/// <summary>Clicks the first widget of the last frame whose line ends with the given text.</summary>
-	void ClickWidget(string ending)
-	{
-		string line = ScreenLines().First(l => l.EndsWith(ending));
-		float[] r = line.Substring(line.IndexOf('(') + 1, line.IndexOf(')') - line.IndexOf('(') - 1).Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-		ClickGUI(r[0], r[1], r[2], r[3]);
 	}
 
 	void OpenItem(string item)

@@ -66,6 +66,22 @@ public abstract class PlayerTest
 
 	protected string DataFolder { get { return data; } }
 
+	/// <summary>Clicks the middle of a GUI rect given by its left, top and size (GUI coordinates, y down).</summary>
+	protected void ClickGUI(float x, float y, float width, float height)
+	{
+		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", x + width / 2, UnityEngine.Screen.height - (y + height / 2)));
+	}
+
+	/// <summary>Clicks the first widget of the last frame whose line ends with the given text.</summary>
+	protected void ClickWidget(string ending) { ClickWidget(l => l.EndsWith(ending)); }
+
+	protected void ClickWidget(System.Func<string, bool> which)
+	{
+		string line = ScreenLines().First(which);
+		float[] r = line.Substring(line.IndexOf('(') + 1, line.IndexOf(')') - line.IndexOf('(') - 1).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		ClickGUI(r[0], r[1], r[2], r[3]);
+	}
+
 	protected static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
 
 	/// <summary>Finds an AR game's marker in AR_QualaRen and taps the instructions away.</summary>

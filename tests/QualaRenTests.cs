@@ -115,9 +115,8 @@ public class QualaRenTests : PlayerTest
 		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(3));
 		Assert.That(ScreenLines(), Has.Some.EndsWith("\"FindTheMarker\""));
 
-		string share = ScreenLines().First(l => l.StartsWith("button") && l.EndsWith("\"\""));
-		float[] r = share.Substring(share.IndexOf('(') + 1, share.IndexOf(')') - share.IndexOf('(') - 1).Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", r[0] + r[2] / 2, UnityEngine.Screen.height - r[1] - r[3] / 2), "wait 1");
+		ClickWidget(l => l.StartsWith("button") && l.EndsWith("\"\""));
+		Run("wait 1");
 		Assert.That(ScreenLines(), Has.Some.Contains("BASKETBALL SHOOTOUT \t | \t3"));
 
 		Run("found Basketball");

@@ -66,14 +66,23 @@ namespace UnityEngine
 			state.time = state.speed < 0 && state.time <= 0 ? state.length : state.time >= state.length && !state.Loops ? 0f : state.time;
 			return true;
 		}
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
+		/// <summary>Cross-fades are printed and played at once.</summary>
+		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
+		{
+			Host.Print("animation cross-fade to " + animation + " over " + fadeLength + "s on " + name);
+			Play(animation, mode);
+		}
 		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
 			else this.queue.Add(animation);
 			return this[animation];
 		}
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { return PlayQueued(animation, queue, mode); }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		{
+			Host.Print("animation cross-fade queued: " + animation + " over " + fadeLength + "s on " + name);
+			return PlayQueued(animation, queue, mode);
+		}
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } queue.Clear(); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0; }

@@ -1,9 +1,7 @@
-// Stand-in for Unity 4's rendering calls the iBar kiosk makes (render textures, GL matrices,
+// Stand-in for Unity 4's rendering calls the iBar kiosk makes (GL matrices,
 // Graphics.DrawTexture with a material) and Bounds.Encapsulate: nothing is drawn.
 namespace UnityEngine
 {
-	public partial class RenderTexture : Texture { }
-
 	public static partial class GL
 	{
 		public static void PushMatrix() { }

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's members that the shared parts call: the camera render callbacks, screenshot
-// reads (RenderTexture, ReadPixels, EncodeToPNG), Matrix4x4.SetTRS, LineRenderer, TextMesh, legacy
-// Animation cross-fades, AnimationClip, Shuriken particles, texture scale, depth rendering, hideFlags
+// reads (RenderTexture, ReadPixels, EncodeToPNG), LineRenderer, Shuriken particles, texture scale,
+// depth rendering, hideFlags
 // and the Android Java bridge (printed).
 using System;
 using System.Collections.Generic;
@@ -116,13 +116,6 @@ namespace UnityEngine
 		public float startWidth, endWidth;
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-	}
-
-	/// <summary>Legacy animation: the cross-fades asked for are printed and played.</summary>
-	public partial class Animation : Behaviour
-	{
-		public bool CrossFade(string animation, float fadeLength) { Host.Print("animation cross-fade to " + animation + " over " + fadeLength + "s on " + name); return Play(animation); }
-		public void CrossFadeQueued(string animation, float fadeLength) { Host.Print("animation cross-fade queued: " + animation + " over " + fadeLength + "s on " + name); PlayQueued(animation); }
 	}
 
 	public partial class ParticleSystem : Component

@@ -9,7 +9,3 @@ namespace Interface.Core
 		void MenuGoToHome();
 	}
 }
-
-namespace Interface.States.DefaultStates
-{
-}
