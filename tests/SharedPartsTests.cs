@@ -205,8 +205,8 @@ public class SharedPartsTests : PlayerTest
 	public void BufferScalesItsBarAndCyclesTheColourChanger()
 	{
 		Start("Empty");
-		Run("add Bar MeshRenderer", "add Bar MaterialColorChanger ActivateOnEnable=false RatePerSecond=3", "add Buffer CubeBufferDisplay BufferSliderForeground=@Bar");
-		MaterialColorChanger changer = Named("Bar").GetComponent<MaterialColorChanger>();
+		Run("add Bar MeshRenderer", "add Bar MaterialColorChanger_ZALDEFENEdit ActivateOnEnable=false RatePerSecond=3", "add Buffer CubeBufferDisplay BufferSliderForeground=@Bar");
+		MaterialColorChanger_ZALDEFENEdit changer = Named("Bar").GetComponent<MaterialColorChanger_ZALDEFENEdit>();
 		changer.Color2 = Color.red;
 		Named("Buffer").GetComponent<CubeBufferDisplay>().MaterialChangers = new[] { changer };
 		Named("Buffer").GetComponent<CubeBufferDisplay>().SetBufferPercentage(0.5f);
