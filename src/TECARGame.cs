@@ -1,8 +1,8 @@
 /*
  * Base class for each marker game. It holds the score, the active and complete flags and the input
- * gate, and keeps the best score per gameName through AppSaver. Create starts a fresh round. Pause
- * nearly stops time, pauses sounds and saves; Resume undoes that; End finishes the round and
- * saves. Subclasses override these and call the base versions.
+ * gate, and keeps the best score per gameName through AppSaver. Create saves, then starts a fresh
+ * round. Pause nearly stops time, pauses sounds and saves; Resume undoes that; End finishes the
+ * round and saves. Subclasses override these and call the base versions.
  */
 using UnityEngine;
 
@@ -69,6 +69,7 @@ public class TECARGame : MonoBehaviour {
 	{
 		// Destroy All before starting!
 		SoundManager.DestroyAll();
+		SaveScore();
 		Time.timeScale = 1f;
 		isDoneInput = false;
 		gameComplete = false;

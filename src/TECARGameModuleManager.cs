@@ -169,6 +169,12 @@ public class TECARGameModuleManager : MonoBehaviour
 	// Called when the trackable has been lost
 	void OnTrackingLost(string name)
 	{
+		//another marker's game is not the one lost
+		if(CurrentARGAme != null && CurrentARGAme.gameMarker != name)
+		{
+			return;
+		}
+		
 		isTracking = false;
 
 		//turn on scene quitter

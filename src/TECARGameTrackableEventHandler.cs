@@ -1,7 +1,7 @@
 /*
  * Connects a Vuforia trackable to game content. It registers for tracking changes and treats
  * DETECTED or TRACKED as found and any other status as lost. Found raises OnTrackingFoundEx with
- * the trackable's name and reactivates the whole hierarchy. Lost raises OnTrackingLostEx and
+ * the trackable's name and reactivates what lost turned off. Lost raises OnTrackingLostEx and
  * deactivates the children. Start runs the lost path so content stays hidden until the marker is
  * first seen, and editor-only buttons run both paths by hand.
  */
@@ -20,6 +20,7 @@ public class TECARGameTrackableEventHandler : MonoBehaviour,
 	/// </summary>
 	public static System.Action<string> OnTrackingFoundEx;
 	public static System.Action<string> OnTrackingLostEx;
+	System.Collections.Generic.List<Transform> mDisabledTransforms = new System.Collections.Generic.List<Transform>();
     #endregion // PRIVATE_MEMBER_VARIABLES
     #region UNTIY_MONOBEHAVIOUR_METHODS
 
@@ -63,7 +64,14 @@ public class TECARGameTrackableEventHandler : MonoBehaviour,
 			OnTrackingFoundEx(mTrackableBehaviour.TrackableName);
 		}
 		
-		gameObject.SetActiveRecursively(true);
+		foreach (Transform transform in GetComponentsInChildren<Transform>(true))
+		{
+			if(mDisabledTransforms.Contains(transform))
+			{
+				transform.active = true;
+			}
+		}
+		mDisabledTransforms.Clear();
 		
     }
 
@@ -84,6 +92,7 @@ public class TECARGameTrackableEventHandler : MonoBehaviour,
 			// active; objects tagged ModuleAR also stay on.
 			if(transform.name != gameObject.name && transform.tag != "ModuleAR")
 			{
+				mDisabledTransforms.Add(transform);
 				transform.active = false;
 			}
 			else

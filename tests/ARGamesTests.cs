@@ -20,6 +20,16 @@ public class ARGamesTests : PlayerTest
 	}
 
 	[Test]
+	public void BasketballKeepsTheBestScoreWhenPlayedAgain()
+	{
+		Play<ZALDEFENBasketball_App>("Basketball");
+		Run("click 512 384", "wait 3", "enter HoopCheck1 Basketball(Clone)", "enter HoopCheck2 Basketball(Clone)", "wait 30");
+		ClickWidget(l => l.StartsWith("button"));
+		Run("wait 3", "click 512 384", "wait 1", "lost Basketball");
+		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(1));
+	}
+
+	[Test]
 	public void BasketballGetsANewBallWhenTheThrownOneTimesOut()
 	{
 		Play<ZALDEFENBasketball_App>("Basketball");

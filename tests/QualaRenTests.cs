@@ -44,10 +44,23 @@ public class QualaRenTests : PlayerTest
 		Assert.That(Lines, Has.Member("audio played: cross_drop on cross_drop"));
 
 		AimAt(Tiles[0]);
+		UILabel turn = Object.FindObjectOfType<TicTacToeController>().turnAnnouncerTextField;
+		RunUntil(() => turn.text == "O's Turn", 5);
 		Run("click 500 400");
 		RunUntil(() => Tiles.Count(t => t.playerIdAssigned == 2) == 1, 5);
 		Assert.That(Tiles.Count(t => t.playerIdAssigned == 1), Is.EqualTo(1), "no X during O's turn");
 		Assert.That(Tiles.Count(t => t.playerIdAssigned == 2), Is.EqualTo(1));
+	}
+
+	[Test]
+	public void ARefoundMarkerShowsItsGameAsItWasBeforeItWasLost()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found TicTacToe", "wait 3", "click 500 400", "wait 3");
+		AimAt(Tiles[4]);
+		Run("click 500 400", "wait 3", "lost TicTacToe", "found TicTacToe", "frames 1");
+		string[] shown = Host.Objects.Where(g => g.activeInHierarchy && (g.name == "X" || g.name == "O" || g.name.EndsWith("Solved"))).Select(g => g.name).ToArray();
+		Assert.That(shown, Is.EquivalentTo(new[] { "X", "O" }));
 	}
 
 	[Test]
@@ -60,7 +73,7 @@ public class QualaRenTests : PlayerTest
 		RunUntil(() => Named("PowerBar").activeSelf, 5);
 
 		Input.Mouse(true, 500, 400);
-		Run("wait 3");
+		Run("wait 5");
 		Input.Mouse(false, 500, 400);
 		Run("frames 1");
 		Assert.That(Lines.Count(l => l == "launch ball"), Is.EqualTo(1), "a held press kicks once");
@@ -122,5 +135,14 @@ public class QualaRenTests : PlayerTest
 		Run("found Basketball");
 		Assert.That(Time.timeScale, Is.EqualTo(1f));
 		Assert.That(host.CurrentARGAme.isActive, Is.True);
+	}
+
+	[Test]
+	public void LosingAnOldMarkerLeavesTheGameInViewRunning()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found Basketball", "frames 2", "found Pirate", "frames 2", "lost Basketball", "frames 1");
+		Assert.That(TECARGameModuleManager.Instance.CurrentARGAme.isActive, Is.True);
+		Assert.That(ScreenLines(), Has.None.EndsWith("\"FindTheMarker\""));
 	}
 }
