@@ -129,6 +129,7 @@ public static partial class Scenes
 
 		IBar_InputMod inputMod = new GameObject("Input Mod").AddComponent<IBar_InputMod>();
 		inputMod.ShouldParse = true;
+		inputMod.ShowGUI = true;
 		inputMod.StandardInputZoneAlignment = Align(0.5f, 0.5f, 0.8f, 0.8f, 0.5f, 0.5f);
 		inputMod.GUIAlignment = Align(0, 0, 0.4f, 1, 0, 0);
 		foreach (IBar_InputMod.InputMod mod in new[] { inputMod.CentreXMod, inputMod.CentreYMod, inputMod.LeftMod, inputMod.RightMod, inputMod.TopMod, inputMod.BottomMod })
@@ -164,6 +165,8 @@ public static partial class Scenes
 		colours.ActivateOnEnable = false;
 		colours.Color1 = Color.grey;
 		colours.Color2 = Color.white;
-		setUp(go.AddComponent<IBar_UIButton>());
+		IBar_UIButton button = go.AddComponent<IBar_UIButton>();
+		button.ColorChanger = colours;
+		setUp(button);
 	}
 }

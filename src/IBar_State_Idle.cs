@@ -114,6 +114,7 @@ public class IBar_State_Idle : MonoBehaviour {
 				}
 			} else if (touches.Count == 1) {
 				//drag
+				isZooming = false;
 				CachedTouch currentTouch = touches[0];
 				Vector2 cameraScrollPos = currentTouch.CurrentDelta;
 				cameraScrollPos.x = (MovementInputMod.x * cameraScrollPos.x) / Screen.width;

@@ -167,7 +167,7 @@ public class TypeWriter : MonoBehaviour {
     }
     public int GetRandomNumber()
     {
-        int randomLetterInt = UnityEngine.Random.Range(0, 26);
+        int randomLetterInt = UnityEngine.Random.Range(0, 10);
 
         return randomLetterInt;
     }

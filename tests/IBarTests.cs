@@ -50,12 +50,13 @@ public class IBarTests : PlayerTest
 		Kiosk();
 		Assert.That(File.ReadAllLines(ConfigFile("inputmod.txt")), Has.Length.EqualTo(7));
 
-		Find<IBar_InputMod>().CentreXMod.OffsetMod = 0.25f;
-		Find<IBar_InputMod>().ShowGUI = true;
-		Run("key G", "hold LeftControl", "key S", "release LeftControl");
+		// CentreXMod's offset slider (-4 to 4) spans x 136.5 to 409.6 and y 494 to 549: a click at x 290 sets about 0.5.
+		Run("key G", "click 290 520", "hold LeftControl", "key S", "release LeftControl");
+		Assert.That(float.Parse(File.ReadAllLines(ConfigFile("inputmod.txt"))[1].Split('|')[1]), Is.EqualTo(0.5f).Within(0.01f));
 
-		Assert.That(ScreenLines(), Has.Some.Contains("CentreXMod: Scale: 1"));
-		Assert.That(File.ReadAllLines(ConfigFile("inputmod.txt"))[1], Is.EqualTo("1|0.25"));
+		Kiosk();
+		Run("key G");
+		Assert.That(ScreenLines(), Has.Some.Contains("CentreXMod: Offset: 0.49"));
 	}
 
 	[Test]
@@ -81,10 +82,14 @@ public class IBarTests : PlayerTest
 		Assert.That(Cam.GetCurrentLatLong().y, Is.LessThan(135f));
 
 		float zoom = Cam.GetCurrentZoom();
-		Run("touch down 1 480 384", "touch down 2 544 384", "touch move 1 450 384", "touch move 2 574 384", "frames 60");
-		Assert.That(Cam.GetCurrentZoom(), Is.LessThan(zoom - 0.2f));
+		Run("touch down 1 480 384", "touch down 2 544 384", "touch move 2 560 384", "frames 60");
+		zoom = Cam.GetCurrentZoom();
+		Assert.That(zoom, Is.EqualTo(0.25f).Within(0.01f));
+		// A new finger with the one left down starts a new pinch from the current zoom.
+		Run("touch up 2 560 384", "frames 5", "touch down 3 560 384", "frames 60");
+		Assert.That(Cam.GetCurrentZoom(), Is.EqualTo(zoom).Within(0.01f));
 
-		Run("touch up 1 450 384", "touch up 2 574 384", "hold UpArrow", "release UpArrow", "frames 30");
+		Run("touch up 1 480 384", "touch up 3 560 384", "hold UpArrow", "release UpArrow", "frames 30");
 		Assert.That(Cam.GetDestinationLatLong().x, Is.EqualTo(-24f).Within(0.01f));
 	}
 
@@ -169,6 +174,7 @@ public class IBarTests : PlayerTest
 		Kiosk();
 		Tap(113, 650);
 		Assert.That(GameObject.Find("Tokyo HQ"), Is.Null);
+		Assert.That(Named("Button HQ").renderer.material.color, Is.EqualTo(Color.grey));
 		Assert.That(Find<IBar_ContentCreator>().GetGameObjectsForNodeType(IBar_Data_Node.IBar_NodeType.ElteraHQ).All(n => !n.activeSelf));
 
 		Tap(113, 517);
@@ -200,6 +206,7 @@ public class IBarTests : PlayerTest
 
 		Vector3 logo = GameObject.Find("Logo").transform.position;
 		Assert.That(Find<IBar_UIContentPlacer>().UICam.WorldToScreenPoint(logo).x, Is.GreaterThan(900f));
+		Assert.That(logo.z, Is.EqualTo(10f).Within(0.01f));
 	}
 
 	[Test]
@@ -223,14 +230,14 @@ public class IBarTests : PlayerTest
 	{
 		Start("Empty");
 		Run("add Earth SphereCollider radius=0.5", "add Sydney_HQ SphereCollider radius=0.6", "add SoundTemplate Sound _SoundName=",
-			"add Sounds SoundManager _SoundObject=@SoundTemplate", "add Cam Camera", "add Writer TextMesh", "add Writer MeshRenderer", "add Writer TypeWriter",
+			"add Sounds SoundManager _SoundObject=@SoundTemplate", "add Cam Camera", "add Writer TextMesh", "add Writer MeshRenderer", "add Writer TypeWriter isRandomNumberChanger=true _RefreshSpeed=1",
 			"add Globe TECIBarGUI earth=@Earth mainAppCamera=@Cam typeWriter=@Writer ibarInterfaceElements=@Writer",
 			"add Globe FingerGestures", "add Globe IbarIdleController idleTimerMax=5", "frames 2", "drag 500 400 600 400 5");
 		Transform cam = GameObject.Find("Cam").transform;
 		Assert.That(cam.position.x, Is.EqualTo(1.5f * Mathf.Sin(20 * Mathf.Deg2Rad)).Within(0.01f));
 
 		Run("click 512 384", "wait 2");
-		Assert.That(GameObject.Find("Writer").GetComponent<TextMesh>().text, Is.EqualTo("Sydney_HQ"));
+		Assert.That(GameObject.Find("Writer").GetComponent<TextMesh>().text, Does.Match("^Sydney_HQ[A-Z]([0-9][A-Z]{2}){3}[0-9][A-Z]$"));
 
 		Vector3 before = cam.position;
 		Run("wait 6");

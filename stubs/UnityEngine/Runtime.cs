@@ -214,7 +214,8 @@ namespace UnityEngine
 			return new Vector3((l.x / (z * t * aspect) + 1f) / 2f, (l.y / (z * t) + 1f) / 2f, l.z);
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 v) { return ViewportPointToRay(v).GetPoint(v.z); }
+		/// <summary>z is the distance in front of the camera along its forward axis, as in Unity.</summary>
+		public Vector3 ViewportToWorldPoint(Vector3 v) { Ray ray = ViewportPointToRay(v); return ray.GetPoint(v.z / Vector3.Dot(ray.direction, transform.forward)); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { Rect r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 	}
