@@ -162,6 +162,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
     {
         ARVideoMaterial.color = new Color(0, 0, 0, 0);
         SkipRenderer.enabled = false;
+        isActive = false;
         if (VideoManager != null)
         {
             VideoManager.PauseRequest();

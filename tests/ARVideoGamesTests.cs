@@ -78,10 +78,10 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(Named("DavidVideo").renderer.enabled, Is.False);
 	}
 
-	/// <summary>From the app's start, with the Clever Australians row and its file on the CMS replacement, to its marker found.</summary>
+	/// <summary>From the app's start, with the Clever Australians row and its file from the CMS replacement's shipped data, to its marker found.</summary>
 	void FindCleverAustralians()
 	{
-		string cms = StartCms(("videos", "[{\"id\": 1, \"venue_id\": 1, \"identifier\": \"CleverAustralians\", \"category\": \"CleverAustralians\", \"enabled\": true, \"format\": \"mp4\", \"startson\": \"2026-01-10 09:00:00\", \"video_url\": \"{cms}cleveraustralians.mp4\", \"changed_at\": \"2026-02-01T10:00:00Z\"}]"));
+		string cms = StartCms();
 		Start("SyncScene", "--cms", cms);
 		RunUntil(() => Application.loadedLevelName == "Main");
 		Run("load AR_QualaRen", "frames 2", "found CleverAustralians", "wait 1");

@@ -10,11 +10,10 @@ public class ValmevexTests : PlayerTest
 
 	static ValmevexAvatarManager.AvatarBehaviourType State { get { return Object.FindObjectOfType<ValmevexAvatarManager>().GetCurrentState(); } }
 
-	/// <summary>The app from its start (synced from the CMS, whose rows point at its own files) to the presenter with its marker away.</summary>
+	/// <summary>The app from its start (synced from the CMS replacement, whose shipped rows point at its own files) to the presenter with its marker away.</summary>
 	void StartAtThePresenter()
 	{
-		string rows = "[" + string.Join(",", Videos.Select((v, i) => "{\"id\": " + (200 + i) + ", \"venue_id\": 1, \"identifier\": \"" + v + "\", \"category\": \"Valmevex\", \"description\": \"\", \"duration\": \"0:03\", \"startson\": \"2026-01-10 09:00:00\", \"format\": \"mp4\", \"enabled\": true, \"video_url\": \"{cms}valmevex_" + v + ".mp4\", \"changed_at\": \"2026-02-01T00:00:00Z\"}")) + "]";
-		cms = StartCms(("videos", rows));
+		cms = StartCms();
 		Start("SyncScene", "--cms", cms);
 		RunUntil(() => Application.loadedLevelName == "Main");
 		Run("load AR_Valmevex");
@@ -57,6 +56,10 @@ public class ValmevexTests : PlayerTest
 		Run("click 712 584");
 		Assert.That(Lines, Has.Member("audio played: Button3 on Button3"));
 		Assert.That(State, Is.EqualTo(ValmevexAvatarManager.AvatarBehaviourType.Idle));
+
+		Run("click 312 251", "wait 1", "click 712 584");
+		Assert.That(State, Is.EqualTo(ValmevexAvatarManager.AvatarBehaviourType.InteractiveExperience), "the Skip spot answers only while a segment plays");
+		Assert.That(Lines.Count(l => l == "audio played: Button3 on Button3"), Is.EqualTo(1));
 	}
 
 	[Test]
