@@ -228,6 +228,7 @@ public class TECARGameModuleManager : MonoBehaviour
 					OnGameDestroyed(CurrentARGAme.gameMarker);
 				}
 				CurrentARGAme.End();
+				CurrentARGAme.gameObject.SetActive(false);
 			}
 			
 			// the current game will be set to what the previou s was

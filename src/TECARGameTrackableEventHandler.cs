@@ -64,9 +64,9 @@ public class TECARGameTrackableEventHandler : MonoBehaviour,
 			OnTrackingFoundEx(mTrackableBehaviour.TrackableName);
 		}
 		
-		foreach (Transform transform in GetComponentsInChildren<Transform>(true))
+		foreach (Transform transform in mDisabledTransforms)
 		{
-			if(mDisabledTransforms.Contains(transform))
+			if(transform != null)
 			{
 				transform.active = true;
 			}

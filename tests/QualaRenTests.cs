@@ -138,11 +138,12 @@ public class QualaRenTests : PlayerTest
 	}
 
 	[Test]
-	public void LosingAnOldMarkerLeavesTheGameInViewRunning()
+	public void ANewMarkersGameRunsAndLosingTheOldMarkerLeavesItRunning()
 	{
 		Start("AR_QualaRen");
 		Run("frames 2", "found Basketball", "frames 2", "found Pirate", "frames 2", "lost Basketball", "frames 1");
 		Assert.That(TECARGameModuleManager.Instance.CurrentARGAme.isActive, Is.True);
+		Assert.That(Time.timeScale, Is.EqualTo(1f), "the replaced game's pause ends with it");
 		Assert.That(ScreenLines(), Has.None.EndsWith("\"FindTheMarker\""));
 	}
 }
