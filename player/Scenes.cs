@@ -39,19 +39,18 @@ public static partial class Scenes
 		{ "urls", "URLRecord" }, { "articles", "ZALDEFENArticleRecord" },
 	};
 
-	/// <summary>Builds a scene of the table, or one whose builder method carries [Scene(name)].</summary>
-	public static bool Build(string name)
+	/// <summary>The builder of a scene of the table, or of one whose builder method carries [Scene(name)]; null for any other name.</summary>
+	public static Action Build(string name)
 	{
 		Action build;
 		if (!table.TryGetValue(name, out build))
 		{
 			System.Reflection.MethodInfo method = typeof(Scenes).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
 				.FirstOrDefault(m => m.GetCustomAttributes(typeof(SceneAttribute), false).Any(a => ((SceneAttribute)a).Name == name));
-			if (method == null) return false;
+			if (method == null) return null;
 			build = () => method.Invoke(null, null);
 		}
-		build();
-		return true;
+		return build;
 	}
 
 	static GameObject MainCamera()

@@ -175,7 +175,7 @@ public class MapSceneManager : MonoBehaviour, IMenuActionReceiver
 			NavigationMenuBehaviour nmb = FindObjectOfType ( typeof ( NavigationMenuBehaviour ) ) as NavigationMenuBehaviour;
 			if ( nmb != null )
 			{
-				nmb.HideTab ( tabNumber + 1, true );
+				nmb.HideTab ( 2, true );
 			}
 
 			threeSixtyStarted = true;

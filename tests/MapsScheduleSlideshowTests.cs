@@ -53,6 +53,16 @@ public class MapsScheduleSlideshowTests : PlayerTest
 	}
 
 	[Test]
+	public void LeavingARoomByItsOwnTabTakesTheTabAway()
+	{
+		StartAtTheSydneyMap();
+		Click(Named("Lounge").GetComponentInChildren<Collider>().transform.position);
+		Run("wait 1", "click 264 730", "wait 2");
+		Assert.That(UnityEngine.Object.FindObjectOfType<GyroControllerBehaviour>(), Is.Null);
+		Assert.That(ScreenLines(), Has.None.EndsWith("\"360: Lounge\""));
+	}
+
+	[Test]
 	public void DraggingPansTheMapWithinItsCaps()
 	{
 		StartAtTheSydneyMap();

@@ -100,6 +100,11 @@ public class MenuTests : PlayerTest
 		Assert.That(Menu.state, Is.InstanceOf<CubeBehaviour.ThreeSixtyState>());
 		RunUntil(() => Object.FindObjectOfType<GyroControllerBehaviour>() != null, 3);
 		Assert.That(Object.FindObjectOfType<GyroControllerBehaviour>().transform.Find("360sphere").renderer.material.mainTexture.width, Is.EqualTo(8));
+
+		ClickWidget("\"360\"");
+		RunUntil(() => Menu.state is CubeBehaviour.MenuState);
+		OpenItem("ZALDEFENFeature|2");
+		Assert.That(ScreenLines(), Has.Some.EndsWith("\"ARTICLE\"").And.None.EndsWith("\"360\""));
 	}
 
 	[Test]
@@ -118,6 +123,15 @@ public class MenuTests : PlayerTest
 		OpenItem("ZALDEFENArticleRecord|987654321");
 		Assert.That(ScreenLines(), Has.Some.EndsWith("\"Make a booking\"").Or.Some.EndsWith("\"BOOKINGS\""));
 		Assert.That(ScreenLines(), Has.Some.Contains("please contact your eltera account executive"));
+	}
+
+	[Test]
+	public void AnAppWhoseSceneTheBuildLacksIsLeftOffTheWall()
+	{
+		StartAtTheRing("--cms", StartCms(("apps", "[{\"id\": 101, \"title\": \"No Such\", \"scene_name\": \"NoSuchScene\", \"can_run_on_low_end_device\": true, \"changed_at\": \"2026-01-05T10:00:00Z\"}]")));
+		OpenCategory("APPS|5");
+		Assert.That(Named("ZALDEFENApp|1"), Is.Not.Null);
+		Assert.That(Named("ZALDEFENApp|101"), Is.Null);
 	}
 
 	[Test]

@@ -119,6 +119,15 @@ public class SyncTests : PlayerTest
 	}
 
 	[Test]
+	public void OnAnIPhoneTheIntroVideoGivesWayToMainWhenTheAppComesBackFromTheBackground()
+	{
+		Start("SyncScene", "--cms", Unreachable, "--platform", "IPhonePlayer");
+		RunUntil(() => Lines.Contains("SyncSceneManager.FinishLogic: False False"));
+		Run("pause on", "pause off", "frames 2");
+		Assert.That(Lines, Has.Member("scene loaded: Main"));
+	}
+
+	[Test]
 	public void OverlayShowsTheLastStatusAndItsButtonStartsASync()
 	{
 		Start("SyncScene", "--cms", StartCms());

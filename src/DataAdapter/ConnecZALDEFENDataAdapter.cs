@@ -259,7 +259,7 @@ namespace DataAdapter
 							}
 						}
 					}
-					else if(item.GetItemDataType() == ItemType.Scene){
+					else if(item.GetItemDataType() == ItemType.Scene || item.GetItemDataType() == ItemType.Application){
 						iSceneData relevantScene = GetSceneDataForItem(item.GetItemId());
 
 						if(CurrentBuildAndDeviceCanHandleScene(relevantScene) == false) {

@@ -1409,7 +1409,7 @@ namespace Interface
 			public override void GoBack(int tabNumber)
 			{
 				m_parent.SoundManger.PlayEffect(ResourceManager.Resources.Sounds.Select);  
-				m_parent.NavigationMenu.HideTab(tabNumber + 1, true);
+				m_parent.NavigationMenu.HideTab(2, true);
 				m_goBack = true;
 				m_startAlpha = 0.0f;
 				m_endAlpha = 1.0f;

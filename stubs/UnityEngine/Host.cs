@@ -35,8 +35,8 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static string pendingLevel; static AsyncOperation pendingOperation;
 
-		/// <summary>Builds the named scene's objects; returns false when the scene table lacks it.</summary>
-		public static Func<string, bool> SceneBuilder = name => false;
+		/// <summary>The builder of the named scene's objects; null when the scene table lacks it.</summary>
+		public static Func<string, Action> SceneBuilder = name => null;
 		/// <summary>Where every printed line goes.</summary>
 		public static Action<string> Output = Console.WriteLine;
 		public static float FrameStep = 1f / 30f;
@@ -226,6 +226,11 @@ namespace UnityEngine
 				}
 			return any;
 		}
+		/// <summary>Sends an application message (OnApplicationPause, OnApplicationQuit) to every active behaviour, as Update is.</summary>
+		public static void SendAll(string name, object arg)
+		{
+			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb) && Invoke(mb, name, arg, true) is IEnumerator e) StartCoroutine(mb, e);
+		}
 
 		// -- lifecycle ----------------------------------------------------------------------
 		static List<Component> building;
@@ -386,19 +391,24 @@ namespace UnityEngine
 			pendingLevel = name;
 			return pendingOperation = new AsyncOperation();
 		}
-		/// <summary>Replaces the scene: every object not kept on load goes, then the host builds the named scene.</summary>
+		/// <summary>Replaces the scene: every object not kept on load goes, then the host builds the named scene;
+		/// a scene the table lacks is logged as an error and the current scene stays.</summary>
 		public static bool LoadNow(string name)
 		{
-			foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
-			pendingDestroy.RemoveAll(d => d.obj == null);
-			Application.loadedLevelName = name;
-			Application.loadedLevel = Array.IndexOf(Application.Levels, name);
-			Time.levelLoadTime = Time.time;
-			bool built = false;
-			Build(() => built = SceneBuilder(name));
-			Print(built ? "scene loaded: " + name : "scene not in the scene table: " + name);
+			Action build = SceneBuilder(name);
+			if (build == null) Debug.LogError("scene not in the scene table: " + name);
+			else
+			{
+				foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
+				pendingDestroy.RemoveAll(d => d.obj == null);
+				Application.loadedLevelName = name;
+				Application.loadedLevel = Array.IndexOf(Application.Levels, name);
+				Time.levelLoadTime = Time.time;
+				Build(build);
+				Print("scene loaded: " + name);
+			}
 			if (pendingOperation != null) { pendingOperation.done = true; pendingOperation = null; }
-			return built;
+			return build != null;
 		}
 		/// <summary>Ends the run: every object is destroyed and the engine's state cleared.</summary>
 		public static void Reset()
