@@ -55,7 +55,7 @@ public static class Player
 		Func<int, float> f = i => float.Parse(w[i], CultureInfo.InvariantCulture);
 		switch (w[0])
 		{
-			case "quit": Host.SendAll("OnApplicationQuit", null); return false;
+			case "quit": return false;
 			case "pause": Host.SendAll("OnApplicationPause", w[1] == "on"); break;
 			case "frames": Frames(int.Parse(w[1])); break;
 			case "wait": Frames(Mathf.CeilToInt(f(1) / Host.FrameStep)); break;
@@ -168,6 +168,5 @@ public static class Player
 		Start(args);
 		string line;
 		while ((line = Console.ReadLine()) != null && Command(line)) { }
-		if (line == null) Host.SendAll("OnApplicationQuit", null);
 	}
 }

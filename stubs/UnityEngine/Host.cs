@@ -226,7 +226,7 @@ namespace UnityEngine
 				}
 			return any;
 		}
-		/// <summary>Sends an application message (OnApplicationPause, OnApplicationQuit) to every active behaviour, as Update is.</summary>
+		/// <summary>Sends an application message (OnApplicationPause) to every active behaviour, as Update is.</summary>
 		public static void SendAll(string name, object arg)
 		{
 			foreach (MonoBehaviour mb in Behaviours()) if (Runs(mb) && Invoke(mb, name, arg, true) is IEnumerator e) StartCoroutine(mb, e);
