@@ -21,7 +21,8 @@ public class BasketballBall : MonoBehaviour
 			Timer+= 1.0f*Time.deltaTime;
 			if(Timer > TimeToDie)
 			{
-				(FindObjectOfType(typeof(ZALDEFENBasketball_App)) as ZALDEFENBasketball_App).NewBall();
+				ZALDEFENBasketball_App app = FindObjectOfType(typeof(ZALDEFENBasketball_App)) as ZALDEFENBasketball_App;
+				app.NewBall();
 				Destroy(this.gameObject);
 			}
 		}

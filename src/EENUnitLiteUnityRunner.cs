@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using NUnit.Framework;
 using NUnit.Framework.Internal;
@@ -19,11 +18,23 @@ public class EENUnitLiteUnityRunner
 	{
 		if (fixtures == null || fixtures.Length == 0)
 		{
-			fixtures = (assembly ?? typeof(EENUnitLiteUnityRunner).Assembly).GetTypes()
-				.Where(t => !t.IsAbstract && Methods(t, typeof(TestAttribute)).Any()).ToArray();
+			if (assembly == null)
+			{
+				assembly = typeof(EENUnitLiteUnityRunner).Assembly;
+			}
+			List<Type> found = new List<Type>();
+			foreach (Type t in assembly.GetTypes())
+			{
+				if (!t.IsAbstract && Methods(t, typeof(TestAttribute)).Count > 0)
+				{
+					found.Add(t);
+				}
+			}
+			fixtures = found.ToArray();
 		}
 
-		int passed = 0, failed = 0;
+		int passed = 0;
+		int failed = 0;
 		foreach (Type fixture in fixtures)
 		{
 			object instance = Activator.CreateInstance(fixture);
@@ -37,26 +48,57 @@ public class EENUnitLiteUnityRunner
 						RunAll(instance, Methods(fixture, typeof(SetUpAttribute)));
 						test.Invoke(instance, null);
 					}
-					catch (TargetInvocationException e) { error = e.InnerException.Message.Trim(); }
-					try { RunAll(instance, Methods(fixture, typeof(TearDownAttribute))); }
-					catch (TargetInvocationException e) { error = error ?? e.InnerException.Message.Trim(); }
+					catch (TargetInvocationException e)
+					{
+						error = e.InnerException.Message.Trim();
+					}
+					try
+					{
+						RunAll(instance, Methods(fixture, typeof(TearDownAttribute)));
+					}
+					catch (TargetInvocationException e)
+					{
+						if (error == null)
+						{
+							error = e.InnerException.Message.Trim();
+						}
+					}
 				}
 
-				if (error == null) { passed++; Debug.Log(fixture.Name + "." + test.Name + ": Passed"); }
-				else { failed++; Debug.LogError(fixture.Name + "." + test.Name + ": Failed: " + error); }
+				if (error == null)
+				{
+					passed++;
+					Debug.Log(fixture.Name + "." + test.Name + ": Passed");
+				}
+				else
+				{
+					failed++;
+					Debug.LogError(fixture.Name + "." + test.Name + ": Failed: " + error);
+				}
 			}
 		}
 		Debug.Log(string.Format("{0} passed, {1} failed", passed, failed));
 	}
 
-	static IEnumerable<MethodInfo> Methods(Type fixture, Type attribute)
+	static List<MethodInfo> Methods(Type fixture, Type attribute)
 	{
-		return fixture.GetMethods(BindingFlags.Instance | BindingFlags.Public)
-			.Where(m => m.IsDefined(attribute, true)).OrderBy(m => m.Name, StringComparer.Ordinal);
+		List<MethodInfo> methods = new List<MethodInfo>();
+		foreach (MethodInfo m in fixture.GetMethods(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (m.IsDefined(attribute, true))
+			{
+				methods.Add(m);
+			}
+		}
+		methods.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+		return methods;
 	}
 
-	static void RunAll(object instance, IEnumerable<MethodInfo> methods)
+	static void RunAll(object instance, List<MethodInfo> methods)
 	{
-		foreach (MethodInfo m in methods) m.Invoke(instance, null);
+		foreach (MethodInfo m in methods)
+		{
+			m.Invoke(instance, null);
+		}
 	}
 }

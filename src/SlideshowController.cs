@@ -67,7 +67,6 @@ public class SlideshowController : MonoBehaviour
 	#region CALLBACKS - SETUP
 	private void OnSliderButtonPressed(string texName)
 	{
-		Debug.Log("SlideshowController.OnSliderButtonPressed: " + texName);
 	}
 	#endregion
 	

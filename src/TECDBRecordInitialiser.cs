@@ -12,7 +12,7 @@ public class TECDBRecordInitialiser : EEDBRecordInitialiserInterface
 	protected override void InitLogic()
 	{
 		SimpleSQL.SimpleSQLManager simpleSQLMan = 
-			Object.FindObjectOfType(typeof(SimpleSQL.SimpleSQLManager)) as SimpleSQL.SimpleSQLManager;
+			UnityEngine.Object.FindObjectOfType(typeof(SimpleSQL.SimpleSQLManager)) as SimpleSQL.SimpleSQLManager;
 		
 		EESimpleSQLDBInterface dbMan = new EESimpleSQLDBInterface(simpleSQLMan);
 

@@ -70,7 +70,10 @@ public class VideoAnimMatcher_ZALDEFENEdit : MonoBehaviour
     {
         Debug.Log( "VideoAnimMatcher.OnEnable: OnVideoStarted: " );
 
-        if( !IsOneShot || OneShotAllowedToPlayAnimation ) PlayAnimation();
+        if( !IsOneShot || OneShotAllowedToPlayAnimation )
+        {
+            PlayAnimation();
+        }
     }
 
     void PlayAnimation()

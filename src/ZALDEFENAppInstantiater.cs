@@ -39,7 +39,10 @@ public GameObject refToInstantiatedGame;
 			refToInstantiatedGame.transform.parent = transform;
 			TECARGame tarGame = refToInstantiatedGame.GetComponent<TECARGame>();
 			TECARGameModuleManager.Instance.FindNewGames();
-			if(tarGame != null) TECARGameModuleManager.Instance.InitialiseGame(tarGame);
+			if(tarGame != null)
+			{
+				TECARGameModuleManager.Instance.InitialiseGame(tarGame);
+			}
 		}
 	}
 	

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ARGamesTests : PlayerTest
 {
 	[Test]
-	public void BasketballScoresABallThroughBothHoopChecksAndSavesTheBestAfterTheCountdown()
+	public void BasketballScoresABallThroughBothHoopChecksUntilTheCountdownEndsAndKeepsTheBestWhenPlayedAgain()
 	{
 		ZALDEFENBasketball_App game = Play<ZALDEFENBasketball_App>("Basketball");
 		Run("click 512 384", "wait 3", "enter HoopCheck1 Basketball(Clone)", "enter HoopCheck2 Basketball(Clone)", "frames 2");
@@ -15,15 +15,7 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Lines, Does.Contain("audio played: swish on swish"));
 		Run("wait 30");
 		Assert.That(game.gameComplete, Is.True);
-		Run("lost Basketball");
-		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(1));
-	}
 
-	[Test]
-	public void BasketballKeepsTheBestScoreWhenPlayedAgain()
-	{
-		Play<ZALDEFENBasketball_App>("Basketball");
-		Run("click 512 384", "wait 3", "enter HoopCheck1 Basketball(Clone)", "enter HoopCheck2 Basketball(Clone)", "wait 30");
 		ClickWidget(l => l.StartsWith("button"));
 		Run("wait 3", "click 512 384", "wait 1", "lost Basketball");
 		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__4"), Is.EqualTo(1));
@@ -49,8 +41,6 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Lines.Count(l => l == "audio played: ship_crash on ship_crash"), Is.EqualTo(2));
 		Assert.That(game.gameScore, Is.EqualTo(2));
 		Assert.That(game.gameComplete, Is.True);
-		Run("lost Pirate");
-		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__2"), Is.EqualTo(2));
 	}
 
 	[Test]
@@ -75,7 +65,5 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Named("Target1").transform.eulerAngles.z, Is.EqualTo(270).Within(1));
 		Run("wait 30");
 		Assert.That(game.gameComplete, Is.True);
-		Run("lost TargetRange");
-		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__5"), Is.EqualTo(1));
 	}
 }

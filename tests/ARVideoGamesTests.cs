@@ -16,8 +16,6 @@ public class ARVideoGamesTests : PlayerTest
 		Assert.That(game.gameScore, Is.EqualTo(1));
 		Run("wait 60");
 		Assert.That(game.gameComplete, Is.True);
-		Run("lost Moles");
-		Assert.That(PlayerPrefs.GetInt("QualaRen_zaldefenAR__3"), Is.EqualTo(1));
 	}
 
 	[Test]

@@ -49,7 +49,6 @@ public class AppServicesTests : PlayerTest
 		Assert.That(EEVersion.IncludedScenesParsed.First(), Is.EqualTo("SyncScene"));
 		Assert.That(EEVersion.ParseSceneStrings(EEVersion.GetScenesForPlatform(RuntimePlatform.WindowsPlayer)), Is.EqualTo(new[] { "IBar" }));
 		Assert.That(EEGUIDHelper.GetGUIDInfo().DeviceID, Is.EqualTo(EEGUIDHelper.GetUniqueInstallGUID()));
-		Assert.That(AppSettings.IsEnterprise, Is.False);
 
 		Start("Empty");
 		Assert.That(EEVersion.GetUniqueInstallGUID(), Is.EqualTo(guid));

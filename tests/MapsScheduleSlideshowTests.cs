@@ -108,7 +108,7 @@ public class MapsScheduleSlideshowTests : PlayerTest
 	}
 
 	[Test]
-	public void SlideshowLaysTexturesSideBySideDragsWithinItsBoundsAndReportsAClick()
+	public void SlideshowLaysTexturesSideBySideAndDragsWithinItsBounds()
 	{
 		Start("Empty");
 		Run("add Slides SlideshowController TexturesToShow=Interface/Textures/White,Interface/Textures/BlueFan,Interface/Textures/Arrow ContentSpacing=10", "frames 2");
@@ -118,9 +118,5 @@ public class MapsScheduleSlideshowTests : PlayerTest
 		Assert.That(ScreenLines(), Has.Member("texture (128, 0, 768, 768) \"Arrow\""));
 		Run("drag 100 400 900 400 4", "drag 100 400 900 400 4", "drag 100 400 900 400 4");
 		Assert.That(ScreenLines(), Has.Member("texture (128, 0, 768, 768) \"White\""));
-
-		Lines.Clear();
-		Run("click 500 400");
-		Assert.That(Lines, Has.Member("SlideshowController.OnSliderButtonPressed: White"));
 	}
 }

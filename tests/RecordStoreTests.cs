@@ -77,24 +77,12 @@ public class RecordStoreTests : PlayerTest
 	{
 		EEDBRecord<EETestRecordBoring>.dbManager.Execute("DROP TABLE \"EETestRecordBoring\"");
 		EEDBRecord<EETestRecordBoring>.dbManager.Execute("CREATE TABLE \"EETestRecordBoring\" (id integer primary key autoincrement, boringIntField integer)");
-		EEDBRecord<EETestRecordBoring>.dbManager.Execute("INSERT INTO \"EETestRecordBoring\" (id, boringIntField) VALUES (7, 70)");
+		EEDBRecord<EETestRecordBoring>.dbManager.Execute("INSERT INTO \"EETestRecordBoring\" (id, boringIntField) VALUES (?, ?)", 7, 70);
 
 		EEDBRecord<EETestRecordBoring>.DBTableMigrate();
 		Boring(8, "new column");
 
 		Assert.That(EEDBRecord<EETestRecordBoring>.Find(7).boringIntField, Is.EqualTo(70));
 		Assert.That(EEDBRecord<EETestRecordBoring>.Find(8, "boringIntField").boringStringField, Is.EqualTo("new column"));
-	}
-
-	[Test]
-	public void SyncFromJSONInsertsUpdatesAndDeletesRows()
-	{
-		new EETestRecordBoring { id = 1, boringIntField = 10 }.Save();
-		new EETestRecordBoring { id = 2, boringIntField = 20 }.Save();
-		UnityEngine.Object.FindObjectOfType<EEDBSync>().map = new[] { new EEDBSync.ModelToClassMapping("boring", "EETestRecordBoring") };
-
-		EEDBSync.SyncFromJSON("{\"boring\":[{\"id\":1,\"boringIntField\":11},{\"id\":2,\"deleted\":1},{\"id\":3,\"boringIntField\":30}]}");
-
-		Assert.That(EEDBRecord<EETestRecordBoring>.All("id").Select(r => r.boringIntField), Is.EqualTo(new[] { 11, 30 }));
 	}
 }

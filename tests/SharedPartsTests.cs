@@ -28,7 +28,7 @@ public class SharedPartsTests : PlayerTest
 	public void SecretGestureInMainStaysOffOutsideEnterpriseBuilds()
 	{
 		Start("Main", "--cms", Unreachable);
-		Run("frames 2", "touch down 0 20 300", "touch down 1 1000 700", "touch down 2 990 690", "frames 2");
+		Run("frames 2", "touch down 0 20 748", "touch down 1 1000 100", "touch down 2 900 50", "frames 2");
 		Assert.That(AppSettings.IsPreviewEnabled, Is.False);
 		Assert.That(PlayerPrefs.GetInt("previewEnabled"), Is.EqualTo(0));
 	}

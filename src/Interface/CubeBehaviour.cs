@@ -173,7 +173,7 @@ namespace Interface
 				float forcedRadius = ForcedRadiusSize;
 				float gameObjectScale = tempCubeInstance.transform.localScale.x;	//scale of the ui item cube
 				float scaleToBaseSizeProportion = gameObjectScale / cubeEdgeSize;	//how much bigger is ui item cube from base cube
-				float radiusAccountingForScaling = forcedRadius * (Mathf.Sin(Mathf.Min(fragmentAngle, Mathf.PI * 0.5f)) / 1.5f); //figure out proper radius accounting for scale (one or two cubes are sized as four)
+				float radiusAccountingForScaling = forcedRadius * (Mathf.Sin(fragmentAngle >= Mathf.PI ? Mathf.PI * 0.5f : fragmentAngle) / 1.5f); //figure out proper radius accounting for scale (one or two cubes, whose angle's sine is 0, take the sine of four)
 				float itemCubeScale = scaleToBaseSizeProportion * radiusAccountingForScaling; //calc the new scale we need
 
 				//check if we should use the minimum specs for our jankiness
@@ -1162,7 +1162,10 @@ namespace Interface
 
 			protected override void TouchTap (Vector3 touchPosition, GameObject tappedGameObject)
 			{
-				if(tappedGameObject == null) return;
+				if(tappedGameObject == null)
+				{
+					return;
+				}
 				if(tappedGameObject == m_moreCubeGameObject)
 				{
 					m_parent.state = new FoldState(m_parent, FoldState.PageIndex + 1);
