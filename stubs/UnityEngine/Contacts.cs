@@ -52,18 +52,16 @@ namespace UnityEngine
 	public partial class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3f, maxEnergy = 3f;
+		public float maxSize = 0.1f, minEnergy = 3f, maxEnergy = 3f;
 		public int particleCount { get; private set; }
 		public void Emit() { particleCount++; }
 		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public partial class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1f;
 		public int fontSize;
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 		internal bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	/// <summary>The engine side that the host program drives: not part of Unity's API.</summary>
@@ -353,7 +352,6 @@ namespace UnityEngine
 		}
 		internal static void AddInvoke(MonoBehaviour who, string method, float delay, float repeat) { invokes.Add((who, method, Time.time + delay, repeat)); }
 		internal static void CancelInvoke(MonoBehaviour who, string method) { invokes.RemoveAll(i => i.who == who && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour who, string method) { return invokes.Any(i => i.who == who && i.method == method); }
 		static void RunInvokes()
 		{
 			foreach (var i in invokes.ToList())

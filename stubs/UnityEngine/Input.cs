@@ -27,7 +27,6 @@ namespace UnityEngine
 		public bool enabled;
 		public Quaternion attitude = Quaternion.identity;
 		public Vector3 gravity = new Vector3(0, -1, 0), rotationRate, userAcceleration;
-		public float updateInterval = 1f / 60f;
 	}
 	public partial class Compass
 	{
@@ -47,7 +46,6 @@ namespace UnityEngine
 		internal static Vector3 mouseDownPosition;
 		public static readonly Gyroscope gyro = new Gyroscope();
 		public static readonly Compass compass = new Compass();
-		public static bool multiTouchEnabled = true;
 		static bool MouseIsTouch { get { return !Application.isEditor && Mobile; } }
 
 		/// <summary>Host: mouse button 0 goes down (or up) at the start of the next frame.</summary>
@@ -123,12 +121,10 @@ namespace UnityEngine
 				return new[] { new Touch { fingerId = 0, tapCount = 1, position = mousePosition, phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : TouchPhase.Moved } };
 			}
 		}
-		public static Touch GetTouch(int index) { return frameTouches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key) && !keysUp.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool anyKeyDown { get { return keysDown.Count > 0 || down; } }
-		public static bool anyKey { get { return keysHeld.Count > 0 || held; } }
 		public static float GetAxis(string axisName) { return 0f; }
 	}
 

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public void Stop() { if (isPlaying) Host.Print("audio stopped: " + clip.name + " on " + name); startedAt = -1f; }
 		public void Pause() { if (isPlaying) Host.Print("audio paused: " + clip.name + " on " + name); startedAt = -1f; }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { if (oneShot != null) Host.Print("audio played: " + oneShot.name + " on " + name); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { if (clip != null) Host.Print("audio played: " + clip.name + " at " + position); }
 	}
 
 	public partial class AudioListener : Behaviour
@@ -82,7 +81,6 @@ namespace UnityEngine
 		}
 		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public partial class MeshRenderer : Renderer { }
 	public partial class SkinnedMeshRenderer : Renderer { }

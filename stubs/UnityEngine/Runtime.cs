@@ -13,7 +13,6 @@ namespace UnityEngine
 
 	public static partial class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Host.Print(Convert.ToString(message, CultureInfo.InvariantCulture)); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Host.Print("WARNING: " + message); }
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		internal static void Advance(float step)
@@ -54,7 +52,6 @@ namespace UnityEngine
 		public static string[] Levels = new string[0];
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
-		public static int levelCount { get { return Levels.Length; } }
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static void LoadLevel(int index) { LoadLevel(Levels[index]); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLevel(name); }
@@ -100,9 +97,7 @@ namespace UnityEngine
 	public static partial class SystemInfo
 	{
 		public static string deviceModel { get { return "Player"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "player-device"; } }
 		public static int systemMemorySize { get { return 2048; } }
 		public static int processorCount { get { return 2; } }
 		public static string processorType { get { return "player CPU"; } }
@@ -125,7 +120,6 @@ namespace UnityEngine
 	public partial struct WebCamDevice
 	{
 		public string name { get; internal set; }
-		public bool isFrontFacing { get; internal set; }
 	}
 	public partial class WebCamTexture : Texture
 	{
@@ -194,7 +188,6 @@ namespace UnityEngine
 		public float aspect { get { Rect r = pixelRect; return r.height > 0 ? r.width / r.height : 1f; } }
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
 		public static Camera mainCamera { get { return main; } }
-		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
 		public void Render() { }
 
 		public Ray ViewportPointToRay(Vector3 v)
@@ -217,7 +210,6 @@ namespace UnityEngine
 		/// <summary>z is the distance in front of the camera along its forward axis, as in Unity.</summary>
 		public Vector3 ViewportToWorldPoint(Vector3 v) { Ray ray = ViewportPointToRay(v); return ray.GetPoint(v.z / Vector3.Dot(ray.direction, transform.forward)); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { Rect r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 	}
 
 	public static partial class GL
@@ -228,7 +220,6 @@ namespace UnityEngine
 	public partial class ParticleSystem : Component
 	{
 		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, emissionRate = 10f, duration = 5f;
-		public Color startColor = Color.white;
 		public bool loop = true, enableEmission = true, playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren = true) { isPlaying = true; }

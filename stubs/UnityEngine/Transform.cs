@@ -37,7 +37,6 @@ namespace UnityEngine
 		internal void SetParentQuiet(Transform newParent) { parentField = newParent; newParent.children.Add(this); }
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public Transform Find(string path)
 		{
@@ -50,8 +49,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform other) { return this == other || (parentField != null && parentField.IsChildOf(other)); }
-		public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
 
 		internal IEnumerable<Transform> Tree()
 		{

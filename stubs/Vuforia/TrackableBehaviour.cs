@@ -19,9 +19,7 @@ public abstract partial class TrackableBehaviour : MonoBehaviour
 	readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
 	public string TrackableName { get { return mTrackableName; } }
-	public Status CurrentStatus { get { return status; } }
 	public void RegisterTrackableEventHandler(ITrackableEventHandler handler) { if (!handlers.Contains(handler)) handlers.Add(handler); }
-	public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler) { return handlers.Remove(handler); }
 
 	/// <summary>The tracker's report of a new status: every registered handler hears it.</summary>
 	public void OnTrackerUpdate(Status newStatus)
