@@ -344,11 +344,9 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToList())
 				if (!co.done && coroutines.Contains(co) && Ready(co, endOfFrame)) Step(co);
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, object which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList())
-				if (which == null || which == co || which == co.routine || (which is string s && co.routine.GetType().Name.Contains("<" + s + ">")))
-				{ co.done = true; coroutines.Remove(co); }
+			foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList()) { co.done = true; coroutines.Remove(co); }
 		}
 		internal static void AddInvoke(MonoBehaviour who, string method, float delay, float repeat) { invokes.Add((who, method, Time.time + delay, repeat)); }
 		internal static void CancelInvoke(MonoBehaviour who, string method) { invokes.RemoveAll(i => i.who == who && (method == null || i.method == method)); }

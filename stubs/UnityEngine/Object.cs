@@ -213,7 +213,7 @@ namespace UnityEngine
 		{
 			return StartCoroutine((IEnumerator)Host.Invoke(this, methodName, value, true));
 		}
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
+		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }

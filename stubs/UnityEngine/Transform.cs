@@ -21,18 +21,17 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentField; }
-			set { SetParent(value, true); }
-		}
-		public void SetParent(Transform newParent, bool worldPositionStays = true)
-		{
-			Vector3 p = position; Quaternion r = rotation;
-			List<GameObject> tree = Tree().Select(t => t.gameObject).ToList();
-			var was = tree.Select(g => g.activeInHierarchy).ToList();
-			if (parentField != null) parentField.children.Remove(this);
-			parentField = newParent;
-			if (newParent != null) newParent.children.Add(this);
-			if (worldPositionStays) { position = p; rotation = r; }
-			Host.ActivationChanged(tree, was);
+			set
+			{
+				Vector3 p = position; Quaternion r = rotation;
+				List<GameObject> tree = Tree().Select(t => t.gameObject).ToList();
+				var was = tree.Select(g => g.activeInHierarchy).ToList();
+				if (parentField != null) parentField.children.Remove(this);
+				parentField = value;
+				if (value != null) value.children.Add(this);
+				position = p; rotation = r;
+				Host.ActivationChanged(tree, was);
+			}
 		}
 		internal void SetParentQuiet(Transform newParent) { parentField = newParent; newParent.children.Add(this); }
 		public Transform root { get { return parentField == null ? this : parentField.root; } }
