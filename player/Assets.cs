@@ -40,14 +40,6 @@ public static partial class Assets
 		return new Texture2D(4, 4) { name = name };
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
-	{
-		GameObject go = new GameObject(name, components);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
 	/// <summary>The app's skin: the styles the menu, navigation and article reader look up.</summary>
 	public static GUISkin Skin()
 	{
@@ -64,7 +56,8 @@ public static partial class Assets
 		Material shared = new Material(Shader.Find("Diffuse"));
 		Transform Face(string name, Vector3 at, Vector3 euler)
 		{
-			GameObject face = Child(cube, name, at, typeof(MeshRenderer));
+			GameObject face = Scenes.Child(cube, name, typeof(MeshRenderer));
+			face.transform.localPosition = at;
 			face.transform.localEulerAngles = euler;
 			face.renderer.sharedMaterial = shared;
 			return face.transform;
@@ -103,8 +96,8 @@ public static partial class Assets
 	static GameObject ContentPanel()
 	{
 		GameObject panel = new GameObject("ContentPanel");
-		Child(panel, "Text", new Vector3(0, -0.3f, -0.01f), typeof(UILabel));
-		Child(panel, "Image", new Vector3(0, 0.1f, -0.01f), typeof(MeshRenderer));
+		Scenes.Child(panel, "Text", typeof(UILabel)).transform.localPosition = new Vector3(0, -0.3f, -0.01f);
+		Scenes.Child(panel, "Image", typeof(MeshRenderer)).transform.localPosition = new Vector3(0, 0.1f, -0.01f);
 		return panel;
 	}
 
@@ -112,8 +105,8 @@ public static partial class Assets
 	{
 		GameObject room = new GameObject("ThreeSixtyRoom");
 		GyroControllerBehaviour gyro = room.AddComponent<GyroControllerBehaviour>();
-		Child(room, "360sphere", Vector3.zero, typeof(MeshRenderer)).transform.localScale = Vector3.one * 50;
-		Camera camera = Child(room, "360Camera", Vector3.zero, typeof(Camera)).GetComponent<Camera>();
+		Scenes.Child(room, "360sphere", typeof(MeshRenderer)).transform.localScale = Vector3.one * 50;
+		Camera camera = Scenes.Child(room, "360Camera", typeof(Camera)).GetComponent<Camera>();
 		camera.depth = 10;
 		gyro.GyroCamera = camera;
 		return room;

@@ -66,11 +66,6 @@ public static partial class Scenes
 		MainCamera();
 	}
 
-	static Texture2D Blank(string name)
-	{
-		return new Texture2D(4, 4) { name = name };
-	}
-
 	static Alignment Align(float x, float y, float width, float height, float pivotX, float pivotY, RatioType ratio = RatioType.None)
 	{
 		return new Alignment { RelativeRect = new Rect(x, y, width, height), Pivot = new Vector2(pivotX, pivotY), RatioBehaviour = ratio };
@@ -102,9 +97,9 @@ public static partial class Scenes
 
 		GameObject splash = new GameObject("SyncScene");
 		SyncSceneGUI gui = splash.AddComponent<SyncSceneGUI>();
-		gui.BackgroundCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Blank("SyncBackground") };
-		gui.PreLoadSceneCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Blank("LoadingMain") };
-		gui.ElteraIconTexture = Blank("Icon");
+		gui.BackgroundCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Assets.Blank("SyncBackground") };
+		gui.PreLoadSceneCombo = new AlignmentTextureCombo { alignment = Align(0.5f, 0.5f, 1, 1, 0.5f, 0.5f), texture = Assets.Blank("LoadingMain") };
+		gui.ElteraIconTexture = Assets.Blank("Icon");
 		gui.ElteraIconStartAlignment = Align(0.5f, 0.3f, 0.3f, 0.3f, 0.5f, 0.5f, RatioType.YScaleDominant);
 		gui.ElteraIconEndAlignment = Align(0.05f, 0.05f, 0.1f, 0.1f, 0, 0, RatioType.YScaleDominant);
 		gui.MainTextAlignment = Align(0.95f, 0.6f, 0.6f, 0.2f, 1, 0);

@@ -64,7 +64,7 @@ public static partial class Scenes
 		controller._boardManager = boardManager;
 
 		CheckersSoundManager sounds = Child(game, "CheckersSounds", typeof(AudioSource)).AddComponent<CheckersSoundManager>();
-		sounds.moveSounds = Clips("checker_move_", 2);
+		sounds.moveSounds = AudioClips("checker_move_", 2);
 		sounds.redTakesPiece = new AudioClip("red_takes_piece");
 		sounds.blackTakesPiece = new AudioClip("black_takes_piece");
 		sounds.redWinsGame = new AudioClip("red_wins");

@@ -75,7 +75,7 @@ public static partial class Scenes
 		webView.WebViewAlignment.PixelCap = new Vector2(512, 512);
 		webView.WebViewAlignment.RelativeRect = new Rect(0.5f, 0.5f, 1, 1);
 		webView.WebViewFrameAlignment = Align(0.5f, 0.5f, 1.1f, 1.1f, 0.5f, 0.5f);
-		webView.WebViewFrameTex = Blank("MapFrame");
+		webView.WebViewFrameTex = Assets.Blank("MapFrame");
 		webView.WebViewFrameSlices = new RectOffset(16, 16, 16, 16);
 		webView.fadeDuration = 1;
 		webView.FrameAlphaChangeRate = 1;

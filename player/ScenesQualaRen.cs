@@ -6,12 +6,19 @@ public static partial class Scenes
 {
 	static readonly string[] GameSounds = { "cross_drop", "CrowdLoop", "cheer4", "cheer_0", "cheer_1", "kick_0", "kick_1", "bounce_0", "bounce_1", "whistlePitchUp", "boo" };
 
-	static GameObject Child(GameObject parent, string name, params System.Type[] components)
+	internal static GameObject Child(GameObject parent, string name, params System.Type[] components)
 	{
 		GameObject go = new GameObject(name, components);
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = Vector3.zero;
 		return go;
+	}
+
+	/// <summary>Makes a child of the script's object for each name, and sets the script's field named before it to the child.</summary>
+	static void Children(MonoBehaviour script, params string[] fieldsAndNames)
+	{
+		for (int i = 0; i < fieldsAndNames.Length; i += 2)
+			script.GetType().GetField(fieldsAndNames[i]).SetValue(script, Child(script.gameObject, fieldsAndNames[i + 1]));
 	}
 
 	/// <summary>The games' skin: the styles QualaRenGUI draws with, each with a blank background.</summary>
@@ -37,13 +44,8 @@ public static partial class Scenes
 	{
 		GameObject game = new GameObject("TicTacToe");
 		TicTacToeController controller = game.AddComponent<TicTacToeController>();
-		controller.tileHolder = Child(game, "TileHolder");
-		controller.aimer = Child(game, "Aimer");
-		controller.startUpUI = Child(game, "StartUpUI");
-		controller.inGameUI = Child(game, "InGameUI");
-		controller.gameOverUI = Child(game, "GameOverUI");
-		controller.turnAnnouncer = Child(game, "TurnAnnouncer");
-		controller.endGameEffect = Child(game, "EndGameEffect");
+		Children(controller, "tileHolder", "TileHolder", "aimer", "Aimer", "startUpUI", "StartUpUI", "inGameUI", "InGameUI", "gameOverUI", "GameOverUI",
+			"turnAnnouncer", "TurnAnnouncer", "endGameEffect", "EndGameEffect");
 		controller.turnAnnouncerTextField = Child(controller.turnAnnouncer, "Text", typeof(UILabel)).GetComponent<UILabel>();
 		controller.finalScoreText = Child(controller.gameOverUI, "FinalScore", typeof(UILabel)).GetComponent<UILabel>();
 		controller.player1PointsText = Child(controller.inGameUI, "Player1Points", typeof(UILabel)).GetComponent<UILabel>();
@@ -58,16 +60,11 @@ public static partial class Scenes
 		GameObject tile = new GameObject("Tile", typeof(BoxCollider), typeof(MeshRenderer));
 		tile.GetComponent<BoxCollider>().size = new Vector3(5, 0.5f, 5);
 		Tile script = tile.AddComponent<Tile>();
-		script.xObject = Child(tile, "X");
-		script.oObject = Child(tile, "O");
-		script.XsolvedMarker = Child(tile, "XSolved");
-		script.OsolvedMarker = Child(tile, "OSolved");
-		script._highLighter = Child(tile, "Highlight");
-		script._invalidHighLighter = Child(tile, "InvalidHighlight");
+		Children(script, "xObject", "X", "oObject", "O", "XsolvedMarker", "XSolved", "OsolvedMarker", "OSolved", "_highLighter", "Highlight", "_invalidHighLighter", "InvalidHighlight");
 		return tile;
 	}
 
-	static AudioClip[] Clips(string prefix, int count)
+	static AudioClip[] AudioClips(string prefix, int count)
 	{
 		var clips = new AudioClip[count];
 		for (int i = 0; i < count; i++) clips[i] = new AudioClip(prefix + i);
@@ -92,8 +89,8 @@ public static partial class Scenes
 		controller.gameOverUI = Child(game, "GameOverUI");
 		controller.finalScoreText = Child(controller.gameOverUI, "FinalScore", typeof(UILabel)).GetComponent<UILabel>();
 		controller.endGameConfetti = Child(game, "Confetti");
-		controller.kickSounds = Clips("kick_", 2);
-		controller.goalSounds = Clips("cheer_", 2);
+		controller.kickSounds = AudioClips("kick_", 2);
+		controller.goalSounds = AudioClips("cheer_", 2);
 		controller.InstructionsTex = Assets.Blank("ShootoutInstructions");
 		GameObject door = Child(game, "Door", typeof(Animation));
 		door.GetComponent<Animation>().AddClip(new AnimationClip("Take 001", 1.5f), "Take 001");
@@ -116,7 +113,7 @@ public static partial class Scenes
 		script._trail = ball.GetComponent<TrailRenderer>();
 		script.ballShadow = Child(ball, "Shadow", typeof(MeshRenderer));
 		script.pointingArrow = Child(ball, "Arrow");
-		script.ballBounceSounds = Clips("bounce_", 2);
+		script.ballBounceSounds = AudioClips("bounce_", 2);
 		return ball;
 	}
 

@@ -16,13 +16,26 @@ public static partial class Scenes
 		return game;
 	}
 
-	static AnimationSequenceManager Clips(GameObject root, params string[] namesAndLengths)
+	/// <summary>Adds the named clips with their lengths (idles loop) to the object's Animation, made if missing; none plays on its own.</summary>
+	static Animation Clips(GameObject go, params object[] nameLengthPairs)
 	{
-		AnimationSequenceManager sequence = root.AddComponent<AnimationSequenceManager>();
-		for (int i = 0; i < namesAndLengths.Length; i += 2)
-			root.animation.AddClip(new AnimationClip(namesAndLengths[i], float.Parse(namesAndLengths[i + 1], System.Globalization.CultureInfo.InvariantCulture)), namesAndLengths[i]);
-		root.animation.playAutomatically = false;
-		return sequence;
+		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		for (int i = 0; i < nameLengthPairs.Length; i += 2)
+		{
+			string name = (string)nameLengthPairs[i];
+			AnimationClip clip = new AnimationClip(name, (float)nameLengthPairs[i + 1]);
+			if (name.EndsWith("Idle")) clip.wrapMode = WrapMode.Loop;
+			anim.AddClip(clip, name);
+		}
+		anim.playAutomatically = false;
+		return anim;
+	}
+
+	/// <summary>The clips, and the sequence manager that plays them.</summary>
+	static AnimationSequenceManager Sequence(GameObject root, params object[] nameLengthPairs)
+	{
+		Clips(root, nameLengthPairs);
+		return root.AddComponent<AnimationSequenceManager>();
 	}
 
 	static GameObject Collider(GameObject parent, string name, Vector3 localPosition, params System.Type[] components)
@@ -37,7 +50,7 @@ public static partial class Scenes
 	{
 		GameObject root = new GameObject("BasketballGame");
 		ZALDEFENBasketball_App game = Game<ZALDEFENBasketball_App>(root, "4", "Basketball");
-		game.BasketballAnimation = Clips(root, "opening", "1", "circle", "1", "Circle", "1");
+		game.BasketballAnimation = Sequence(root, "opening", 1f, "circle", 1f, "Circle", 1f);
 		game.textMesh = Child(root, "Timer", typeof(TextMesh)).GetComponent<TextMesh>();
 		game.MoveableObjects = new System.Collections.Generic.List<GameObject>();
 		game.BallCheck1 = Collider(root, "HoopCheck1", new Vector3(0, 5, 0), typeof(BallHoopCheck)).GetComponent<BallHoopCheck>();
@@ -56,8 +69,8 @@ public static partial class Scenes
 	{
 		GameObject root = new GameObject("PirateGame");
 		ZALDEFENPirateShootout_App game = Game<ZALDEFENPirateShootout_App>(root, "2", "Pirate");
-		game.ShipsAnim = Clips(Child(root, "Ships", typeof(Animation)), "Take 001", "10");
-		game.UnfoldAnim = Clips(Child(root, "Unfold", typeof(Animation)), "Take 001", "1");
+		game.ShipsAnim = Sequence(Child(root, "Ships", typeof(Animation)), "Take 001", 10f);
+		game.UnfoldAnim = Sequence(Child(root, "Unfold", typeof(Animation)), "Take 001", 1f);
 		game.gameShips = new System.Collections.Generic.List<PirateShip>();
 		GameObject sinking = Effect("Sinking");
 		for (int i = 1; i <= 2; i++)
@@ -88,7 +101,7 @@ public static partial class Scenes
 	{
 		GameObject root = new GameObject("TargetRangeGame");
 		ZALDEFENTargetPractice_App game = Game<ZALDEFENTargetPractice_App>(root, "5", "TargetRange");
-		game.GameAnim = Clips(root, "Take 001", "1");
+		game.GameAnim = Sequence(root, "Take 001", 1f);
 		game.anim = root.animation;
 		game.TimeUntilGameEnds = 30;
 		game.baseBall = new GameObject("Baseball", typeof(SphereCollider), typeof(Rigidbody), typeof(MeshRenderer), typeof(RangeBaseball));
@@ -115,7 +128,7 @@ public static partial class Scenes
 		game.mole.tag = "Mole";
 		ZALDEFENMole mole = game.mole.GetComponent<ZALDEFENMole>();
 		mole.moleAnimator = Child(game.mole, "MoleModel", typeof(Animation)).GetComponent<Animation>();
-		Clips(mole.moleAnimator.gameObject, "mole_popup", "0.5", "hit", "0.5", "miss", "0.5");
+		Sequence(mole.moleAnimator.gameObject, "mole_popup", 0.5f, "hit", 0.5f, "miss", 0.5f);
 		mole.stars = Child(game.mole, "Stars", typeof(MeshRenderer));
 
 		game.hammer = new GameObject("Hammer");
@@ -127,7 +140,7 @@ public static partial class Scenes
 	{
 		GameObject root = new GameObject("DinosaurGame");
 		ZALDEFENDinosaur_App game = Game<ZALDEFENDinosaur_App>(root, "6", "Dinosaur");
-		game.AnimationSequence = Clips(root, "DinosaurPlaySequence", "18");
+		game.AnimationSequence = Sequence(root, "DinosaurPlaySequence", 18f);
 		game.RockWall = Child(root, "marker_geo_wall");
 		string[] wall = { "rock1", "dino_head", "rock2" };
 		for (int i = 0; i < wall.Length; i++)

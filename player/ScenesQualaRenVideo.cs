@@ -6,14 +6,13 @@ public static partial class Scenes
 {
 	static readonly string[] ARVideoSounds = { "transform1", "teleportIn", "teleportOut", "portalIdle", "wind" };
 
-	/// <summary>A video screen: the controller on a renderer whose material shows the video's texture.</summary>
-	static UIVideoPlaybackController VideoScreen(GameObject parent, string name)
+	/// <summary>A video on a texture: the controller on the object, and the player prefab drawing onto the material (the object's own by default).</summary>
+	static UIVideoPlaybackController VideoScreen(GameObject go, Material material = null)
 	{
-		GameObject screen = Child(parent, name, typeof(MeshRenderer), typeof(UIVideoPlaybackController));
-		UIVideoPlaybackController controller = screen.GetComponent<UIVideoPlaybackController>();
-		controller.videoMaterials = new[] { screen.renderer.material };
-		controller.defaultVideoTex = Assets.Blank(name + "Default");
-		controller.videoPlayerPrefab = new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour));
+		UIVideoPlaybackController controller = go.AddComponent<UIVideoPlaybackController>();
+		controller.videoMaterials = new[] { material ?? go.renderer.material };
+		controller.defaultVideoTex = Assets.Blank(go.name + "Default");
+		controller.videoPlayerPrefab = Host.Prefab(() => new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour)));
 		return controller;
 	}
 
@@ -22,10 +21,10 @@ public static partial class Scenes
 		GameObject root = new GameObject("DavidGame");
 		ZALDEFENDavid_App game = Game<ZALDEFENDavid_App>(root, "David", "David");
 		GameObject david = Child(root, "David", typeof(Animation), typeof(DavidRotateToCameraAxis), typeof(ZALDEFENDavid_Sounds));
-		Clips(david, "david_talk", "12");
+		Sequence(david, "david_talk", 12f);
 		game.anim = david.animation;
 		game.GlowManRenderer = Child(root, "GlowMan", typeof(MeshRenderer)).renderer;
-		game.DavidVideoPlayer = VideoScreen(david, "DavidVideo");
+		game.DavidVideoPlayer = VideoScreen(Child(david, "DavidVideo", typeof(MeshRenderer)));
 		game.ParticleSystems = new System.Collections.Generic.List<ParticleSystem> { Child(root, "Teleport", typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
 		return root;
 	}
@@ -35,7 +34,7 @@ public static partial class Scenes
 		GameObject root = new GameObject("CleverAustraliansGame");
 		ZALDEFENCleverAustraliansVideo_App game = Game<ZALDEFENCleverAustraliansVideo_App>(root, "CleverAustralians", "CleverAustralians");
 		game.identifierForAppVideo = "CleverAustralians";
-		game.videoAssetController = VideoScreen(root, "VideoScreen");
+		game.videoAssetController = VideoScreen(Child(root, "VideoScreen", typeof(MeshRenderer)));
 		game.BufferImage = Child(root, "Buffering", typeof(MeshRenderer)).renderer;
 		game.BufferPercentage = Child(root, "BufferPercentage", typeof(TextMesh)).GetComponent<TextMesh>();
 		game.Controls = Child(root, "Controls", typeof(MeshRenderer)).renderer;

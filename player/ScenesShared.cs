@@ -19,7 +19,7 @@ public static partial class Scenes
 		GameObject sphere = new GameObject("360sphere", typeof(MeshRenderer));
 		sphere.transform.parent = room.transform;
 		sphere.transform.localScale = Vector3.one * 50;
-		sphere.renderer.material.mainTexture = Blank("Gyro360");
+		sphere.renderer.material.mainTexture = Assets.Blank("Gyro360");
 		GameObject gyroCamera = new GameObject("GyroCamera", typeof(Camera));
 		gyroCamera.transform.parent = room.transform;
 		gyroCamera.camera.depth = 10;

@@ -12,35 +12,11 @@ public static partial class Scenes
 	static readonly string[] ValmevexSounds = { "AmbientMusic", "Button1", "Button3", "Dissolve2", "Dissolve3", "Scan1", "Whoosh2", "Tap", "TickerBoard1", "TickerBoard2", "TickerBoard3", "TickerBoard4" };
 	const int ValmevexButtonLayer = 8;
 
-	static GameObject Part(string name, Transform parent, Vector3 localPosition, params System.Type[] components)
+	/// <summary>A video on a texture with its manager.</summary>
+	static NewsVideoManager_Vuforia VideoOnTexture(GameObject parent, string name, Material material)
 	{
-		GameObject go = new GameObject(name, components);
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
-	static Animation Clips(GameObject go, params object[] nameLengthPairs)
-	{
-		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-		for (int i = 0; i < nameLengthPairs.Length; i += 2)
-		{
-			string name = (string)nameLengthPairs[i];
-			AnimationClip clip = new AnimationClip(name, (float)nameLengthPairs[i + 1]);
-			if (name.EndsWith("Idle")) clip.wrapMode = WrapMode.Loop;
-			anim.AddClip(clip, name);
-		}
-		return anim;
-	}
-
-	/// <summary>A video on a texture: the manager, its controller and the player prefab drawing onto the material.</summary>
-	static NewsVideoManager_Vuforia VideoOnTexture(string name, Transform parent, Material material)
-	{
-		GameObject go = Part(name, parent, Vector3.zero);
-		UIVideoPlaybackController controller = go.AddComponent<UIVideoPlaybackController>();
-		controller.videoMaterials = new[] { material };
-		controller.defaultVideoTex = Assets.Blank(name + "Default");
-		controller.videoPlayerPrefab = Host.Prefab(() => new GameObject(name + "Player", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour)));
+		GameObject go = Child(parent, name);
+		UIVideoPlaybackController controller = VideoScreen(go, material);
 		NewsVideoManager_Vuforia manager = go.AddComponent<NewsVideoManager_Vuforia>();
 		manager.VideoInterface = controller;
 		return manager;
@@ -64,12 +40,13 @@ public static partial class Scenes
 		GameObject marker = new GameObject("Valmevex");
 		marker.AddComponent<ImageTargetBehaviour>().mTrackableName = "Valmevex";
 		ValmevexTrackableEventHandler handler = marker.AddComponent<ValmevexTrackableEventHandler>();
-		GameObject content = Part("MarkerContent", marker.transform, Vector3.zero);
+		GameObject content = Child(marker, "MarkerContent");
 		handler.Content = new[] { content };
-		GameObject presenter = Part("Presenter", content.transform, Vector3.zero);
+		GameObject presenter = Child(content, "Presenter");
 
 		// The avatar: a video on its material, faded by its colour changer.
-		GameObject avatar = Part("Avatar", presenter.transform, new Vector3(0, 1, 0), typeof(MeshRenderer));
+		GameObject avatar = Child(presenter, "Avatar", typeof(MeshRenderer));
+		avatar.transform.localPosition = new Vector3(0, 1, 0);
 		avatar.renderer.sharedMaterial = new Material(Shader.Find("Transparent/Diffuse")) { name = "Avatar" };
 		MaterialColorChanger_ZALDEFENEdit fader = avatar.AddComponent<MaterialColorChanger_ZALDEFENEdit>();
 		fader.RendererToChange = avatar.renderer;
@@ -77,36 +54,36 @@ public static partial class Scenes
 		fader.Color1 = new Color(1, 1, 1, 0);
 		fader.Color2 = Color.white;
 		fader.RatePerSecond = 2f;
-		GameObject shadow = Part("AvatarShadow", presenter.transform, Vector3.zero, typeof(MeshRenderer));
+		GameObject shadow = Child(presenter, "AvatarShadow", typeof(MeshRenderer));
 		ValmevexAvatarManager avatarManager = avatar.AddComponent<ValmevexAvatarManager>();
 		avatarManager.AvatarMaterials = new[] { fader };
 		avatarManager.VideoName_IdleBs = new List<string>();
-		avatarManager.VideoManager = VideoOnTexture("AvatarVideo", avatar.transform, avatar.renderer.material);
+		avatarManager.VideoManager = VideoOnTexture(avatar, "AvatarVideo", avatar.renderer.material);
 
 		// The ground: its animation and the video material the segments play on.
-		GameObject ground = Part("Ground", presenter.transform, new Vector3(0, -1, 0), typeof(MeshRenderer));
+		GameObject ground = Child(presenter, "Ground", typeof(MeshRenderer));
+		ground.transform.localPosition = new Vector3(0, -1, 0);
 		Animation groundClips = Clips(ground, "Intro", 1f, "ClearMarker", 1f, "TileIdle", 2f, "FillMarker", 1f, "FlipToVideo", 1f, "FlipToMarker", 1f);
 		// The clips' events, as the ground's animations call the sequencers' sound and fade methods.
 		string[] introEvents = { "PlayTap", "FireTickerBoard1", "FireTickerBoard2", "FireTickerBoard3", "FireTickerBoard4", "fadePresenter_Start" };
 		for (int i = 0; i < introEvents.Length; i++) groundClips.GetClip("Intro").AddEvent(new AnimationEvent { time = 0.1f + i * 0.15f, functionName = introEvents[i] });
 		groundClips.GetClip("FlipToVideo").AddEvent(new AnimationEvent { time = 0.1f, functionName = "fireSwoosh" });
-		ground.GetComponent<Animation>().playAutomatically = false;
 		AnimationSequenceManager_ZALDEFENEdit groundAnim = ground.AddComponent<AnimationSequenceManager_ZALDEFENEdit>();
 		Material groundVideo = new Material(Shader.Find("Unlit/Texture")) { name = "GroundVideo" };
 
-		GameObject skip = Part("Skip", presenter.transform, new Vector3(3, 3, 0), typeof(MeshRenderer), typeof(BoxCollider));
+		GameObject skip = Child(presenter, "Skip", typeof(MeshRenderer), typeof(BoxCollider));
+		skip.transform.localPosition = new Vector3(3, 3, 0);
 		string[] topics = { "InteractiveExperience", "GlobalInnovation", "ElteraValmevexAlliance", "Contact" };
 		ValmevexARVideoSegmentSequencer[] sequencers = new ValmevexARVideoSegmentSequencer[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject seq = Part("Segment_" + topics[i], presenter.transform, Vector3.zero);
+			GameObject seq = Child(presenter, "Segment_" + topics[i]);
 			Clips(seq, "SegmentIntro", 0.5f, "SegmentOutro", 0.5f);
-			seq.GetComponent<Animation>().playAutomatically = false;
 			ValmevexARVideoSegmentSequencer sequencer = seq.AddComponent<ValmevexARVideoSegmentSequencer>();
 			sequencer.AnimManager = seq.AddComponent<AnimationSequenceManager>();
 			sequencer.AnimationName_Intro = "SegmentIntro";
 			sequencer.AnimationName_Outro = "SegmentOutro";
-			sequencer.VideoManager = VideoOnTexture("SegmentVideo", seq.transform, groundVideo);
+			sequencer.VideoManager = VideoOnTexture(seq, "SegmentVideo", groundVideo);
 			sequencer.ARVideoMaterial = groundVideo;
 			sequencer.ARCamera = arCamera;
 			sequencer.SkipRenderer = skip.renderer;
@@ -114,25 +91,27 @@ public static partial class Scenes
 		}
 
 		// The topic buttons, each with its intro, idle and outro and its shadow.
-		GameObject buttons = Part("Buttons", presenter.transform, Vector3.zero);
+		GameObject buttons = Child(presenter, "Buttons");
 		ValmevexButtonManager buttonManager = buttons.AddComponent<ValmevexButtonManager>();
 		buttonManager.PresentatorShadow = shadow.renderer;
 		buttonManager.Buttons = new List<AccButtonDesc>();
 		List<ParticleSystem> buttonParticles = new List<ParticleSystem>();
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject button = Part("Button" + (i + 1), buttons.transform, new Vector3(-3 + 2 * i, -2, 0), typeof(MeshRenderer), typeof(BoxCollider), typeof(ParticleSystem));
+			GameObject button = Child(buttons, "Button" + (i + 1), typeof(MeshRenderer), typeof(BoxCollider), typeof(ParticleSystem));
+			button.transform.localPosition = new Vector3(-3 + 2 * i, -2, 0);
 			button.tag = "acc_exar" + (i + 1);
 			button.layer = ValmevexButtonLayer;
-			Clips(button, "Intro", 0.5f, "Idle", 1f, "Outro", 0.5f).playAutomatically = false;
-			GameObject buttonShadow = Part("Shadow", button.transform, Vector3.zero, typeof(MeshRenderer));
+			Clips(button, "Intro", 0.5f, "Idle", 1f, "Outro", 0.5f);
+			GameObject buttonShadow = Child(button, "Shadow", typeof(MeshRenderer));
 			buttonManager.Buttons.Add(new AccButtonDesc { buttonName = "Button" + (i + 1), ButtonType = (AccButton)i, buttonAnimation = button.animation, buttonShadow = buttonShadow.renderer });
 			buttonParticles.Add(button.particleSystem);
 		}
 
-		GameObject trail = Part("ParticleTrail", presenter.transform, Vector3.zero, typeof(MeshRenderer));
-		GameObject contactDetails = Part("ContactDetails", presenter.transform, new Vector3(0, 3, 0), typeof(MeshRenderer));
-		GameObject transition = Part("TransitionParticles", presenter.transform, Vector3.zero, typeof(ParticleSystem));
+		GameObject trail = Child(presenter, "ParticleTrail", typeof(MeshRenderer));
+		GameObject contactDetails = Child(presenter, "ContactDetails", typeof(MeshRenderer));
+		contactDetails.transform.localPosition = new Vector3(0, 3, 0);
+		GameObject transition = Child(presenter, "TransitionParticles", typeof(ParticleSystem));
 
 		ValmevexSequenceManager sequenceManager = presenter.AddComponent<ValmevexSequenceManager>();
 		sequenceManager.AvatarManager = avatarManager;
@@ -160,8 +139,10 @@ public static partial class Scenes
 		ground.AddComponent<ValmevexIntroTickerSequencer>();
 
 		// Tapped for the RSVP e-mail and the website.
-		Part("RSVP", content.transform, new Vector3(-3, 3, 0), typeof(EmailLinkObject));
-		Part("Website", content.transform, new Vector3(0, 3, 0), typeof(WebsiteLinkObject)).GetComponent<WebsiteLinkObject>().URLToOpen = "http://www.example.com/valmevex";
+		Child(content, "RSVP", typeof(EmailLinkObject)).transform.localPosition = new Vector3(-3, 3, 0);
+		GameObject website = Child(content, "Website", typeof(WebsiteLinkObject));
+		website.transform.localPosition = new Vector3(0, 3, 0);
+		website.GetComponent<WebsiteLinkObject>().URLToOpen = "http://www.example.com/valmevex";
 		new GameObject("Taps").AddComponent<TappableObjectManager>().mainCamera = arCamera;
 		presenter.SetActive(false);
 
@@ -177,8 +158,8 @@ public static partial class Scenes
 		GameObject buffer = new GameObject("Buffer");
 		ValmevexBufferDisplay bufferDisplay = buffer.AddComponent<ValmevexBufferDisplay>();
 		bufferDisplay.DownloadManager = downloadManager;
-		bufferDisplay.ForegroundTransform = Part("Bar", buffer.transform, Vector3.zero).transform;
-		bufferDisplay.TextMeshPercentage = Part("Percentage", buffer.transform, Vector3.zero, typeof(TextMesh)).GetComponent<TextMesh>();
+		bufferDisplay.ForegroundTransform = Child(buffer, "Bar").transform;
+		bufferDisplay.TextMeshPercentage = Child(buffer, "Percentage", typeof(TextMesh)).GetComponent<TextMesh>();
 
 		ValmevexGUI gui = new GameObject("GUI").AddComponent<ValmevexGUI>();
 		gui.MarkerContent = content;
