@@ -6,13 +6,16 @@ public static partial class Scenes
 {
 	static readonly string[] ARVideoSounds = { "transform1", "teleportIn", "teleportOut", "portalIdle", "wind" };
 
+	/// <summary>The video player prefab: its behaviour draws the video onto a texture.</summary>
+	static GameObject VideoPlayback() { return new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour)); }
+
 	/// <summary>A video on a texture: the controller on the object, and the player prefab drawing onto the material (the object's own by default).</summary>
 	static UIVideoPlaybackController VideoScreen(GameObject go, Material material = null)
 	{
 		UIVideoPlaybackController controller = go.AddComponent<UIVideoPlaybackController>();
 		controller.videoMaterials = new[] { material ?? go.renderer.material };
 		controller.defaultVideoTex = Assets.Blank(go.name + "Default");
-		controller.videoPlayerPrefab = Host.Prefab(() => new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour)));
+		controller.videoPlayerPrefab = Host.Prefab(VideoPlayback);
 		return controller;
 	}
 
@@ -48,7 +51,7 @@ public static partial class Scenes
 
 	static void QualaRenVideo()
 	{
-		Host.Asset("Video/VideoPlayback", () => Host.Prefab(() => new GameObject("VideoPlayback", typeof(MeshRenderer), typeof(EEVideoPlaybackBehaviour))));
+		Host.Asset("Video/VideoPlayback", () => Host.Prefab(VideoPlayback));
 		Host.Asset("Games/David", () => Host.Prefab(David));
 		foreach (string sound in ARVideoSounds) { string s = sound; Host.Asset("Sounds/" + s, () => new AudioClip(s, 1f)); }
 		VideoPlayerHelper.Lengths["ElteraGames/david.mp4"] = 12f;
