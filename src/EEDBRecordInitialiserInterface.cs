@@ -42,11 +42,11 @@ public abstract class EEDBRecordInitialiserInterface
         // compare to new version, yes this will only be different on first ever installation, or when a new version alters DBs
         if (currentDBVersion < DBVersion)
         {
-            PlayerPrefs.SetInt(DBKey, DBVersion);
-            PlayerPrefs.Save();
-
             // if version is different. UPDATE!
             ResetDBLogic(currentDBVersion, DBVersion);
+
+            PlayerPrefs.SetInt(DBKey, DBVersion);
+            PlayerPrefs.Save();
         }
     }
 }

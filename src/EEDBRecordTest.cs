@@ -194,7 +194,7 @@ public class EEDBRecordTest : MonoBehaviour
 		}
 
 		step = "(EETestRecordBoring.SpecificColumnCheck - null)";
-		dummyBoringList = EEDBRecord<EETestRecordBoring>.AllSpecificColumnsOnly(string.Empty, string.Empty, string.Empty);
+		dummyBoringList = EEDBRecord<EETestRecordBoring>.AllSpecificColumnsOnly((List<string>)null, string.Empty, string.Empty);
 		primary = CalculatePrimary(dummyBoringList);
 		Assert.That(primary, Is.EqualTo(210), "That boringList contains all relevant ids. " + step);
 		for (int i = 0; i < dummyBoringList.Count; i++)

@@ -383,8 +383,10 @@ public class EEDBSync : MonoBehaviour {
         if (instance != null)
         {
             instance.HandleOverallSyncStarted();
-            instance.Process_JSON(json);
-            instance.HandleOverallSyncCompleted();
+            if (instance.Process_JSON(json))
+                instance.HandleOverallSyncCompleted();
+            else
+                instance.HandleOverallSyncAborted();
             
         }
     }

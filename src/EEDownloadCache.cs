@@ -146,6 +146,7 @@ public class EEDownloadCache : MonoBehaviour {
 				catch(System.Exception e)
 				{
 					Debug.Log("EEDownloadCache. Failed To Save File: "+e.ToString ());
+					HandleDownloaderOnDownloadFailedEvent(e.Message, url);
 				}
 			}
 		}
@@ -199,6 +200,13 @@ public class EEDownloadCache : MonoBehaviour {
 
 	public static void CancelAllDownloads()
 	{
+		foreach (EECacheEntry cacheAttempt in downloadList)
+		{
+			if (cacheAttempt.downloader != null)
+			{
+				Destroy(cacheAttempt.downloader.gameObject);
+			}
+		}
 		downloadList.Clear ();
 	}
 	

@@ -43,6 +43,10 @@ public class EEDownloader_ZALDEFEN : EEDownloaderBase {
 			Debug.LogError(string.Format("Failed To Download!\n{0}",httpRequest.exception.Message));
 			HandleDownloadFailedEvent(httpRequest.exception.Message, url);
 		}
+		else if ( httpRequest.response.status >= 400 )
+		{
+			HandleDownloadFailedEvent(httpRequest.response.status.ToString(), url);
+		}
 		else
 		{
 			string response = httpRequest.response.Text;

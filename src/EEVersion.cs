@@ -75,15 +75,16 @@ public class EEVersion
 	};
 
 	/// <summary>
-	/// Resolves the Android list whatever platform is running. The Ignore tag keeps this
-	/// array-typed property out of GenerateInformationString, which would otherwise throw on it.
+	/// Resolves the running platform's list, or the Android list on a platform without one (such as
+	/// the editor). The Ignore tag keeps this array-typed property out of GenerateInformationString,
+	/// which would otherwise throw on it.
 	/// </summary>
 	[VersionAttribute(VersionAttribute.VersionAttributeType.Ignore)]
 	public static string[] IncludedScenes 
 	{
 		get 
 		{		
-			return GetScenesForPlatform( RuntimePlatform.Android );
+			return GetScenesForPlatform( Application.platform ) ?? scenes_and;
 		}
 	}
 

@@ -76,6 +76,7 @@ public class JSONChunker
 				int buflen;
 				char prevChar = ' ';
 				char currentChar = ' ';
+				using (reader)
 				while((buflen = reader.ReadBlock(buf, 0, buf.Length)) > 0)
 				{
 					for(int i = 0; i < buflen; ++i)
@@ -204,7 +205,8 @@ public class JSONChunker
 								currentElementName.Append(currentChar);
 						}		
 						
-						prevChar = currentChar;
+						// an escaped backslash escapes nothing after it
+						prevChar = (prevChar == '\\' && currentChar == '\\') ? ' ' : currentChar;
 						
 					}
 				}

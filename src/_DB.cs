@@ -301,7 +301,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
             if (id == 0)
             {
                 //get the new id back
-                List<T> callback = dbManager.Query<T>(String.Format("SELECT id FROM {0} WHERE (id = last_insert_rowid())",typeof(T).ToString())); 
+                List<T> callback = dbManager.Query<T>(String.Format("SELECT id FROM \"{0}\" WHERE (id = last_insert_rowid())",typeof(T).ToString())); 
                 
                 if (callback != null && callback.Count > 0) {
 
@@ -361,7 +361,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     /// Properties marked with SimpleSQL's Ignore attribute are skipped.
     /// </summary>
     /// <param name="obj"></param>
-    /// <returns>(e.g. REPLACE INTO mytable (id,name) VALUES ("2","fred")</returns>
+    /// <returns>(e.g. REPLACE INTO "mytable" (id,name) VALUES ("2","fred")</returns>
     public static string MakeSqlReplaceString(object obj) {
         List<string> column_name_strings = new List<string>();
         List<string> values = new List<string>();
@@ -400,7 +400,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
             }
         }
 
-        string realSql = String.Format("REPLACE INTO {0} ({1}) VALUES ({2})",
+        string realSql = String.Format("REPLACE INTO \"{0}\" ({1}) VALUES ({2})",
             obj.GetType().ToString(),
             String.Join(",", Array.ConvertAll(column_name_strings.ToArray(), x => x.ToString())),
             String.Join(",", Array.ConvertAll(values.ToArray(), x => x.ToString())));

@@ -31,6 +31,13 @@ public class AppServicesTests : PlayerTest
 			while (routine.MoveNext()) pauses++;
 			Assert.That(chunks.Count, Is.EqualTo(3));
 			Assert.That(pauses, Is.GreaterThanOrEqualTo(3));
+
+			chunks.Clear();
+			tables.Clear();
+			File.WriteAllText(file, "{\"files\":[{\"path\":\"C:\\\\\"},{\"path\":\"D:\"}],\"maps\":[{\"id\":5}]}");
+			JSONChunker.ParseJSON(file);
+			Assert.That(chunks, Is.EqualTo(new[] { "files {\"files\":[{\"path\":\"C:\\\\\"}]}", "files {\"files\":[{\"path\":\"D:\"}]}", "maps {\"maps\":[{\"id\":5}]}" }));
+			Assert.That(tables, Is.EqualTo(new[] { "files", "maps" }));
 		}
 		finally
 		{
@@ -52,6 +59,9 @@ public class AppServicesTests : PlayerTest
 
 		Start("Empty");
 		Assert.That(EEVersion.GetUniqueInstallGUID(), Is.EqualTo(guid));
+
+		Start("Empty", "--platform", "WindowsPlayer");
+		Assert.That(EEVersion.IncludedScenesParsed, Is.EqualTo(new[] { "IBar" }));
 	}
 
 	[Test]

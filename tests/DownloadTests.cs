@@ -50,8 +50,10 @@ public class DownloadTests : PlayerTest
 		Start("Empty");
 		Downloader<EEDownloader_Text>(cms + "missing.png");
 		Downloader<EEDownloader_WWW>(cms + "blank.png", timeCap: 0);
-		RunUntil(() => results.Count == 2);
-		Assert.That(results, Is.EquivalentTo(new[] { "EEDownloader_Text failed", "EEDownloader_WWW failed" }));
+		Downloader<EEDownloader_UniWeb>(cms + "missing.png");
+		Downloader<EEDownloader_ZALDEFEN>(cms + "missing.png");
+		RunUntil(() => results.Count == 4);
+		Assert.That(results, Is.EquivalentTo(new[] { "EEDownloader_Text failed", "EEDownloader_WWW failed", "EEDownloader_UniWeb failed", "EEDownloader_ZALDEFEN failed" }));
 	}
 
 	[Test]
@@ -98,6 +100,29 @@ public class DownloadTests : PlayerTest
 		RunUntil(() => EEDownloadCache.downloadList.Count == 0);
 		Assert.That(CmsLog.Count(l => l.StartsWith("cms GET /missing.png")), Is.EqualTo(4));
 		Assert.That(EEDownloadCache.downloadList, Is.Empty);
+	}
+
+	[Test]
+	public void CancellingAllDownloadsStopsTheRunningOnes()
+	{
+		// takes the connection and never answers, so the download stays in flight
+		var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		silent.Start();
+		try
+		{
+			Start("Empty");
+			EEDownloadCache.DownloadUrl("http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/video.mp4", "mp4");
+			Run("frames 1");
+			Assert.That(Named("EEDownloadCacheDownloader"), Is.Not.Null);
+			EEDownloadCache.CancelAllDownloads();
+			Run("frames 1");
+			Assert.That(Named("EEDownloadCacheDownloader"), Is.Null);
+			Assert.That(EEDownloadCache.downloadList, Is.Empty);
+		}
+		finally
+		{
+			silent.Stop();
+		}
 	}
 
 	[Test]

@@ -85,4 +85,24 @@ public class RecordStoreTests : PlayerTest
 		Assert.That(EEDBRecord<EETestRecordBoring>.Find(7).boringIntField, Is.EqualTo(70));
 		Assert.That(EEDBRecord<EETestRecordBoring>.Find(8, "boringIntField").boringStringField, Is.EqualTo("new column"));
 	}
+
+	[Test]
+	public void ARecordClassInANamespaceIsInsertedAndReplacedInItsOwnTable()
+	{
+		EEDBRecord<Venue.Guest>.dbManager = EEDBRecord<EETestRecordBoring>.dbManager;
+		EEDBRecord<Venue.Guest>.dbManager.Execute("CREATE TABLE \"Venue.Guest\" (id integer primary key autoincrement, deleted integer, name varchar)");
+
+		var guest = new Venue.Guest { name = "Ada" };
+		Assert.That(guest.Save(), Is.GreaterThan(0));
+		new Venue.Guest { id = guest.id, name = "Grace" }.Save();
+		Assert.That(EEDBRecord<Venue.Guest>.All().Select(g => g.id + " " + g.name), Is.EqualTo(new[] { guest.id + " Grace" }));
+	}
+}
+
+namespace Venue
+{
+	public class Guest : EEDBRecord<Guest>
+	{
+		public string name { get; set; }
+	}
 }
