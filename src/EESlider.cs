@@ -34,6 +34,11 @@ public class EESlider
 							sliderInfo.Name = tex.name;
 						}
 						
+						if(null == sliderInfo.ButtonCB)
+						{
+							sliderInfo.ButtonCB = withCallback;
+						}
+						
 						this.textureInfos.Add(sliderInfo);
 					}
 				}
@@ -201,7 +206,7 @@ public class EESlider
 			float capLow = 0f;
 			float capHigh = 0f;
 			
-			if(useCapPivot)
+			if(useCapPivot && this.textureInfos.Count > 0)
 			{
 				float minXPerc = this.textureInfos[textureInfos.Count - 1].TextureRatioXY() * (1f - capPivot) * withinRect.height;
 				float maxXPerc = this.textureInfos[0].TextureRatioXY() * capPivot * withinRect.height;

@@ -259,6 +259,10 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
 		{
             this.mVideoPlayer.Deinit();
 		}
+		if(this.mVideoTexture != null)
+		{
+			Destroy(this.mVideoTexture);
+		}
     }
     
 	public VideoPlayerHelper.MediaState GetState()
@@ -298,6 +302,10 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
         // size to be power of 2 << 16, so we here simply set the texture to 
         // width and height of 0 to be unset and let the player define
         // the exact bounds
+        if (this.mVideoTexture != null)
+        {
+            Destroy(this.mVideoTexture);
+        }
         this.mVideoTexture = new Texture2D(0, 0, TextureFormat.RGB565, false);
 
         this.mVideoTexture.filterMode = FilterMode.Bilinear;

@@ -80,50 +80,53 @@ public class NavigationMenuBehaviour : MonoBehaviour
         m_yMaxPos = ContainerRect.yMax;
 
         //Test back button pressing
-        if (Input.GetKeyDown(KeyCode.Y))
+        if (Application.isEditor)
         {
-            SetTabTitle(1, "IN");
-        }
-        if (Input.GetKeyDown(KeyCode.U))
-        {
-            HideTab(1);
-        }
-        if (Input.GetKeyDown(KeyCode.I))
-        {
-            SetTabTitle(1, string.Empty);
-        }
-        if (Input.GetKeyDown(KeyCode.O))
-        {
-            HideTab(2);
-        }
-        if (Input.GetKeyDown(KeyCode.P))
-        {
-            Init();
-        }
+            if (Input.GetKeyDown(KeyCode.Y))
+            {
+                SetTabTitle(1, "IN");
+            }
+            if (Input.GetKeyDown(KeyCode.U))
+            {
+                HideTab(1);
+            }
+            if (Input.GetKeyDown(KeyCode.I))
+            {
+                SetTabTitle(1, string.Empty);
+            }
+            if (Input.GetKeyDown(KeyCode.O))
+            {
+                HideTab(2);
+            }
+            if (Input.GetKeyDown(KeyCode.P))
+            {
+                Init();
+            }
 
-        if (Input.GetKeyDown(KeyCode.Alpha4))
-        {
-            SetTabTitle(1, "Tab1");
-        }
-        if (Input.GetKeyDown(KeyCode.Alpha5))
-        {
-            SetTabTitle(2, "Tab2");
-        }
-        if (Input.GetKeyDown(KeyCode.Alpha6))
-        {
-            SetTabTitle(3, "Tab3");
-        }
-        if (Input.GetKeyDown(KeyCode.Alpha7))
-        {
-            HideTab(1);
-        }
-        if (Input.GetKeyDown(KeyCode.Alpha8))
-        {
-            HideTab(2);
-        }
-        if (Input.GetKeyDown(KeyCode.Alpha9))
-        {
-            HideTab(3);
+            if (Input.GetKeyDown(KeyCode.Alpha4))
+            {
+                SetTabTitle(1, "Tab1");
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha5))
+            {
+                SetTabTitle(2, "Tab2");
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha6))
+            {
+                SetTabTitle(3, "Tab3");
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha7))
+            {
+                HideTab(1);
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha8))
+            {
+                HideTab(2);
+            }
+            if (Input.GetKeyDown(KeyCode.Alpha9))
+            {
+                HideTab(3);
+            }
         }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -357,22 +360,22 @@ public class NavigationMenuBehaviour : MonoBehaviour
     {
         ShowContainer(false);
 
-        if (tabNumber == 1 && !m_ShowTab1)
+        if (tabNumber == 1)
         {
+            m_Tab1StartTime = (m_ShowTab1) ? m_Tab1StartTime : Time.time;
             m_ShowTab1 = true;
-            m_Tab1StartTime = Time.time;
             m_Tab1String = titleName;
         }
-        else if (tabNumber == 2 && !m_ShowTab2)
+        else if (tabNumber == 2)
         {
+            m_Tab2StartTime = (m_ShowTab2) ? m_Tab2StartTime : Time.time;
             m_ShowTab2 = true;
-            m_Tab2StartTime = Time.time;
             m_Tab2String = titleName;
         }
-        else if (tabNumber == 3 && !m_ShowTab3)
+        else if (tabNumber == 3)
         {
+            m_Tab3StartTime = (m_ShowTab3) ? m_Tab3StartTime : Time.time;
             m_ShowTab3 = true;
-            m_Tab3StartTime = Time.time;
             m_Tab3String = titleName;
         }
 

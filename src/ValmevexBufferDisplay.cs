@@ -36,7 +36,7 @@ public class ValmevexBufferDisplay : MonoBehaviour
 			}
 		}
 		bool pShouldDeactivateBufferDisplay = true;
-		float percentDownloaded = DownloadManager.CurrentDownloadProgress;
+		float percentDownloaded = (DownloadManager != null) ? DownloadManager.CurrentDownloadProgress : 0f;
 		
 		if(percentDownloaded >= 1.0f)
 		{

@@ -95,7 +95,7 @@ public class ValmevexButtonManager : MonoBehaviour {
 				desc.buttonShadow.enabled =false;
 			}
 		}
-		PresentatorShadow.enabled = true;
+		PresentatorShadow.enabled = !forced;
 	}
 	
 }

@@ -70,7 +70,7 @@ public class ZALDEFEN_GUI
 		}
 		
 		// skip if it is not up
-		CachedTouch touch = currentTouchState[0];
+		CachedTouch touch = currentTouchState.Find(t => t.CurrentState == CachedTouch.TouchState.Up) ?? currentTouchState[0];
 		if (touch.CurrentState != CachedTouch.TouchState.Up)
 		{
 			return false;

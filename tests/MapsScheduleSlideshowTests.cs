@@ -119,4 +119,23 @@ public class MapsScheduleSlideshowTests : PlayerTest
 		Run("drag 100 400 900 400 4", "drag 100 400 900 400 4", "drag 100 400 900 400 4");
 		Assert.That(ScreenLines(), Has.Member("texture (128, 0, 768, 768) \"White\""));
 	}
+
+	class InfoSlides : MonoBehaviour
+	{
+		public EESlider slider;
+		void OnGUI() { slider.DrawSlider(new Rect(0, 0, Screen.width, Screen.height)); }
+	}
+
+	[Test]
+	public void SlidesFromInfosCallTheSlidersCallbackUnlessTheyHaveTheirOwn()
+	{
+		Start("Empty");
+		var pressed = new System.Collections.Generic.List<string>();
+		var infos = new System.Collections.Generic.List<EESlider.EESliderInfo> { new EESlider.EESliderInfo(Resources.Load("Interface/Textures/White") as Texture), new EESlider.EESliderInfo(Resources.Load("Interface/Textures/Arrow") as Texture, "Own", n => pressed.Add("own " + n)) };
+		new GameObject("Slides").AddComponent<InfoSlides>().slider = new EESlider(infos, n => pressed.Add(n));
+		Run("frames 1");
+		ClickWidget("\"White\"");
+		ClickWidget("\"Arrow\"");
+		Assert.That(pressed, Is.EqualTo(new[] { "White", "own Own" }));
+	}
 }

@@ -156,6 +156,20 @@ public class MenuTests : PlayerTest
 	}
 
 	[Test]
+	public void ATabAlreadyShownTakesItsNewTitle()
+	{
+		Start("Empty");
+		Run("add Quitter InterfaceSceneQuitter SceneName=Games", "frames 1");
+		NavigationMenuBehaviour nav = Object.FindObjectOfType<NavigationMenuBehaviour>();
+		nav.SetTabTitle(3, "360");
+		nav.SetTabTitle(2, "ARTICLE");
+		nav.SetTabTitle(1, "NEWS");
+		Run("wait 1");
+		Assert.That(ScreenLines(), Has.Some.EndsWith("\"NEWS\"").And.Some.EndsWith("\"ARTICLE\"").And.Some.EndsWith("\"360\""));
+		Assert.That(ScreenLines(), Has.None.EndsWith("\"Games\""));
+	}
+
+	[Test]
 	public void QuittersTakeAnAppSceneBackToMain()
 	{
 		Start("Empty");
@@ -208,6 +222,23 @@ public class MenuTests : PlayerTest
 		csu.scene_name = "NotInTheBuild";
 		csu.Save();
 		Assert.That(Items("APPS|5"), Has.No.Member("ZALDEFENApp|2 Article"));
+	}
+
+	[Test]
+	public void PreparingDataThatHoldsItsTexturesKeepsThem()
+	{
+		Start("Main");
+		Texture2D icon = new Texture2D(2, 2), image = new Texture2D(4, 2), room = new Texture2D(8, 4);
+		DataAdapter.ItemData item = new DataAdapter.ItemData("1", "Item", icon, ItemType.Article);
+		DataAdapter.ThreeSixtyData threeSixty = new DataAdapter.ThreeSixtyData("1", room);
+		DataAdapter.ArticleData article = new DataAdapter.ArticleData("1", "Article", image, "text");
+		System.Collections.IEnumerator prepare = Adapter.PrepareItemData(new System.Collections.Generic.List<DataAdapter.iItemData> { item }, null, null);
+		while (prepare.MoveNext()) { }
+		prepare = Adapter.PrepareThreeSixtyData(threeSixty, null, null);
+		while (prepare.MoveNext()) { }
+		Assert.That(item.GetItemIconTexture(), Is.SameAs(icon));
+		Assert.That(threeSixty.GetThreeSixtyImageTexture(), Is.SameAs(room));
+		Assert.That(article.PrepareArticleImageTexture(Adapter.DefaultArticleIconTexture), Is.SameAs(image));
 	}
 
 	[Test]

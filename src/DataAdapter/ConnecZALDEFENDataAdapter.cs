@@ -55,7 +55,7 @@ namespace DataAdapter
 						
 						// Throttle texture cache ops
 						if(MaximumItemCubeTextureCachesPerFrame > 0) {
-							if(texCacheCount++ > MaximumItemCubeTextureCachesPerFrame) {
+							if(++texCacheCount >= MaximumItemCubeTextureCachesPerFrame) {
 								texCacheCount = 0;
 								yield return new WaitForEndOfFrame();
 							}
@@ -72,7 +72,7 @@ namespace DataAdapter
 
 					while(ret.Count < MininumItemCubeCount && ret.Count != 0)
 					{
-						for(int t = 0; t < amountOfCubesToAdd; t++)
+						for(int t = 0; t < amountOfCubesToAdd && ret.Count < MininumItemCubeCount; t++)
 						{
 							ret.Add(ret[t]);
 						}
@@ -377,7 +377,7 @@ namespace DataAdapter
 
 					// Throttle prepare ops
 					if(MaximumMenuCubeTextureCachesPerFrame > 0) {
-						if(prepareRequestCounter++ >= MaximumMenuCubeTextureCachesPerFrame) {
+						if(++prepareRequestCounter >= MaximumMenuCubeTextureCachesPerFrame) {
 							prepareRequestCounter = 0;
 							yield return new WaitForEndOfFrame();
 						}

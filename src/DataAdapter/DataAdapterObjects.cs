@@ -39,7 +39,7 @@ namespace DataAdapter
 		public Interface.ItemType GetItemDataType(){ return DataType; }
 		
 		public float GetItemPreparationPercentage(){ return 1; }
-		public UnityEngine.Texture2D PrepareItemIconTexture(UnityEngine.Texture2D loadingTex){ return IconTexture = loadingTex; }
+		public UnityEngine.Texture2D PrepareItemIconTexture(UnityEngine.Texture2D loadingTex){ return IconTexture = (IconTexture != null) ? IconTexture : loadingTex; }
 	}
 	
 	public class ArticleData : iArticleData
@@ -62,7 +62,7 @@ namespace DataAdapter
 		public string GetArticleTextContent(){ return TextContent; }
 		
 		public float GetArticlePreparationPercentage(){ return 1; }
-		public UnityEngine.Texture2D PrepareArticleImageTexture(UnityEngine.Texture2D loadingTex){ return ImageTexture = loadingTex; }
+		public UnityEngine.Texture2D PrepareArticleImageTexture(UnityEngine.Texture2D loadingTex){ return ImageTexture = (ImageTexture != null) ? ImageTexture : loadingTex; }
 		
 		public bool HasArticleImage ()
 		{
@@ -119,7 +119,7 @@ namespace DataAdapter
 		public UnityEngine.Texture2D GetThreeSixtyImageTexture(){ return ImageTexture; }
 		
 		public float GetThreeSixtyPreparationPercentage(){ return 1; }
-		public UnityEngine.Texture2D PrepareThreeSixtyImage(UnityEngine.Texture2D loadingTex){ return ImageTexture = loadingTex; }
+		public UnityEngine.Texture2D PrepareThreeSixtyImage(UnityEngine.Texture2D loadingTex){ return ImageTexture = (ImageTexture != null) ? ImageTexture : loadingTex; }
 	}
 	
 	public class SceneData : iSceneData

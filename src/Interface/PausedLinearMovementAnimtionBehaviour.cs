@@ -83,7 +83,7 @@ public class PausedLinearMovementAnimtionBehaviour : Interface.Core.StateBehavio
 		
 		internal override void Update ()
 		{
-			m_parent.transform.localPosition += m_parent.MovementDirection * Time.deltaTime;
+			m_parent.transform.localPosition += m_parent.MovementDirection * m_parent.MoveSpeed * Time.deltaTime;
 			if(Vector3.Dot(m_parent.MovementDirection, m_maxPosition - m_parent.transform.localPosition) < 0){
 				m_parent.state = new IdleState(m_parent);
 			}
@@ -99,7 +99,7 @@ public class PausedLinearMovementAnimtionBehaviour : Interface.Core.StateBehavio
 		
 		internal override void Update ()
 		{
-			m_parent.transform.localPosition += -m_parent.MovementDirection * Time.deltaTime;
+			m_parent.transform.localPosition += -m_parent.MovementDirection * m_parent.MoveSpeed * Time.deltaTime;
 			if(Vector3.Dot(-m_parent.MovementDirection, m_parent.OriginalPosition - m_parent.transform.localPosition) < 0){
 				m_parent.transform.localPosition = m_parent.OriginalPosition;
 				m_parent.state = new IdleState(m_parent);

@@ -113,11 +113,11 @@ namespace Interface.Core
 				{
 					if( m_state != null )
 						m_state.End();
-		        }
 		        
-				m_state = value;
+					m_state = value;
 	
-				try { m_state.Start(); }catch(Exception e){ e.PrintLog(); }
+					try { m_state.Start(); }catch(Exception e){ e.PrintLog(); }
+				}
 			}
 		}
 		

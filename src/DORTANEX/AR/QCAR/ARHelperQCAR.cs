@@ -401,6 +401,7 @@ namespace DORTANEX.AR.QCAR
 			
 			if(!dataSet.Load(filePath, pathType))
 			{
+				imageTracker.DestroyDataSet(dataSet, false);
 				throw new Exception( String.Format( "Failed to load DataSet at {0}." , filePath)); 
 			}
 			
