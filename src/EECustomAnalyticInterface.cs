@@ -47,6 +47,10 @@ public class EECustomAnalyticInterface : EEAnalyticInterface
 		{
 			parameters = new Dictionary<string, string> ();
 		}
+		else
+		{
+			parameters = new Dictionary<string, string> (parameters);
+		}
 
 		//start hack: 'm' parameter is reserved on server, use 'log[m]'
 		if(parameters.ContainsKey("m") && !parameters.ContainsKey("log[m]"))

@@ -87,6 +87,7 @@ public class EEMonoAnalytics : MonoBehaviour
 		if(instance == null)
 		{
 			instance = this;
+			EEMonoAnalytics.StartSession();
 		}
 
 	}

@@ -94,6 +94,11 @@ public class EESound : MonoBehaviour
 	
 	}
 	
+	void Awake()
+	{
+		init();
+	}
+	
 	void Start()
 	{
 	 	init();

@@ -143,6 +143,9 @@ public class EESoundManager : MonoBehaviour
 		}
 		if(_intended != null)
 		{
+			_intended.IsLoopable = shouldLoop;
+			_intended.SoundType = ofSoundType;
+			_intended.AudioStrengthPercentage = withVolumePercentage;
 			PerformPlayClip(_intended, forcePlay);
 		}
 	}

@@ -69,8 +69,8 @@ public class IBar_Data_Node {
                 float lat, longi;
                 int nodeType;
                 if(nodeProperties.Length > 3 && 
-                    float.TryParse(nodeProperties[1], out lat) && 
-                    float.TryParse(nodeProperties[2], out longi) && 
+                    float.TryParse(nodeProperties[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out lat) && 
+                    float.TryParse(nodeProperties[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out longi) && 
                     int.TryParse(nodeProperties[3], out nodeType)) {
                     nodeData.Add(new IBar_Data_Node(nodeProperties[0], new Vector2(lat,longi), (IBar_NodeType)nodeType));
                 }

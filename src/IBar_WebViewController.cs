@@ -260,7 +260,7 @@ public class IBar_WebViewController : MonoBehaviour {
 
 	public void SetLatLongRequest(Vector2 latLong) {
 		zoomLevel = InitialZoom;
-		string js = "setlatlong(" + latLong.x + ", " + latLong.y + ", " + zoomLevel + ")";
+		string js = "setlatlong(" + latLong.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", " + latLong.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", " + zoomLevel + ")";
 		Debug.Log("IBar_WebViewController.SetLatLongRequest: " + js);
 		this.mapWebView.EvaluateJavaScript(js);
 		this.RaiseWebViewLatLongRequestedEvent(latLong);

@@ -167,7 +167,7 @@ public class IOSBinding {
 			GetGyroQuaternion(q);
 			return new Quaternion(q[0], q[1], q[2], q[3]);
 		}
-		return new Quaternion();
+		return Quaternion.identity;
 	}
 
 	public static void startSpinner()

@@ -47,12 +47,12 @@ public class LongLatManager : MonoBehaviour {
         return string.Empty + polar.x + "," + polar.y;
     }
     
-    public static Vector2 PolarToCartesian(Vector2 polar)
+    public static Vector3 PolarToCartesian(Vector2 polar)
     {
 
         Vector3 point = new Vector3(0, 0, 1);
         Quaternion rotation ;
-        rotation = Quaternion.Euler(polar.x,polar.y, 1);
+        rotation = Quaternion.Euler(-polar.x,-polar.y, 1);
        
         Vector3 result = rotation * point;
 

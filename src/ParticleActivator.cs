@@ -32,7 +32,7 @@ public class ParticleActivator : MonoBehaviour {
                 activationTimer -= ActivationDelay;
 
                 activationCounter++;
-                if (ActivationAmount <= 0 || activationCounter < ActivationAmount) {
+                if (ActivationAmount <= 0 || activationCounter <= ActivationAmount) {
                     ParticlesToAffect.Play();
                 }
 

@@ -28,10 +28,10 @@ public class SignalParticleController : MonoBehaviour {
 
             if (particles != null) {
 
-                int particlesIndexOffset = currentParticlesNumber - 1;
+                int particlesIndexOffset = Mathf.Max(1, currentParticlesNumber - 1);
                 Vector3 linerPart = (EndPos - StartPos) / particlesIndexOffset;
 
-                float numOfParticlesHalf = particlesIndexOffset / 2;
+                float numOfParticlesHalf = particlesIndexOffset / 2f;
 
                 Debug.Log("particles.Length: " + particles.Length);
 

@@ -67,6 +67,8 @@ public class TypeWriter : MonoBehaviour {
 		}
 		
 		count =0 ;
+		hasCompletedSequence = false;
+		CancelInvoke("RandomLetterGenerator");
 		
 		_CombinedText = string.Empty;
 		combinedText = string.Empty;
@@ -106,6 +108,7 @@ public class TypeWriter : MonoBehaviour {
         }
         if (autoStart)
         {
+            StopAllCoroutines();
             StartCoroutine(MoveLetterOneByOne());
         }
         else

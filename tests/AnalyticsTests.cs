@@ -82,4 +82,12 @@ public class AnalyticsTests : PlayerTest
 			"flurry: FlurryAndroid.onStartSession(YOUR_FLURRY_ANDROID_KEY, False, False)",
 		}));
 	}
+
+	[Test]
+	public void APlacedMonoAnalyticsStartsTheFlurrySession()
+	{
+		Start("Empty", "--platform", "IPhonePlayer");
+		Run("add Analytics EEMonoAnalytics", "frames 1");
+		Assert.That(Lines, Has.Some.EqualTo("flurry: FlurryAndroid.onStartSession(YOUR_FLURRY_IPHONE_KEY, False, False)"));
+	}
 }

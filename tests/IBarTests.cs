@@ -141,6 +141,22 @@ public class IBarTests : PlayerTest
 	}
 
 	[Test]
+	public void UnderACommaDecimalLocaleNodesSitRightAndTheMapIsAskedWithDots()
+	{
+		System.Globalization.CultureInfo was = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Kiosk();
+			Assert.That(LatLongHelper.CalculateLatLong(GameObject.Find("Tokyo HQ").transform.position, new Vector2(0, 90)).x, Is.EqualTo(35.69f).Within(0.01f));
+			Run("wait 1");
+			Tap(512, 384);
+			Assert.That(LastScript, Does.Contain("setlatlong(-24.99").And.Contain(", 135, 5)"));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+	}
+
+	[Test]
 	public void AHeldTouchIsNoTap()
 	{
 		Kiosk();
@@ -244,5 +260,16 @@ public class IBarTests : PlayerTest
 		Assert.That(cam.position, Is.Not.EqualTo(before));
 		Run("add Eltera SphereCollider radius=0.7", "click 512 384");
 		Assert.That(Lines, Has.Some.Contains("URL opened"));
+	}
+
+	[Test]
+	public void TheStartMessageIsTypedWithoutRandomLettersOverIt()
+	{
+		Start("Empty");
+		Run("add SoundTemplate Sound _SoundName=", "add Sounds SoundManager _SoundObject=@SoundTemplate", "add Writer TextMesh",
+			"add Writer TypeWriter _Text=HQ newText=Sydney autoStart=true isStarting=true isRandomNumberChanger=true _RefreshSpeed=0.1", "wait 5.3");
+		string text = Named("Writer").GetComponent<TextMesh>().text;
+		Assert.That(text, Is.Not.Empty);
+		Assert.That("Sydney", Does.StartWith(text));
 	}
 }

@@ -149,6 +149,19 @@ public class SharedPartsTests : PlayerTest
 	}
 
 	[Test]
+	public void SoundPlaysBeforeItsStartAndByNameWithTheGivenLoopTypeAndVolume()
+	{
+		Start("Empty");
+		Host.Asset("Sounds/Ping", () => new AudioClip("Ping", 2f));
+		Run("add Beep AudioSource clip=Sounds/Ping", "add Beep EESound m_SoundName=Beep");
+		EESoundManager.PlayClip(Named("Beep").GetComponent<EESound>());
+		EESoundManager.StopSound("Beep");
+		EESoundManager.PlayClip("Beep", true, EESoundType.Music, 0.5f);
+		Assert.That(Lines.Where(l => l.StartsWith("audio")), Is.EqualTo(new[] { "audio played: Ping on Beep", "audio stopped: Ping on Beep", "audio played: Ping (loop) on Beep" }));
+		Assert.That(Named("Beep").audio.volume, Is.EqualTo(EESoundManager.VolumeMusic * 0.5f));
+	}
+
+	[Test]
 	public void VolumesApplyPerTypeAndAreReadBack()
 	{
 		Start("Empty");
@@ -236,6 +249,34 @@ public class SharedPartsTests : PlayerTest
 	}
 
 	[Test]
+	public void FewParticlesStayOnTheLineAndTheActivatorPlaysAsOftenAsSet()
+	{
+		Start("Empty");
+		Run("add One ParticleSystem", "add One SignalParticleController NumOfParticles=1", "add Two ParticleSystem", "add Two SignalParticleController NumOfParticles=2",
+			"add Sparks ParticleSystem playOnAwake=false", "add Sparks ParticleActivator ActivationAmount=1");
+		foreach (SignalParticleController signal in Object.FindObjectsOfType<SignalParticleController>()) { signal.StartPos = new Vector3(10, 0, 0); signal.EndPos = new Vector3(20, 0, 0); }
+		Run("frames 2");
+		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[2];
+		Named("One").particleSystem.GetParticles(particles);
+		Assert.That(particles[0].position, Is.EqualTo(new Vector3(10, 0, 0)));
+		Named("Two").particleSystem.GetParticles(particles);
+		Assert.That(particles.Select(p => p.position.x), Is.EqualTo(new[] { 10f, 20f }));
+		Assert.That(Named("Sparks").particleSystem.isPlaying, Is.True);
+	}
+
+	[Test]
+	public void SpinnerTurnsAboutTheWorldAxisWhenNotLocal()
+	{
+		Start("Empty");
+		Run("add Top DORTANEX.Helper.SimpleSpinner aroundLocal=false speed=90");
+		Named("Top").transform.eulerAngles = new Vector3(90, 0, 0);
+		Named("Top").GetComponent<SimpleSpinner>().axis = Vector3.up;
+		Run("frames 30");
+		Assert.That(Vector3.Distance(Named("Top").transform.forward, Vector3.down), Is.LessThan(0.01f));
+		Assert.That(Vector3.Distance(Named("Top").transform.up, Vector3.right), Is.LessThan(0.01f));
+	}
+
+	[Test]
 	public void GyroSceneSteersTheCameraByGyroCompassAndDrag()
 	{
 		Start("Gyro_Scene");
@@ -273,6 +314,7 @@ public class SharedPartsTests : PlayerTest
 		Vector2 latLong = LatLongHelper.CalculateLatLong(LatLongHelper.GetPointOnSphere(new Vector2(30, 60)));
 		Assert.That(latLong.x, Is.EqualTo(30).Within(0.01f));
 		Assert.That(latLong.y, Is.EqualTo(60).Within(0.01f));
+		Assert.That(Vector3.Distance(LongLatManager.PolarToCartesian(new Vector2(30, 60)), LatLongHelper.GetPointOnSphere(new Vector2(30, 60))), Is.LessThan(0.001f));
 		EEPlugin.SaveScreenshotToCameraRoll("/tmp/shot.png", "Shot");
 		Assert.That(Logged("java"), Is.EqualTo(new[] { "java class com.brarenia.UnityGallerySavePlugin",
 			"java static com.brarenia.UnityGallerySavePlugin.instance()", "java call com.brarenia.UnityGallerySavePlugin.instance().saveToGallery(\"/tmp/shot.png\", \"Shot\", 100, 0)" }));

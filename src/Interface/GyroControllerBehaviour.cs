@@ -8,13 +8,14 @@ namespace Interface{
 		}
 		
 		private Gyroscope gyro;
-		public Camera GyroCamera = Camera.mainCamera;
+		public Camera GyroCamera;
 		
 		private Quaternion m_calibration = new Quaternion(0, 0, 1, 0);
 		// Use this for initialization
 		void Start (){
 			gyro = Input.gyro;
 			gyro.enabled = true;
+			if(GyroCamera == null) GyroCamera = Camera.mainCamera;
 			
 			GyroCamera.transform.position = transform.position;
 			GyroCamera.transform.rotation = transform.rotation;

@@ -44,7 +44,7 @@ namespace DORTANEX.Helper
 			}
 			else
 			{
-				transform.Rotate(axis, _moveBy);
+				transform.Rotate(axis, _moveBy, Space.World);
 			}
 		}
 	}
