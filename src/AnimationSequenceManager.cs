@@ -107,7 +107,7 @@ public class AnimationSequenceManager : MonoBehaviour
                     currentAnimState.speed = DesiredAnimSpeed;
 
                 if(desiredSpeed != 1.0f)
-                    currentAnimState.speed = desiredSpeed;
+                    currentAnimState.speed = reverse ? -desiredSpeed : desiredSpeed;
 
                 currentAnimState.normalizedTime = atNormalizedTime;
 
@@ -193,7 +193,7 @@ public class AnimationSequenceManager : MonoBehaviour
                 animation.Stop();
                 playAnim.time = 0f;
                 animation.Play(currentAnimState.name);
-                this.gameObject.SampleAnimation(animation.clip, 0.001f);
+                this.gameObject.SampleAnimation(playAnim.clip, 0.001f);
                 playAnim.time = 0f;
                 animation.Stop(currentAnimState.name);
             }
@@ -212,7 +212,7 @@ public class AnimationSequenceManager : MonoBehaviour
                 animation.Stop();
                 currentAnimState.time = currentAnimState.length;
                 animation.Play(currentAnimState.name);
-                this.gameObject.SampleAnimation(animation.clip, currentAnimState.length);
+                this.gameObject.SampleAnimation(currentAnimState.clip, currentAnimState.length);
                 currentAnimState.time = currentAnimState.length;
                 animation.Stop(currentAnimState.name);
             }

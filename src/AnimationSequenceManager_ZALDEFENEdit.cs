@@ -116,7 +116,11 @@ public class AnimationSequenceManager_ZALDEFENEdit : MonoBehaviour
             {
                 if( animState != currentAnimState )
                 {
-                    currentAnimState = animState;
+                    // a state queued behind a playing one is tracked by Update once it runs
+                    if( !animation.isPlaying )
+                    {
+                        currentAnimState = animState;
+                    }
 
                     animation.CrossFadeQueued( animToPlay, 0.3f );
                 }
@@ -143,7 +147,7 @@ public class AnimationSequenceManager_ZALDEFENEdit : MonoBehaviour
                 animState.time = 0.0f;
 
                 animation.Play( currentAnimState.name );
-                gameObject.SampleAnimation( animation.clip, 0 );
+                gameObject.SampleAnimation( animState.clip, 0 );
                 animState.time = 0.0f;
                 animation.Stop( currentAnimState.name );
             }

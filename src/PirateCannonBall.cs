@@ -55,8 +55,11 @@ public class PirateCannonBall : MonoBehaviour
 		// If we have found it, LETS SINK THIS BASTARD
 		if(pirateShip != null)
 		{
-			//sink it
-			pirateShip.SinkShip();
+			//sink it, once
+			if(!pirateShip.isShipSunk)
+			{
+				pirateShip.SinkShip();
+			}
 			
 			//load in the sparks at contact point and then destroy
 			if(col.contacts.Length > 0)

@@ -120,10 +120,10 @@ public class PlayerPiece : MonoBehaviour {
 			deathObj = (GameObject)Instantiate(player2Death);
 		}
 
-		// Copying the scale, parent and world position makes the burst appear where the piece
+		// Copying the parent, scale and world position makes the burst appear where the piece
 		// stood, at its size.
-		deathObj.transform.localScale = gameObject.transform.localScale;
 		deathObj.transform.parent = _transform.parent;
+		deathObj.transform.localScale = gameObject.transform.localScale;
 		deathObj.transform.position = _transform.position;
 		Destroy (gameObject);
 	}
@@ -137,8 +137,8 @@ public class PlayerPiece : MonoBehaviour {
 			deathObj = (GameObject)Instantiate(player2Death);
 		}
 
-		deathObj.transform.localScale = gameObject.transform.localScale;
 		deathObj.transform.parent = _transform.parent;
+		deathObj.transform.localScale = gameObject.transform.localScale;
 		deathObj.transform.position = _transform.position;
 		Destroy (gameObject);
 	}

@@ -39,6 +39,7 @@ public class RangeBaseball : MonoBehaviour
 		yield return new WaitForSeconds(TimeToDie);
 		
 		yield return StartCoroutine(FadeMaterial(renderer.material, 0));
+		Destroy(gameObject);
 		yield return false;
 		
 	}

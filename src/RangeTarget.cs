@@ -18,9 +18,10 @@ public class RangeTarget : MonoBehaviour
 	public void TurnTargetDown()
 	{
 		SoundManager.PlayClip("woodhit");
-		TECARGameModuleManager.Instance.AddToCurrentGameScore(1);
 		//rotate to the new euler angles to simulate shot down
+		if(!hasBeenKnockedDown)
 		{
+			TECARGameModuleManager.Instance.AddToCurrentGameScore(1);
 			hasBeenKnockedDown = true;
 			StopAllCoroutines();
 			StartCoroutine(RotateToTarget(newRot));

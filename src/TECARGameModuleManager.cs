@@ -136,7 +136,7 @@ public class TECARGameModuleManager : MonoBehaviour
 		}
 		
 		//if the game module has not been setup yet, start coroutine
-		if(CurrentARGAme != null)
+		if(CurrentARGAme != null && CurrentARGAme.gameMarker == name)
 		{
 			CheckGame(CurrentARGAme);
 		}

@@ -132,6 +132,7 @@ public class ZALDEFENPirateShootout_App : TECARGame
 		
 		
 		// add ships to all our lists
+		gameShips.Clear();
 		foreach(PirateShip shipObj in shipParentObjs)
 		{
 			gameShips.Add(shipObj);

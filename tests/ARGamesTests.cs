@@ -32,13 +32,16 @@ public class ARGamesTests : PlayerTest
 	}
 
 	[Test]
-	public void PirateCannonSinksShipsAndTheLastSunkShipEndsTheGame()
+	public void PirateCannonSinksShipsOnceEachAndTheLastSunkShipEndsTheGame()
 	{
 		ZALDEFENPirateShootout_App game = Play<ZALDEFENPirateShootout_App>("Pirate");
-		Run("wait 2", "click 512 384", "hit CannonBall(Clone) Water", "wait 2", "click 512 384", "hit CannonBall(Clone) ship1", "wait 2", "click 512 384", "hit CannonBall(Clone) ship2", "frames 2");
+		Run("wait 2", "click 512 384", "hit CannonBall(Clone) Water", "wait 2", "click 512 384", "hit CannonBall(Clone) ship1", "wait 2", "click 512 384", "hit CannonBall(Clone) ship1", "frames 2");
+		Assert.That(game.gameScore, Is.EqualTo(1), "a sunk ship is not hit again");
+		Assert.That(Host.Objects.Count(g => g.name == "Sinking(Clone)"), Is.EqualTo(1));
+		Run("wait 2", "click 512 384", "hit CannonBall(Clone) ship2", "frames 2");
 
 		Assert.That(Named("Splash(Clone)"), Is.Not.Null);
-		Assert.That(Lines.Count(l => l == "audio played: ship_crash on ship_crash"), Is.EqualTo(2));
+		Assert.That(Lines.Count(l => l == "audio played: ship_crash on ship_crash"), Is.EqualTo(3));
 		Assert.That(game.gameScore, Is.EqualTo(2));
 		Assert.That(game.gameComplete, Is.True);
 	}
@@ -55,7 +58,7 @@ public class ARGamesTests : PlayerTest
 	}
 
 	[Test]
-	public void TargetRangeBaseballKnocksATargetDownForAPointUntilTheCountdownEnds()
+	public void TargetRangeBaseballKnocksATargetDownForAPointOnceFadesAwayAndTheCountdownEnds()
 	{
 		ZALDEFENTargetPractice_App game = Play<ZALDEFENTargetPractice_App>("TargetRange");
 		Run("wait 1", "click 512 384", "click 512 384", "hit Baseball(Clone) Target1", "wait 2");
@@ -63,6 +66,10 @@ public class ARGamesTests : PlayerTest
 		Assert.That(Lines.Count(l => l == "audio played: Whoosh2 on Whoosh2"), Is.EqualTo(1));
 		Assert.That(game.gameScore, Is.EqualTo(1));
 		Assert.That(Named("Target1").transform.eulerAngles.z, Is.EqualTo(270).Within(1));
+		Run("wait 3");
+		Assert.That(Named("Baseball(Clone)"), Is.Null, "the faded ball is gone");
+		Run("click 512 384", "hit Baseball(Clone) Target1", "frames 2");
+		Assert.That(game.gameScore, Is.EqualTo(1), "a target already down");
 		Run("wait 30");
 		Assert.That(game.gameComplete, Is.True);
 	}

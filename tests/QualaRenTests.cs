@@ -138,6 +138,18 @@ public class QualaRenTests : PlayerTest
 	}
 
 	[Test]
+	public void AnotherMarkerFoundLeavesTheLostMarkersGamePausedAndItsOwnGamePlays()
+	{
+		Start("AR_QualaRen");
+		Run("frames 2", "found Basketball", "wait 2", "click 512 384", "wait 2", "lost Basketball", "found TicTacToe", "wait 3", "click 500 400", "wait 3");
+		Assert.That(TECARGameModuleManager.Instance.CurrentARGAme.isActive, Is.False);
+		Assert.That(Lines.Count(l => l == "audio played: affirm on affirm"), Is.EqualTo(1));
+		AimAt(Tiles[4]);
+		Run("click 500 400", "frames 5");
+		Assert.That(Tiles[4].playerIdAssigned, Is.EqualTo(1));
+	}
+
+	[Test]
 	public void ANewMarkersGameRunsAndLosingTheOldMarkerLeavesItRunning()
 	{
 		Start("AR_QualaRen");
