@@ -135,7 +135,7 @@ public class TECARGameModuleManager : MonoBehaviour
 			quitter.enabled = false;
 		}
 		
-		//if the game module has not been setup yet, start coroutine
+		//if this marker's game module has not been setup yet, start coroutine
 		if(CurrentARGAme != null && CurrentARGAme.gameMarker == name)
 		{
 			CheckGame(CurrentARGAme);
