@@ -17,29 +17,29 @@ public class AppSaver : MonoBehaviour {
 	
 	public static int LoadIntValue(string modname,string requestname)
 	{
-		int info2 = 0;
+		int value = 0;
 		// A missing key and a stored zero both give 0.
 		if(PlayerPrefs.GetInt(Instance.projectName + "_" + modname + "_" +requestname) != 0)
 		{
-			info2 = PlayerPrefs.GetInt(Instance.projectName + "_" + modname + "_" +requestname);
-			return info2;
+			value = PlayerPrefs.GetInt(Instance.projectName + "_" + modname + "_" +requestname);
+			return value;
 		}
 
-		return info2;
+		return value;
 	}
 	
 	public static float LoadFloatValue(string modname,string requestname)
 	{
-		float info2 = 0;
-		string path2 = Instance.projectName + "_" + modname + "_" +requestname;
+		float value = 0;
+		string key = Instance.projectName + "_" + modname + "_" +requestname;
 		if(DoesPrefExist(modname, requestname))
 		{
-			Debug.LogWarning("Returning value for : " + path2);
-			info2 = PlayerPrefs.GetFloat(path2);
-			return info2;
+			Debug.LogWarning("Returning value for : " + key);
+			value = PlayerPrefs.GetFloat(key);
+			return value;
 		}
 
-		return info2;
+		return value;
 	}
 	
 	
@@ -58,10 +58,10 @@ public class AppSaver : MonoBehaviour {
 	public static bool DoesPrefExist(string modname , string requestname)
 	{
 		// For projectName P, module zaldefenAR_ and game Moles the key is P_zaldefenAR__Moles.
-		string path = Instance.projectName + "_" + modname +"_"+requestname;
-		if(PlayerPrefs.HasKey(path))
+		string key = Instance.projectName + "_" + modname +"_"+requestname;
+		if(PlayerPrefs.HasKey(key))
 		{
-			Debug.LogWarning("Pref Exist for : " + path);
+			Debug.LogWarning("Pref Exist for : " + key);
 			return true;
 		}
 		

@@ -24,10 +24,10 @@ public class CubeDataRecord : EEDBRecord<CubeDataRecord>, iCubeData, iItemData
 	public static List<CubeDataRecord> FetchCubes( bool checkForApp = false, bool checkForIBar = false )
 	{
 		var cubes = new List<CubeDataRecord>();
-		string where1 = checkForApp ? "isApp = 1" : string.Empty;
-		string where2 = checkForIBar ? "isIbar = 1" : string.Empty;
-		string whereAnd = (!string.IsNullOrEmpty(where1) && !string.IsNullOrEmpty(where2)) ? " AND " : string.Empty;
-		string where = string.Format("{0}{1}{2}",where1,whereAnd,where2);
+		string appWhere = checkForApp ? "isApp = 1" : string.Empty;
+		string ibarWhere = checkForIBar ? "isIbar = 1" : string.Empty;
+		string whereAnd = (!string.IsNullOrEmpty(appWhere) && !string.IsNullOrEmpty(ibarWhere)) ? " AND " : string.Empty;
+		string where = string.Format("{0}{1}{2}",appWhere,whereAnd,ibarWhere);
 		List<int> ids = EEDBRecord<CubeDataRecord>.IDList("seq",where);
 		Debug.LogError("COUNT: " + ids.Count);
 
@@ -62,7 +62,6 @@ public class CubeDataRecord : EEDBRecord<CubeDataRecord>, iCubeData, iItemData
 		if(cubes.Count == 0)
 		{
 			var cube = new CubeDataRecord();
-			cube = new CubeDataRecord();
 			cube.title = "ERROR";
 			cubes.Add (cube);
 		}

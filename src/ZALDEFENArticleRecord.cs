@@ -62,12 +62,12 @@ public class ZALDEFENArticleRecord : EEDBRecord<ZALDEFENArticleRecord>, iItemDat
 
 	public override float GetInitialisationProgress()
 	{
-		var tmp = 0f;
-		tmp += string.IsNullOrEmpty(icon_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(icon_b64);
-		tmp += string.IsNullOrEmpty(photo_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(photo_b64);
-		tmp += string.IsNullOrEmpty(photo360_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(photo360_b64);
-		tmp /= 3;
-		return tmp;
+		var progress = 0f;
+		progress += string.IsNullOrEmpty(icon_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(icon_b64);
+		progress += string.IsNullOrEmpty(photo_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(photo_b64);
+		progress += string.IsNullOrEmpty(photo360_b64) ? 1f : EEDBRecord<ZALDEFENArticleRecord>.TextureProgress(photo360_b64);
+		progress /= 3;
+		return progress;
 	}
 
     #endregion

@@ -41,12 +41,12 @@ public class ZALDEFENEvent : EEDBRecord<ZALDEFENEvent>, iItemData, iArticleData
    
 	public override float GetInitialisationProgress()
 	{
-		var tmp = 0f;
-		tmp += string.IsNullOrEmpty(icon_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(icon_b64);
-		tmp += string.IsNullOrEmpty(photo_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(photo_b64);
-		tmp += string.IsNullOrEmpty(photo360_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(photo360_b64);
-		tmp /= 3;
-		return tmp;
+		var progress = 0f;
+		progress += string.IsNullOrEmpty(icon_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(icon_b64);
+		progress += string.IsNullOrEmpty(photo_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(photo_b64);
+		progress += string.IsNullOrEmpty(photo360_b64) ? 1f : EEDBRecord<ZALDEFENEvent>.TextureProgress(photo360_b64);
+		progress /= 3;
+		return progress;
 	}
 
    	public Texture2D GetCachedIconTexture(bool forceCache = false, Texture2D withPendingTex = null) { 

@@ -43,11 +43,11 @@ public class ZALDEFENMap : EEDBRecord<ZALDEFENMap>
     {
         const string prefix = "MapScene_";
 
-        if (venue_id == 1)
+        if (venue_id == (int)ZALDEFENVenue.Id.InnovationBar)
         {
             return prefix + "Sydney";
         }
-        else if (venue_id == 2)
+        else if (venue_id == (int)ZALDEFENVenue.Id.TheEngagementCentre)
         {
             return prefix + "Melbourne";
         }

@@ -37,7 +37,7 @@ public class ZALDEFENVenues : EEDBRecord<ZALDEFENVenues>
     /// <returns></returns>
     public Texture2D photoAsTexture()
     {
-        return EEDBRecord<ZALDEFENNews>.TextureFromB64(photo_b64);
+        return EEDBRecord<ZALDEFENVenues>.TextureFromB64(photo_b64);
     }
 
     public bool doesHaveDescription()
