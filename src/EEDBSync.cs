@@ -101,8 +101,7 @@ public class EEDBSync : MonoBehaviour {
             if (Syncing)
             {
                 float increment = 1f / instance.map.Length;
-                float result = instance.currentMapIndex * increment;
-                return result;
+                return instance.currentMapIndex * increment;
             }
             return lastSyncSuccessful ? 1f : 0f;
         }
@@ -224,24 +223,24 @@ public class EEDBSync : MonoBehaviour {
         }
 
         //Convert the JSON string to an object (Dictionary is an alias)
-        Dictionary<string, object> obj = null;
+        Dictionary<string, object> root = null;
 
         try {
-            obj = (Dictionary<string, object>)JsonReader.Deserialize(json);
+            root = (Dictionary<string, object>)JsonReader.Deserialize(json);
         }
         catch (System.Exception e) {
             Debug.Log("EEDBSync.ParseJson.Failed to deserialize: " + e.Message + "\n\nJSON Data: \n" + json);
         }
 
-        if (obj == null) {
+        if (root == null) {
             return false;
         }
 
         string earliestSyncChangeReceived = string.Empty;
 
-        if (obj.ContainsKey("_info")) {
+        if (root.ContainsKey("_info")) {
             try {
-                Dictionary<string, object> info = (Dictionary<string, object>)obj["_info"];
+                Dictionary<string, object> info = (Dictionary<string, object>)root["_info"];
                 if (info.ContainsKey("sync_time")) {
                     earliestSyncChangeReceived = info["sync_time"].ToString();
                 }
@@ -257,7 +256,7 @@ public class EEDBSync : MonoBehaviour {
         }
 
         //If the JSON response has the key of a model
-        foreach (KeyValuePair<string, object> kvp in obj)
+        foreach (KeyValuePair<string, object> kvp in root)
         {
             if (kvp.Key != null && kvp.Value != null)
             {
@@ -265,7 +264,7 @@ public class EEDBSync : MonoBehaviour {
 
                 foreach (ModelToClassMapping mapping in map)
                 {
-                    if (mapping != null && mapping.serverModelName == kvp.Key.ToString())
+                    if (mapping != null && mapping.serverModelName == kvp.Key)
                     {
                         foundMapping = mapping;
                         break;
@@ -281,21 +280,21 @@ public class EEDBSync : MonoBehaviour {
                         //no changes for this table
                         if (kvp.Value.GetType() == typeof(object[]))
                         {
-                            HandleIndividualSyncCompleted(kvp.Key.ToString());
+                            HandleIndividualSyncCompleted(kvp.Key);
 
                             continue;
                         }
                         
-                        Dictionary<string, object>[] tables = (Dictionary<string, object>[])kvp.Value;
-                        Debug.Log("EEDBSync.ParseJson: "+foundMapping.className+" object count: "+tables.Length);
+                        Dictionary<string, object>[] rows = (Dictionary<string, object>[])kvp.Value;
+                        Debug.Log("EEDBSync.ParseJson: "+foundMapping.className+" object count: "+rows.Length);
 
-                        for (int z = 0; z < tables.Length; ++z)
+                        for (int i = 0; i < rows.Length; ++i)
                         {
-                            object field = DictionaryToField(tables[z], Type.GetType(foundMapping.className));
-                            decoder.UpdateOrInsert(field);
+                            object record = DictionaryToField(rows[i], Type.GetType(foundMapping.className));
+                            decoder.UpdateOrInsert(record);
                         }
 
-                        SetLastSyncTime(kvp.Key.ToString(), earliestSyncChangeReceived);
+                        SetLastSyncTime(kvp.Key, earliestSyncChangeReceived);
                     }
                     catch (Exception e) {
                         Debug.Log("EEDBSync.ParseJson.Failed to serialize the field: " + e.Message + (e.InnerException != null ? "\n" + e.InnerException.Message : string.Empty));
@@ -304,7 +303,7 @@ public class EEDBSync : MonoBehaviour {
 
                     if (success)
                     {
-                        HandleIndividualSyncCompleted(kvp.Key.ToString());
+                        HandleIndividualSyncCompleted(kvp.Key);
                     }
                     else
                     {
@@ -317,21 +316,21 @@ public class EEDBSync : MonoBehaviour {
     }
 
 
-    void OnDownloadComplete(object obj, string url, Dictionary<string, string> responseHeaders)
+    void OnDownloadComplete(object downloadedObject, string url, Dictionary<string, string> responseHeaders)
     {
-        if (obj == null)
+        if (downloadedObject == null)
         {
             OnDownloadFailed("Object returned from downloader is null", url);
             return;
         }
 
-        if (obj.GetType() != typeof(string))
+        if (downloadedObject.GetType() != typeof(string))
         {
             OnDownloadFailed("Expected String Download from server", url);
             return;
         }
 
-        string strObj = obj.ToString();
+        string json = downloadedObject.ToString();
 
 		string modTime = string.Empty;
 
@@ -344,7 +343,7 @@ public class EEDBSync : MonoBehaviour {
 			Debug.Log("EEDBSync.Response Header Key Doesn't Exist: " + e.Message);
 		}
 
-		bool success = Process_JSON(strObj, modTime); 
+		bool success = Process_JSON(json, modTime); 
 
         if(success)
             SyncNext();
@@ -523,12 +522,12 @@ public class EEDBSync : MonoBehaviour {
     }
 
 
-    object DictionaryToField(Dictionary<string, object> table, Type model) {
+    object DictionaryToField(Dictionary<string, object> row, Type model) {
 
         //used to create our model from a dictionary object
-        object theValue = null;
+        object record = null;
         try {
-            theValue = Activator.CreateInstance(model);
+            record = Activator.CreateInstance(model);
         }
         catch (System.Exception e) {
             if (model != null) {
@@ -542,32 +541,30 @@ public class EEDBSync : MonoBehaviour {
         }
         
         //FIELDS BY REFLECTION
-        if (table != null && theValue != null) {
+        if (row != null && record != null) {
             //loop through all the fields returned, set them on the new class
             
-            foreach (string key in table.Keys) {
+            foreach (string key in row.Keys) {
 
-                string updateKey = key.ToString();
-
-                PropertyInfo p = theValue.GetType().GetProperty(updateKey, BindingFlags.Public | BindingFlags.Instance);
+                PropertyInfo p = record.GetType().GetProperty(key, BindingFlags.Public | BindingFlags.Instance);
                 if (p != null) {
                     try {
-                        if (table[key] != null) {
-                            p.SetValue(theValue, Convert.ChangeType(table[key], p.PropertyType), null);
+                        if (row[key] != null) {
+                            p.SetValue(record, Convert.ChangeType(row[key], p.PropertyType), null);
                         }
                         else {
-                            p.SetValue(theValue, null, null);
+                            p.SetValue(record, null, null);
                         }
                     }
                     catch (Exception e) {
                         Debug.LogError("EEDBSync.DictionaryToField.Exception: " + e);
-                        Debug.Log("EEDBSync.DictionaryToField: " + updateKey + " | " + table[key]);
+                        Debug.Log("EEDBSync.DictionaryToField: " + key + " | " + row[key]);
                     }
                     
                 }
             }
         }
-        return theValue;
+        return record;
     }
     #endregion
 }

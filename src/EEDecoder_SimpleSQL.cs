@@ -51,10 +51,10 @@ public class EEDecoder_SimpleSQL : EEDecoder {
 		}
 
 		Type objType = obj.GetType();
-		string mystr = string.Format("EEDBRecord`1[{0}]",objType.ToString());
-		Type objIsAsubclassOfThisType = Type.GetType(mystr);
+		string recordBaseName = string.Format("EEDBRecord`1[{0}]",objType.ToString());
+		Type recordBaseType = Type.GetType(recordBaseName);
 
-		if (objIsAsubclassOfThisType == null || !objType.IsSubclassOf(objIsAsubclassOfThisType))
+		if (recordBaseType == null || !objType.IsSubclassOf(recordBaseType))
 		{
 			return;
 		}
@@ -63,21 +63,21 @@ public class EEDecoder_SimpleSQL : EEDecoder {
 		MethodInfo getIdMethod = propInfoId.GetGetMethod();
 		object id = getIdMethod.Invoke(obj, null);
 		
-		MethodInfo findInfo = objIsAsubclassOfThisType.GetMethod("Find", new Type[]{typeof(int),typeof(string)});
-		if (findInfo == null)
+		MethodInfo findMethod = recordBaseType.GetMethod("Find", new Type[]{typeof(int),typeof(string)});
+		if (findMethod == null)
 		{
 			return;
 		}
-		object resultList = findInfo.Invoke(obj,new object[] {id,"id"});
+		object existing = findMethod.Invoke(obj,new object[] {id,"id"});
 
 		bool shouldDelete = ShouldDelete(obj);
 		
-		if (resultList != null)
+		if (existing != null)
 		{
 			// found the thing, must update
 			if (shouldDelete)
 			{
-				MethodInfo deleteMethod = objIsAsubclassOfThisType.GetMethod("Delete",new Type[]{typeof(int),typeof(string)});
+				MethodInfo deleteMethod = recordBaseType.GetMethod("Delete",new Type[]{typeof(int),typeof(string)});
 				if (deleteMethod == null)
 				{
 					return;

@@ -98,21 +98,21 @@ public class SyncTestMockDownloader : IDownloader
 	public override void Download(string url)
 	{
 		// Strip any pars not part of our standard spec.
-		string fileType = url;
+		string key = url;
 		// With baseURL B and url B + "items/3", the text after B is "items/3", and cutting at the
 		// first slash leaves "items". While baseURL is still empty, IndexOf finds it at 0, so the
 		// key becomes the url up to its first slash.
 		int index = url.IndexOf(baseURL);
 		if (index != -1)
 		{
-			fileType = url.Substring(index + baseURL.Length);
-			index = fileType.IndexOf("/");
+			key = url.Substring(index + baseURL.Length);
+			index = key.IndexOf("/");
 
 			if (index != -1)
-				fileType = fileType.Remove(index);
+				key = key.Remove(index);
 		}
 
-		DetermineFakeOutput(fileType);
+		DetermineFakeOutput(key);
 
 		// The event fires synchronously and reports baseURL rather than the requested url.
 		FakeDownloadComplete();

@@ -29,22 +29,15 @@ public class SyncSceneManager : MonoBehaviour {
 			{
 				if(SyncGUIController != null)
 				{
-					float toAmount = EEDBSync.SyncProgress;
-					
-					SyncGUIController.SetSyncProgress(toAmount);
+					SyncGUIController.SetSyncProgress(EEDBSync.SyncProgress);
 				}
 			}
 		}
 		else
 		{
-			bool shouldRequestSync	= true;
+			EEDBSync.SyncRequest();
 			
-			if(shouldRequestSync)
-			{
-				EEDBSync.SyncRequest();
-				
-				syncRequested		= true;
-			}
+			syncRequested		= true;
 		}
 	}
 	
