@@ -9,8 +9,7 @@ public class EECacheWatcherTextureAssigner : EECacheWatcher
 
     public override void OnDownloadComplete(object downloadedObject, string url, Dictionary<string, string> responseHeaders)
     {
-        bool process = true;
-        if(process && downloadedObject.GetType() == typeof(WWW))
+        if(downloadedObject.GetType() == typeof(WWW))
         {
             WWW www = (WWW)downloadedObject;
 

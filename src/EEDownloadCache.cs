@@ -89,8 +89,8 @@ public class EEDownloadCache : MonoBehaviour {
 		{
 			if (downloader == null)
 			{
-				GameObject downloaderPrefab = new GameObject("EEDownloadCacheDownloader", new System.Type[]{MasterDownloader.GetType()});
-				this.downloader = downloaderPrefab.GetComponent<EEDownloaderBase>();
+				GameObject downloaderObject = new GameObject("EEDownloadCacheDownloader", new System.Type[]{MasterDownloader.GetType()});
+				this.downloader = downloaderObject.GetComponent<EEDownloaderBase>();
 				this.downloader.downloadTimeCap = 1800;
 				this.downloader.OnDownloadCompleteEvent += HandleDownloaderOnDownloadCompleteEvent;
 				this.downloader.OnDownloadFailedEvent += HandleDownloaderOnDownloadFailedEvent;
@@ -273,8 +273,8 @@ public class EEDownloadCache : MonoBehaviour {
 			{
 				string filepath = preloadFolder + "/" + localFileName;
 				System.IO.File.WriteAllBytes (filepath,download.bytes);
-				EECacheEntry cachee = new EECacheEntry (downloadURL,localCacheSubdir + "/" + localFileName,1, true);
-				cachee.Save ();
+				EECacheEntry entry = new EECacheEntry (downloadURL,localCacheSubdir + "/" + localFileName,1, true);
+				entry.Save ();
 			}
 			else
 			{

@@ -68,10 +68,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     public static List<T> All(string orderedBy = "")
     {
         String sql = String.Format("SELECT * FROM \"{0}\" {1}", typeof(T).ToString(), GetOrderByString(orderedBy));
-        List<T> arr = dbManager.Query<T>(sql);
-
-        
-        return arr;
+        return dbManager.Query<T>(sql);
     }
 
     /// <summary>
@@ -120,9 +117,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     {
         String sql = String.Format("SELECT * FROM \"{0}\" WHERE {1} = ?", typeof(T).ToString(), idname);
 
-        List<T> arr = dbManager.Query<T>(sql, new object[] { id, idname });
-
-        return arr;
+        return dbManager.Query<T>(sql, new object[] { id, idname });
     }
 
     /// <summary>
@@ -136,9 +131,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     {
         string sql = String.Format("SELECT * FROM \"{0}\" WHERE {1} = ?", typeof(T).ToString(), name);
 
-        var arr = dbManager.Query<T>(sql, new object[]{s});
-
-        return arr;
+        return dbManager.Query<T>(sql, new object[]{s});
     }
 
     /// <summary>
@@ -150,9 +143,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     public static List<T> Where(string sqlWhere = "")
     {
         string sql = String.Format("SELECT * FROM \"{0}\" WHERE {1}", typeof(T).ToString(), (sqlWhere != null && sqlWhere.Length>0) ? sqlWhere : "1=1" );
-        List<T> arr = dbManager.Query<T>(sql);
-
-        return arr;
+        return dbManager.Query<T>(sql);
     }
 
     /// <summary>
@@ -165,9 +156,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     public static List<T> Where(int id, string idname = "id", string moreWhere = "")
     {
         string sql = String.Format("SELECT * FROM \"{0}\" WHERE {1} = ? {2}", typeof(T).ToString(), idname, (moreWhere != null && moreWhere.Length>0) ? " AND " + moreWhere : string.Empty);
-        List<T> arr = dbManager.Query<T>(sql, new object[] { id });
-
-        return arr;
+        return dbManager.Query<T>(sql, new object[] { id });
     }
 
     /// <summary>
@@ -231,8 +220,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
     public static List<T> AllSpecificColumnsOnly(List<string> columnNamesToUse, string orderedBy = "", string sqlWhere = "")
     {
         String sql = String.Format("SELECT {0} FROM \"{1}\" {2}{3}", GetColumnNameString(columnNamesToUse), typeof(T).ToString(), GetWhereString(sqlWhere), GetOrderByString(orderedBy));
-        List<T> arr = dbManager.Query<T>(sql);
-        return arr;
+        return dbManager.Query<T>(sql);
     }
 
     /// <summary>
@@ -301,12 +289,12 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
             if (id == 0)
             {
                 //get the new id back
-                List<T> callback = dbManager.Query<T>(String.Format("SELECT id FROM \"{0}\" WHERE (id = last_insert_rowid())",typeof(T).ToString())); 
+                List<T> inserted = dbManager.Query<T>(String.Format("SELECT id FROM \"{0}\" WHERE (id = last_insert_rowid())",typeof(T).ToString())); 
                 
-                if (callback != null && callback.Count > 0) {
+                if (inserted != null && inserted.Count > 0) {
 
                     //set id and forget, so as not to cause recursion.
-                    this.id = callback.First().id;
+                    this.id = inserted.First().id;
                 }
             }
         } 
@@ -394,7 +382,7 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
                 }
 
                 column_name_strings.Add(property.Name);
-                values.Add( "\"" + valueString.ToString().Replace("\"", "\"\"") + "\"");
+                values.Add( "\"" + valueString.Replace("\"", "\"\"") + "\"");
 
 
             }
@@ -402,8 +390,8 @@ public class EEDBRecord<T> where T : EEDBRecord<T>, new() {
 
         string realSql = String.Format("REPLACE INTO \"{0}\" ({1}) VALUES ({2})",
             obj.GetType().ToString(),
-            String.Join(",", Array.ConvertAll(column_name_strings.ToArray(), x => x.ToString())),
-            String.Join(",", Array.ConvertAll(values.ToArray(), x => x.ToString())));
+            String.Join(",", column_name_strings.ToArray()),
+            String.Join(",", values.ToArray()));
 
         return realSql;
     }
