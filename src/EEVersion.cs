@@ -353,32 +353,32 @@ public class EEVersion
 		
 		for(int i = 0; i < scenes.Length; ++i)
 		{
-			string sc = scenes[i];
+			string scene = scenes[i];
 			
 			// Be sure it's not null
-			if(!string.IsNullOrEmpty(sc))
+			if(!string.IsNullOrEmpty(scene))
 			{
 				// Clip Path
 				if( clipPath )
 				{
 					// Cuts at the last slash so only the file name stays. A name with no slash is
 					// left whole.
-					int strhIndex = sc.LastIndexOf("/");;
-					if(strhIndex >= 0) {
-						sc = sc.Substring(strhIndex + 1);
+					int slashIndex = scene.LastIndexOf("/");
+					if(slashIndex >= 0) {
+						scene = scene.Substring(slashIndex + 1);
 					}
 				}
 				
 				// Clip .unity
 				if( clipExtension )
 				{
-					int strxIndex = sc.LastIndexOf(".unity");
-					if(strxIndex >= 0) {
-						sc = sc.Substring(0, strxIndex);
+					int extensionIndex = scene.LastIndexOf(".unity");
+					if(extensionIndex >= 0) {
+						scene = scene.Substring(0, extensionIndex);
 					}
 				}	
 				
-				parsedScenes.Add(sc);
+				parsedScenes.Add(scene);
 			}
 		}
 		

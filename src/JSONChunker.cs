@@ -57,18 +57,18 @@ public class JSONChunker
 			{
 				int currentDepth = 0;
 				int currentElementDepth = 0;
-				bool firstValueFound = false;
+				bool inString = false;
 				
 				bool hasArrayBeenFoundSinceFirstFind = false;
 				int closestDepthSinceFirstFind = 999;
 				
-				bool isRecordingLocal = false;
+				bool isRecordingName = false;
 				
 				int closestDepth = 0;
 				int closestElementDepth = 0;
 				
 				StringBuilder currentElementName = new StringBuilder();
-				StringBuilder str = new StringBuilder();
+				StringBuilder element = new StringBuilder();
 				
 				StreamReader reader = new StreamReader(filepath);
 				char[] buf = new char[bufferLength];
@@ -86,24 +86,24 @@ public class JSONChunker
 						{
 							if (prevChar != '\\')
 							{
-								firstValueFound = !firstValueFound;
+								inString = !inString;
 								
-								if (firstValueFound && !isRecordingLocal)
+								if (inString && !isRecordingName)
 								{
 									if (currentDepth <= closestDepthSinceFirstFind)
 									{
 										//found the first string closest to the root since our last find ....
 										//we should record this as the Name
-										isRecordingLocal = true;
+										isRecordingName = true;
 										closestDepthSinceFirstFind = currentDepth;
 										closestElementDepth = currentElementDepth;
 										currentElementName.Remove(0, currentElementName.Length);
 										continue;
 									}
 								}
-								else if (!firstValueFound && isRecordingLocal)
+								else if (!inString && isRecordingName)
 								{
-									isRecordingLocal = false;
+									isRecordingName = false;
 								}
 								
 							}	
@@ -117,7 +117,7 @@ public class JSONChunker
 						
 						bool shouldContinueAppending = false;
 						
-						if (!firstValueFound)
+						if (!inString)
 						{
 							//if you're not in a "name" object, then you must be structural, like array or dictionary
 							if (currentChar == '[')
@@ -142,13 +142,13 @@ public class JSONChunker
 							{
 								currentDepth++;
 								
-								if (!hasArrayBeenFoundSinceFirstFind && !isRecordingLocal)
+								if (!hasArrayBeenFoundSinceFirstFind && !isRecordingName)
 								{
 									if (currentDepth > 1)
 									{	
 										hasArrayBeenFoundSinceFirstFind = true;
 										closestDepth = currentDepth;
-										str.Remove(0, str.Length);
+										element.Remove(0, element.Length);
 										
 									}
 								}
@@ -158,7 +158,7 @@ public class JSONChunker
 								currentDepth--;
 								if (currentDepth <= closestDepth && hasArrayBeenFoundSinceFirstFind)
 								{
-									JSONChunker.ComposeJSONChunk(str.ToString(), currentElementName.ToString(), forceAllToArray ? true : currentElementDepth > 0);
+									JSONChunker.ComposeJSONChunk(element.ToString(), currentElementName.ToString(), forceAllToArray || currentElementDepth > 0);
 									hasArrayBeenFoundSinceFirstFind = false;
 									if (breakAfterChunk)
 									{
@@ -199,9 +199,9 @@ public class JSONChunker
 						if (shouldContinueAppending)
 						{	
 							if (hasArrayBeenFoundSinceFirstFind)
-								str.Append(currentChar);
+								element.Append(currentChar);
 							
-							if (isRecordingLocal)
+							if (isRecordingName)
 								currentElementName.Append(currentChar);
 						}		
 						
