@@ -77,7 +77,7 @@ public class SyncSceneGUI : MonoBehaviour {
 		sty = Skin != null ? Skin.label : GUIStyle.none;
 		DrawText(txt, SecondaryTextAlignment.GetCalculatedRect(), secondaryTextLerpVal, new Vector2(0, 1), sty, SecondaryTextHeightRatio, 0);
 		
-		GUI.color = new Color(1, 1, 1, 1);
+		GUI.color = Color.white;
 		
 		if(ElteraIconTexture != null)
 		{
