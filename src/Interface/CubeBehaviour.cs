@@ -408,7 +408,7 @@ namespace Interface
 				screenTransition.GetComponent<ScreenTransititionBehaviour>().FadeInFromSceneChange();
 
 				m_sceneContentInitialised = true;
-				Screen.sleepTimeout = -2;
+				Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			}
 			
 			private Transform SetUpShadows(Vector3 extraOffset, float itemCubesPitch, float withFloorYPos)
@@ -1342,12 +1342,12 @@ namespace Interface
 				m_parent.NavigationMenu.SetTabTitle(2, "360", true);
 				m_whiteTexture = ResourceManager.Resources.Textures.SolidWhite.Load();
 				m_startTime = Time.time;
-				Screen.sleepTimeout =  -1;
+				Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			}
 			
 			internal override void End()
 			{
-				Screen.sleepTimeout = -2;
+				Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			}
 			
 			private void create360Room()

@@ -63,7 +63,7 @@ namespace Interface
 
 		public static void DestroyContent( this GameObject gameObject )
 		{
-			Transform t = gameObject.transform.FindChild( "ContentPanel" );
+			Transform t = gameObject.transform.FindChild( InterfaceAttributes.ContentPanelName );
 
 			if( t != null )
 				Object.Destroy( t.gameObject );

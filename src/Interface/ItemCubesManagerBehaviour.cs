@@ -115,8 +115,7 @@ namespace Interface
 		{
 			if (PitchTransform != null)
 			{
-				const float ToRadians = 0.0174532924F;
-				PitchTransform.RotateAroundLocal(Vector3.right, byDegrees * ToRadians);
+				PitchTransform.RotateAroundLocal(Vector3.right, byDegrees * Mathf.Deg2Rad);
 			}
 		}
 
@@ -142,8 +141,7 @@ namespace Interface
 		{
 			if (YawTransform != null)
 			{
-				const float ToRadians = 0.0174532924F;
-				YawTransform.RotateAroundLocal(Vector3.up, byDegrees * ToRadians);
+				YawTransform.RotateAroundLocal(Vector3.up, byDegrees * Mathf.Deg2Rad);
 			}
 		}
 
@@ -169,8 +167,7 @@ namespace Interface
 		{
 			if (RollTransform != null)
 			{
-				const float ToRadians = 0.0174532924F;
-				RollTransform.RotateAroundLocal(Vector3.forward, byDegrees * ToRadians);
+				RollTransform.RotateAroundLocal(Vector3.forward, byDegrees * Mathf.Deg2Rad);
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace Interface
     {
         public void FadeOutToMainSceneChange()
         {
-            state = new FadeOutToSceneChangeState("CircleCube_v1");
+            state = new FadeOutToSceneChangeState(Utils.SceneNames.MainSceneName);
         }
 
         public void FadeOutToSceneChange(string sceneName)
