@@ -93,7 +93,7 @@ public class EESlider
 			{
 				return 0f;
 			}
-			return (float)this.MainTex.width / (float)this.MainTex.height;
+			return (float)this.MainTex.width / this.MainTex.height;
 		}
 		
 		public void SetCustomRatio(float toVal)
@@ -322,7 +322,7 @@ public class EESlider
 				continue;
 			}
 			
-			Texture drawTexture = sliderInfo.MainTex as Texture;
+			Texture drawTexture = sliderInfo.MainTex;
 			
 			if(null == drawTexture)
 			{

@@ -9,10 +9,10 @@ public class SoundControllerBehaviour : MonoBehaviour
 
     void Awake()
     {
-		m_themeAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
-		m_itemCubeAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
-        m_effectAudioSourceArray[0] = gameObject.AddComponent<AudioSource>() as AudioSource;
-        m_effectAudioSourceArray[1] = gameObject.AddComponent<AudioSource>() as AudioSource;
+		m_themeAudioSource = gameObject.AddComponent<AudioSource>();
+		m_itemCubeAudioSource = gameObject.AddComponent<AudioSource>();
+        m_effectAudioSourceArray[0] = gameObject.AddComponent<AudioSource>();
+        m_effectAudioSourceArray[1] = gameObject.AddComponent<AudioSource>();
     }
 
     public void PlayTheme()

@@ -208,7 +208,7 @@ namespace Interface
 				foreach (DataAdapter.iCubeData cubeData in m_cubeDataList)
 				{
 					//init cube
-					GameObject itemCube = (GameObject)Instantiate(m_parent.ItemCubePrefab) as GameObject;
+					GameObject itemCube = (GameObject)Instantiate(m_parent.ItemCubePrefab);
 					itemCube.transform.parent = m_parent.ItemCubesManager.ContentParentTransform;
 					itemCube.transform.localPosition = new Vector3(Mathf.Sin(i * fragmentAngle), 0, -Mathf.Cos(i * fragmentAngle)) * radius;
 					itemCube.transform.rotation = Quaternion.identity;
@@ -377,8 +377,7 @@ namespace Interface
 				if (useBlobForPc)
 				{
 					//create variables for our initial position
-					Transform cubeShadowContainer = null;
-					cubeShadowContainer = SetUpShadows(new Vector3(0.0f, 0.0f, radius * -ShadowCenterOffsetZ), pitch, backingPlane.transform.position.y);
+					Transform cubeShadowContainer = SetUpShadows(new Vector3(0.0f, 0.0f, radius * -ShadowCenterOffsetZ), pitch, backingPlane.transform.position.y);
 					Plane cubeContainerPlane = new Plane(Vector3.up, cubeShadowContainer.position);
 					Vector3 contentYDistanceFromCubeContainer = cubeShadowContainer.position - m_parent.ItemCubesManager.ContentParentTransform.position;
 					//loop through each gameobject and create duplicate with shadow
@@ -415,7 +414,7 @@ namespace Interface
 			{
 				//when scaling back, movements at item cube pitch theta
 				GameObject container = new GameObject("CubeShadowContainer");
-				float heightOffset = (m_parent.ItemCubesManager.transform.position.y - ((float)withFloorYPos));
+				float heightOffset = (m_parent.ItemCubesManager.transform.position.y - withFloorYPos);
 				float zOffsetToFitItemCubeCircle = (1.0f * (heightOffset / Mathf.Cos(itemCubesPitch * Mathf.Deg2Rad)));
 				container.transform.position = (new Vector3(0.0f, withFloorYPos, zOffsetToFitItemCubeCircle) + extraOffset);
 				return container.transform;
@@ -1739,7 +1738,7 @@ namespace Interface
 					if (tex != null)
 					{
 						// calc width / height ratio
-						float ratio = (float)tex.height / (float)tex.width; // height / width
+						float ratio = (float)tex.height / tex.width; // height / width
 						float maxHeight = canvasRect.height * texHeightCapRatio; // texture height cannot exceed this
 						
 						// copy heading rect to set it up as texture rect
@@ -1904,7 +1903,7 @@ namespace Interface
 				if (tex != null)
 				{
 					// calc width / height ratio
-					float ratio = (float)tex.height / (float)tex.width; // height / width
+					float ratio = (float)tex.height / tex.width; // height / width
 					
 					// get width of image if using containerwidth
 					float texTotalHeight = containerRect.width * ratio;
@@ -1989,7 +1988,7 @@ namespace Interface
 			
 			private bool ShouldSetContainerWidthBasedOnContainerWidth()
 			{
-				return ((float)Screen.width / (float)Screen.height < containerSwitchRatio);
+				return ((float)Screen.width / Screen.height < containerSwitchRatio);
 			}
 		}
 

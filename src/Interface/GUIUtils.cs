@@ -79,7 +79,7 @@ namespace Interface
 			m_loadFGTexture = ResourceManager.Resources.Textures.LoadingBarFG.Load();
 			m_loadBGTexture = ResourceManager.Resources.Textures.LoadingBarBG.Load();
 			float width = 0.1f * Screen.height;
-			float height = width * ( (float)m_spinnerTexture.width / (float)m_spinnerTexture.height );
+			float height = width * ( (float)m_spinnerTexture.width / m_spinnerTexture.height );
 			float loadHeight = 0.025f * Screen.height;
 			float loadWidth = loadHeight * 7.5f;
 			m_defaultSpinRect = new Rect( ( Screen.width - height ) * 0.5f, ( Screen.height - width ) * 0.5f, height, width );

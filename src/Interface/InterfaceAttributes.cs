@@ -15,7 +15,7 @@ namespace Interface
 
 		public static bool IsPad {
 			get {
-				var r = (( float ) Screen.width / ( float )Screen.height );
+				var r = (( float ) Screen.width / Screen.height );
 				return (r > 0.7f && r < 1.4f );
 			}
 		}

@@ -365,9 +365,7 @@ namespace Interface
 					var cube = m_parent.ItemCubeLocalPositions[i];
 					if (cube != null)
 					{
-						var cubeAmplitude = amplitude;
-						
-						var wavefunc = cubeAmplitude * Mathf.Sin(scaledTime + CubeWaveRatio * i * sinRadiusBetweenEachCube);
+						var wavefunc = amplitude * Mathf.Sin(scaledTime + CubeWaveRatio * i * sinRadiusBetweenEachCube);
 						var offset = new Vector3(0.0f, wavefunc , 1.00f);
 						
 						m_parent.MoveCubeRelativeToOrigin(cube, offset, true, true);
