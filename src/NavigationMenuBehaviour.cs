@@ -158,16 +158,16 @@ public class NavigationMenuBehaviour : MonoBehaviour
         }
 
         //**************** Tabs START ******************//
-        float relativeTabWidth = 0;
+        float tab1Width = 0;
         float tabExtraWidths = 0;
 
         //TAB BUTTON 1 START//
         tabExtraWidths = Tab1Border.left + Tab1Border.right;
-        relativeTabWidth = LabelStyle.CalcSize(new GUIContent(m_Tab1String)).x;
-        relativeTabWidth = Mathf.Max(MinTabRelativeWidth * ContainerRect.width, relativeTabWidth);
+        tab1Width = LabelStyle.CalcSize(new GUIContent(m_Tab1String)).x;
+        tab1Width = Mathf.Max(MinTabRelativeWidth * ContainerRect.width, tab1Width);
 
-        singleRect.x = singleRect.xMax + Tab1Offset * (relativeTabWidth + Tab1Border.right);
-        singleRect.width = relativeTabWidth;
+        singleRect.x = singleRect.xMax + Tab1Offset * (tab1Width + Tab1Border.right);
+        singleRect.width = tab1Width;
 
         if (Tab1Offset >= 0 && ZALDEFEN_GUI.Button(singleRect, string.Empty, GUIStyle.none))
         {

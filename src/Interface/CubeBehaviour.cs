@@ -153,8 +153,8 @@ namespace Interface
 				
 				//get our device's specs
 				float deviceScore = DeviceSpecHelper.GetDeviceScore();
-				int processorSpeed = DeviceSpecHelper.GetProcessorCount();
-				bool meetsMinSpecsForBlobShadow = deviceScore > DeviceSpecHelper.GetIphone4DeviceScore() && processorSpeed > 1;
+				int processorCount = DeviceSpecHelper.GetProcessorCount();
+				bool meetsMinSpecsForBlobShadow = deviceScore > DeviceSpecHelper.GetIphone4DeviceScore() && processorCount > 1;
 
 				//calc max diameter of item cubes based off a cube and scale (assume all cubes are same)
 				GameObject tempCubeInstance = (GameObject)Instantiate(m_parent.CubePrefab);
@@ -245,9 +245,9 @@ namespace Interface
 				
 				//move camera further back to accomadate for our pitch
 				Vector3 cameraOffset = (new Vector3(0.0f, 0.0f, -desiredWidth) * (Mathf.Abs(pitch) / 90.0f));
-				float cameraHypotenuse = 90.0f - ((desiredPortraitFOV * Mathf.Rad2Deg) / 2.0f); /* 90 - camera.fov/2 = theta */
+				float cameraTheta = 90.0f - ((desiredPortraitFOV * Mathf.Rad2Deg) / 2.0f); /* 90 - camera.fov/2 = theta */
 				float distanceBetweenCenterAndCamera = desiredWidth / 2.0f;
-				float distanceFromCenterToCover = distanceBetweenCenterAndCamera * Mathf.Tan(cameraHypotenuse * Mathf.Deg2Rad);
+				float distanceFromCenterToCover = distanceBetweenCenterAndCamera * Mathf.Tan(cameraTheta * Mathf.Deg2Rad);
 
 				if (distanceFromCenterToCover < desiredHeight)	//if res is too big, make it cover our content
 					distanceFromCenterToCover = desiredHeight;
@@ -431,8 +431,8 @@ namespace Interface
 						movementScriptForTransform.Stop();
 					}
 					
-					GameObject rightGameObject = childTransform.gameObject.Faces().Front.gameObject;
-					Renderer validRenderer = rightGameObject.renderer;
+					GameObject frontGameObject = childTransform.gameObject.Faces().Front.gameObject;
+					Renderer validRenderer = frontGameObject.renderer;
 					
 					Material sharedMaterial = childTransform.gameObject.Faces().SharedMaterial;
 					sharedMaterial.mainTexture = textureToUse;
@@ -604,8 +604,8 @@ namespace Interface
 			protected override void TouchStart (Vector3 touchPosition)
 			{
 				GameObject gameObject = GameObjectForMousePosition(touchPosition);
-				bool isItemCubeAllFoldedAway = gameObject != null && gameObject.tag == CustomTags.ItemCube.ToString();
-				if (isItemCubeAllFoldedAway)
+				bool isItemCube = gameObject != null && gameObject.tag == CustomTags.ItemCube.ToString();
+				if (isItemCube)
 				{
 					m_rotForwards = gameObject.transform.position.z < m_parent.ItemCubesManager.ContentParentTransform.transform.position.z;
 					m_allowedToRotate = true;
@@ -985,18 +985,18 @@ namespace Interface
 					for (int colIterator = 0; colIterator < cols && (ableToShowMultipe || dataIterator < m_dataList.Count); dataIterator++, colIterator++)
 					{
 						//setting last one to more if max
-						bool endingCubeshouldNotHaveData = dataIterator < m_dataList.Count;
+						bool cubeHasData = dataIterator < m_dataList.Count;
 						
-						if (hasHitSelectedCubeMax && endingCubeshouldNotHaveData)
+						if (hasHitSelectedCubeMax && cubeHasData)
 						{
-							endingCubeshouldNotHaveData = dataIterator != (ElementsPerFace - 1);
+							cubeHasData = dataIterator != (ElementsPerFace - 1);
 						}
 						
-						string titleText = (endingCubeshouldNotHaveData) ? m_dataList[dataIterator].GetItemTitle() : string.Empty;
-						string idText = (endingCubeshouldNotHaveData) ? m_dataList[dataIterator].GetItemId() : string.Empty;
-						string dataTag = (endingCubeshouldNotHaveData) ? m_dataList[dataIterator].GetItemDataType().ToString() : CustomTags.Untagged.ToString();
-						Texture2D iconGameObjectTextureWithId = (endingCubeshouldNotHaveData) ? m_dataList[dataIterator].GetItemIconTexture() : null;
-						setCubeContent(initialPos, Vector3.right, idText, titleText, dataTag, iconGameObjectTextureWithId);
+						string titleText = (cubeHasData) ? m_dataList[dataIterator].GetItemTitle() : string.Empty;
+						string idText = (cubeHasData) ? m_dataList[dataIterator].GetItemId() : string.Empty;
+						string dataTag = (cubeHasData) ? m_dataList[dataIterator].GetItemDataType().ToString() : CustomTags.Untagged.ToString();
+						Texture2D iconTexture = (cubeHasData) ? m_dataList[dataIterator].GetItemIconTexture() : null;
+						setCubeContent(initialPos, Vector3.right, idText, titleText, dataTag, iconTexture);
 					}
 					
 					//next row
@@ -1055,10 +1055,10 @@ namespace Interface
 				m_hit.collider.gameObject.tag = withDataTag;
 				
 				//set content on the colliders left face
-				GameObject rightFaceGameObject = m_hit.collider.gameObject.Faces().GetFaceToLeft();
-				rightFaceGameObject.renderer.material.color = InterfaceAttributes.BlueColor;
-				rightFaceGameObject.renderer.material.mainTexture = null;
-				rightFaceGameObject.SetContent(withDataTitle, withDataTex, false);
+				GameObject leftFaceGameObject = m_hit.collider.gameObject.Faces().GetFaceToLeft();
+				leftFaceGameObject.renderer.material.color = InterfaceAttributes.BlueColor;
+				leftFaceGameObject.renderer.material.mainTexture = null;
+				leftFaceGameObject.SetContent(withDataTitle, withDataTex, false);
 				
 				m_itemCubeList.Add(new TransformPositionRotation(m_hit.collider.transform, Vector3.one, Quaternion.Inverse(m_hit.collider.transform.rotation)));
 				//hide it
@@ -1073,10 +1073,10 @@ namespace Interface
 				m_hit.collider.gameObject.tag = m_dataList[m_itemCubeList.Count].GetItemDataType().ToString();
 				
 				//set content on the colliders left face
-				GameObject rightFaceGameObject = m_hit.collider.gameObject.Faces().GetFaceToLeft();
-				rightFaceGameObject.renderer.material.color = InterfaceAttributes.BlueColor;
-				rightFaceGameObject.renderer.material.mainTexture = null;
-				rightFaceGameObject.SetContent(m_dataList[m_itemCubeList.Count].GetItemTitle(), m_dataList[m_itemCubeList.Count].GetItemIconTexture(), false);
+				GameObject leftFaceGameObject = m_hit.collider.gameObject.Faces().GetFaceToLeft();
+				leftFaceGameObject.renderer.material.color = InterfaceAttributes.BlueColor;
+				leftFaceGameObject.renderer.material.mainTexture = null;
+				leftFaceGameObject.SetContent(m_dataList[m_itemCubeList.Count].GetItemTitle(), m_dataList[m_itemCubeList.Count].GetItemIconTexture(), false);
 				
 				m_itemCubeList.Add(new TransformPositionRotation(m_hit.collider.transform, Vector3.one, Quaternion.Inverse(m_hit.collider.transform.rotation)));
 				//hide it
@@ -1628,8 +1628,8 @@ namespace Interface
 						// animate it
 						float elapsedTimeSinceStart = Time.realtimeSinceStartup - (titleAnimStartTime + titleStartMovementDelay);
 						float deltaChange = titleMovementSpeed * containerRect.width * elapsedTimeSinceStart;
-						float deltaChange2 = titleMovementSpeed * containerRect.width * (elapsedTimeSinceStart - titleStartMovementDelay);
-						if (-deltaChange < overRectWidth && -deltaChange2 < overRectWidth)
+						float delayedDeltaChange = titleMovementSpeed * containerRect.width * (elapsedTimeSinceStart - titleStartMovementDelay);
+						if (-deltaChange < overRectWidth && -delayedDeltaChange < overRectWidth)
 						{
 							titleAnimStartTime = Time.realtimeSinceStartup;
 						}
@@ -1770,23 +1770,23 @@ namespace Interface
 				}
 				
 				
-				float transitionPerc2 = (Time.realtimeSinceStartup - displayModeTransitionStartTime) / displayTransitionDuration;
+				float transitionPerc = (Time.realtimeSinceStartup - displayModeTransitionStartTime) / displayTransitionDuration;
 				if (displayMode != nextDisplayMode)
 				{
 					// fade in, then switch display mode halfway
-					if (transitionPerc2 >= 0.5f)
+					if (transitionPerc >= 0.5f)
 					{
 						SetDisplayMode(nextDisplayMode);
 					}
-					m_guiUtils.DrawFadeTexture(transitionPerc2 * 2);
+					m_guiUtils.DrawFadeTexture(transitionPerc * 2);
 				}
 				else
 				{
 					// fade out
-					transitionPerc2 = 1 - transitionPerc2;
-					if (transitionPerc2 > 0)
+					transitionPerc = 1 - transitionPerc;
+					if (transitionPerc > 0)
 					{
-						m_guiUtils.DrawFadeTexture(transitionPerc2 * 2);
+						m_guiUtils.DrawFadeTexture(transitionPerc * 2);
 					}
 				}
 			}

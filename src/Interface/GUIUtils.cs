@@ -78,11 +78,11 @@ namespace Interface
 			m_spinnerTexture = ResourceManager.Resources.Textures.LoadingDisc.Load();
 			m_loadFGTexture = ResourceManager.Resources.Textures.LoadingBarFG.Load();
 			m_loadBGTexture = ResourceManager.Resources.Textures.LoadingBarBG.Load();
-			float width = 0.1f * Screen.height;
-			float height = width * ( (float)m_spinnerTexture.width / m_spinnerTexture.height );
+			float spinnerHeight = 0.1f * Screen.height;
+			float spinnerWidth = spinnerHeight * ( (float)m_spinnerTexture.width / m_spinnerTexture.height );
 			float loadHeight = 0.025f * Screen.height;
 			float loadWidth = loadHeight * 7.5f;
-			m_defaultSpinRect = new Rect( ( Screen.width - height ) * 0.5f, ( Screen.height - width ) * 0.5f, height, width );
+			m_defaultSpinRect = new Rect( ( Screen.width - spinnerWidth ) * 0.5f, ( Screen.height - spinnerHeight ) * 0.5f, spinnerWidth, spinnerHeight );
 			m_defaultLoadRect = new Rect( ( Screen.width - loadWidth ) * 0.5f, ( Screen.height - loadHeight ) * 0.5f, loadWidth, loadHeight );
 			m_relativeLoadFGRect = new Rect( 0f, 0f, 1f, 1f );
 			m_loadFGBorder = new RectOffset( 0, 0, 0, 0 );
