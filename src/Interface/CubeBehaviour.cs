@@ -327,7 +327,7 @@ namespace Interface
 							break;
 						}
 						//create the cubes
-						GameObject cube = Instantiate(m_parent.CubePrefab, Vector3.zero, Quaternion.Euler(new Vector3(0.0f, 0.0f,0.0f))) as GameObject;
+						GameObject cube = Instantiate(m_parent.CubePrefab, Vector3.zero, Quaternion.identity) as GameObject;
 						//add script if needed for animation
 						if(animate)
 						{

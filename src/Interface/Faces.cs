@@ -153,14 +153,13 @@ namespace Interface
 				Bottom.renderer.material.color = c;
 				m.color = c;
 
-				var m2 = Top.renderer.material;
 				Texture t = null;
 				Right.renderer.material.mainTexture = t;
 				Left.renderer.material.mainTexture = t;
 				Back.renderer.material.mainTexture = t;
 				Front.renderer.material.mainTexture = t;
 				Bottom.renderer.material.mainTexture = t;
-				m2.mainTexture = t;
+				m.mainTexture = t;
 			}
 
 			get

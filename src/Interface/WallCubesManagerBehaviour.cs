@@ -131,17 +131,13 @@ namespace Interface
 
 				if(m_parent.CurrentlyActiveCubes.Count < CalculatedMinCubes)
 				{
-					var weird = true;
-					if (weird)
+					var rndIdx = UnityEngine.Random.Range(0, m_parent.InactiveCubes.Count);
+					var target = m_parent.InactiveCubes[rndIdx];
+					if (!target.IsCurrentlyActive)
 					{
-						var rndIdx = UnityEngine.Random.Range(0, m_parent.InactiveCubes.Count);
-						var target = m_parent.InactiveCubes[rndIdx];
-						if (!target.IsCurrentlyActive)
-						{
-							target.StartIdle();
-							m_parent.CurrentlyActiveCubes.Add(target);
-							m_parent.InactiveCubes.Remove(target);
-						}
+						target.StartIdle();
+						m_parent.CurrentlyActiveCubes.Add(target);
+						m_parent.InactiveCubes.Remove(target);
 					}
 				}
 			}
