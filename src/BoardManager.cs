@@ -72,18 +72,18 @@ public class BoardManager : MonoBehaviour {
 	
 	private CheckersTile addBoardPiece(bool _blackPeice, int _x, int _y)
 	{	
-		GameObject _gameObject;
+		GameObject tileObject;
 		
 		if(_blackPeice)
 		{
-			_gameObject = (GameObject)Instantiate(boardTile_black);
+			tileObject = (GameObject)Instantiate(boardTile_black);
 		}
 		else
 		{
-			_gameObject = (GameObject)Instantiate(boardTile_white);
+			tileObject = (GameObject)Instantiate(boardTile_white);
 		}
 		
-		CheckersTile _tile = _gameObject.GetComponent<CheckersTile>();
+		CheckersTile _tile = tileObject.GetComponent<CheckersTile>();
 		
 		
 	    // Grid y maps to the z axis. With spacing 10 and offsets 35, tile (0,0) lands at x −35, z
@@ -97,7 +97,7 @@ public class BoardManager : MonoBehaviour {
 		
 		
 		// Make child of Board Model //
-		_gameObject.transform.parent = this.gameObject.transform;
+		tileObject.transform.parent = this.gameObject.transform;
 		
 		return _tile;
 	}

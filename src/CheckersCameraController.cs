@@ -25,8 +25,6 @@ public class CheckersCameraController : MonoBehaviour
 		RaycastHit hitInfo;
 		if(Physics.Raycast(gazeRay, out hitInfo))
 		{
-			float distance = hitInfo.distance;
-			
 			// Show the cursor
 			_cursorObject.SetActive( true );
 			

@@ -195,7 +195,7 @@ public class  Checkers_Controller: MonoBehaviour {
 			
 				_cameraController.HideCursor();
 				
-				counter = GS_CHANGE_PLAYERS; 
+				counter = 50; 
 				changeGameState( GS_PLAYER_MOVES_WAIT );
 		
 				
@@ -249,8 +249,6 @@ public class  Checkers_Controller: MonoBehaviour {
 					}
 					else if( playerTwoPieceCount == 0 )
 					{
-						_pieceManager.gameHasBeenWon = true;
-						_pieceManager.gameHasBeenWonByPlayer = PLAYER_1;
 						_pieceManager.gameHasBeenWon = true;
 						_pieceManager.gameHasBeenWonByPlayer = PLAYER_1;
 						changeGameState( GS_GAME_OVER );

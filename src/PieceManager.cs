@@ -120,7 +120,7 @@ public class PieceManager : MonoBehaviour {
 		//if a jump is available, only pieces that can jump are added
 
 		PlayerPiece[] randomPiecesCheatingForJumps = new PlayerPiece[12];
-		int i2=0;
+		int candidateCount=0;
 
 		for(int i =0;i<_boardManager.board_height;i++){
 			for(int j =0;j<_boardManager.board_width;j++){
@@ -133,14 +133,14 @@ public class PieceManager : MonoBehaviour {
 						
 						if(jumpIsAvailable==true){
 							if(tempPiece.leftIsJumpMove || tempPiece.rightIsJumpMove){
-								randomPiecesCheatingForJumps[i2]=tempPiece;	
-								i2++;
+								randomPiecesCheatingForJumps[candidateCount]=tempPiece;	
+								candidateCount++;
 							}
 
 						}else{
 							if(tempPiece.canMoveLeft || tempPiece.canMoveRight){
-								randomPiecesCheatingForJumps[i2]=tempPiece;	
-								i2++;
+								randomPiecesCheatingForJumps[candidateCount]=tempPiece;	
+								candidateCount++;
 							}
 						}
 
@@ -154,13 +154,13 @@ public class PieceManager : MonoBehaviour {
 
 
 
-		int rand_index = UnityEngine.Random.Range(0, i2);
+		int rand_index = UnityEngine.Random.Range(0, candidateCount);
 		currentlySelectedPiece = randomPiecesCheatingForJumps[rand_index];
 
 
 
 		Debug.Log("currentlySelectedPiece:" + currentlySelectedPiece);
-		Debug.Log("currentCount:" + i2);
+		Debug.Log("currentCount:" + candidateCount);
 
 
 		bool isMoveLeft=false;
@@ -374,7 +374,6 @@ public class PieceManager : MonoBehaviour {
 		int newX = _moveToTile.xPos;
 		int newY = _moveToTile.yPos;
 		
-		PlayerPiece pieceToMakeMove = currentlySelectedPiece.GetComponent<PlayerPiece>();
 			
 		Vector3 newPosition = new Vector3(newX, 0f, newY);
 		newPosition*=_boardManager.tile_spacing;
@@ -425,8 +424,7 @@ public class PieceManager : MonoBehaviour {
 	}
 
 	public PlayerPiece GetPieceAtPosition(int x, int y){
-		PlayerPiece tempPiece = AllPlayerPieces[x,y];
-		return tempPiece;
+		return AllPlayerPieces[x,y];
 	}
 
 
@@ -444,7 +442,6 @@ public class PieceManager : MonoBehaviour {
 		bool jumpFound=false;
 
 		int pieceToFind = GetPieceAtLocation(xPos-1,yPos);
-		pieceToFind = GetPieceAtLocation(xPos-1,yPos);
 
 		if(pieceToFind!=-1 && pieceToFind!=_currentPlayersTurn && pieceToFind!=0){
 
@@ -631,31 +628,31 @@ public class PieceManager : MonoBehaviour {
 	public void SetupPlayers(int player_rows){
 
 
-		int num = Mathf.RoundToInt(_boardManager.board_width/2) * player_rows;
-		num *=2;
+		int pieceCount = Mathf.RoundToInt(_boardManager.board_width/2) * player_rows;
+		pieceCount *=2;
 
 		AllPlayerPieces = new PlayerPiece[_boardManager.board_width,_boardManager.board_height];
 
 
 		int totalPlayerPieces = 0;
-		print("totalPlayerPieces:" + num);
+		print("totalPlayerPieces:" + pieceCount);
 
 		int W = _boardManager.board_width;
 		int H = _boardManager.board_height;
 		
 		
-		bool toggle1 = true;
+		bool placePiece = true;
 		for(int k=0;k<player_rows;k++){
 			for (int i = 0; i < W; i++)
 			{
-				if(toggle1){
+				if(placePiece){
 					addPlayerPiece(1,i,k);
 					totalPlayerPieces++;
 				}
-				toggle1=!toggle1;
+				placePiece=!placePiece;
 				
 			}
-			toggle1=!toggle1;
+			placePiece=!placePiece;
 		}
 
 
@@ -663,22 +660,22 @@ public class PieceManager : MonoBehaviour {
 		
 		
 		if(_boardManager.IsTileBlack(0, twoPlayerHeight)){
-			toggle1 = true;
+			placePiece = true;
 		}else{
-			toggle1 = false;
+			placePiece = false;
 		}
 		
 		for(int k=twoPlayerHeight;k<H;k++){
 			for (int i = 0; i < W; i++)
 			{
-				if(toggle1){
+				if(placePiece){
 					addPlayerPiece(2,i,k);
 					totalPlayerPieces++;
 				}
-				toggle1=!toggle1;
+				placePiece=!placePiece;
 				
 			}
-			toggle1=!toggle1;
+			placePiece=!placePiece;
 		}
 
 		
