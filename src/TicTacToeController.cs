@@ -14,8 +14,7 @@ using System.Collections;
 public class TicTacToeController : MonoBehaviour {
 	
 	/// <summary>
-	/// These values are only compared for equality, so the gaps between them carry no meaning,
-	/// although counter also borrows GS_GAME_OVER (20) and GS_PLAYING (10) as frame counts.
+	/// These values are only compared for equality, so the gaps between them carry no meaning.
 	/// </summary>
 	private const int GS_INIT 					= 0;
 	private const int GS_WAIT_FOR_START  		= 5;
@@ -183,11 +182,10 @@ public class TicTacToeController : MonoBehaviour {
 		AlreadyFlownDownTiles = true;
 		tileScripts = new Tile[9];
 		
-		Vector3 posn;
-		posn = new Vector3 ( );
+		Vector3 posn = new Vector3 ( );
 		
 		float tileSize = 5.5f;
-		float startLocation = 0.5f * (tileSize * 3) - tileSize * 0.5f;;
+		float startLocation = 0.5f * (tileSize * 3) - tileSize * 0.5f;
 		
 		for (int i = 0; i< 9; i++)
 		{
@@ -207,12 +205,12 @@ public class TicTacToeController : MonoBehaviour {
 			newTile.transform.localEulerAngles = tileHolder.transform.localEulerAngles;
 			newTile.transform.localScale = Vector3.one;
 		
-			Tile tileScriptUsable = newTile.GetComponent<Tile>();
+			Tile tileScript = newTile.GetComponent<Tile>();
 			// init gives the tile its index and the unclaimed value -99 that the win check and the
 			// free-tile checks rely on.
-			tileScriptUsable.init (i);
+			tileScript.init (i);
 			
-			tileScripts[i] = tileScriptUsable;
+			tileScripts[i] = tileScript;
 			
 			iTween.MoveTo (newTile, iTween.Hash ("y", 0, "Time", 1f, "easeType", "easeOutBounce", "delay",0.1f * i, "isLocal", true));
 		}
@@ -263,10 +261,10 @@ public class TicTacToeController : MonoBehaviour {
 		// Clearing every other tile each frame keeps at most one tile highlighted.
 		for (int i = 0; i< 9; i++)
 		{
-			Tile scriptUsable = tileScripts[i];
-			if (scriptUsable != _currentMarkedTileScript)
+			Tile tileScript = tileScripts[i];
+			if (tileScript != _currentMarkedTileScript)
 			{
-				scriptUsable.unHighLight ();
+				tileScript.unHighLight ();
 			}
 		}
 		
@@ -318,7 +316,7 @@ public class TicTacToeController : MonoBehaviour {
 			manage ();	
 			break;
 		case GS_START_PLAYERS_TURN:
-			counter = GS_GAME_OVER;
+			counter = 20;
 			gameState = GS_START_PLAYERS_TURN_WAIT;
 			break;
 		case GS_START_PLAYERS_TURN_WAIT:
@@ -369,7 +367,7 @@ public class TicTacToeController : MonoBehaviour {
 			break;
 			
 		case GS_END_PLAYERS_TURN:
-			counter = GS_PLAYING;
+			counter = 10;
 			// The banner slides out while the countdown runs.
 			hidePlayersTurnMessage ();
 			gameState = GS_END_PLAYERS_TURN_WAIT;
@@ -647,11 +645,10 @@ public class TicTacToeController : MonoBehaviour {
 		
 		tileScripts = new Tile[9];
 		
-		Vector3 posn;
-		posn = new Vector3 ( );
+		Vector3 posn = new Vector3 ( );
 		
 		float tileSize = 5.5f;
-		float startLocation = 0.5f * (tileSize * 3) - tileSize * 0.5f;;
+		float startLocation = 0.5f * (tileSize * 3) - tileSize * 0.5f;
 		
 		for (int i = 0; i< 9; i++)
 		{
@@ -671,10 +668,10 @@ public class TicTacToeController : MonoBehaviour {
 			newTile.transform.localEulerAngles = tileHolder.transform.localEulerAngles;
 			newTile.transform.localScale = Vector3.one;
 		
-			Tile tileScriptUsable = newTile.GetComponent<Tile>();
-			tileScriptUsable.init (i);
+			Tile tileScript = newTile.GetComponent<Tile>();
+			tileScript.init (i);
 			
-			tileScripts[i] = tileScriptUsable;
+			tileScripts[i] = tileScript;
 			
 			iTween.MoveTo (newTile, iTween.Hash ("y", 0, "Time", 1f, "easeType", "easeOutBounce", "delay",0.1f * i, "isLocal", true));
 		}
@@ -696,8 +693,7 @@ public class TicTacToeController : MonoBehaviour {
 		{
 			Debug.Log ("searching");
 				
-			int randID = 0;
-			randID = Random.Range (0, 9);	
+			int randID = Random.Range (0, 9);	
 		
 			Tile tile = tileScripts[randID];
 		
