@@ -43,8 +43,7 @@ public class PirateCannon : MonoBehaviour
 	public IEnumerator RotateToTarget (Vector3 rotEuler, float speed)
 	{
 		float startTime = Time.realtimeSinceStartup;
-		float angle = 100;
-		angle = Quaternion.Angle(Quaternion.Euler(transform.eulerAngles), Quaternion.Euler(rotEuler));
+		float angle = Quaternion.Angle(Quaternion.Euler(transform.eulerAngles), Quaternion.Euler(rotEuler));
 		
 
 		while(angle >= .4f)
@@ -69,7 +68,7 @@ public class PirateCannon : MonoBehaviour
 		GameObject ballObj = Instantiate(projectile, muzzlePoint.transform.position, muzzlePoint.transform.rotation) as GameObject;
 		
 		// instantiate the particle that occurs when fired
-		GameObject particleObj = Instantiate(muzzleParticle, muzzlePoint.transform.position, muzzlePoint.transform.rotation) as GameObject;
+		Instantiate(muzzleParticle, muzzlePoint.transform.position, muzzlePoint.transform.rotation);
 		
 		//set the ball to be the parent
 		ballObj.transform.parent = transform.parent;

@@ -50,7 +50,7 @@ public class PirateCannonBall : MonoBehaviour
 
 
 		//Otherwise, lets look for the PirateShip component. It will be unique. 
-		PirateShip pirateShip = col.gameObject.GetComponent(typeof(PirateShip)) as PirateShip;
+		PirateShip pirateShip = col.gameObject.GetComponent<PirateShip>();
 		
 		// If we have found it, LETS SINK THIS BASTARD
 		if(pirateShip != null)
@@ -64,7 +64,7 @@ public class PirateCannonBall : MonoBehaviour
 			//load in the sparks at contact point and then destroy
 			if(col.contacts.Length > 0)
 			{
-				GameObject sparkPart = Instantiate(hitParticle, col.contacts[0].point, Quaternion.identity) as GameObject;
+				Instantiate(hitParticle, col.contacts[0].point, Quaternion.identity);
 			}
 			Destroy(gameObject);
 		}

@@ -41,8 +41,7 @@ public class RangeTarget : MonoBehaviour
 	public IEnumerator RotateToTarget (Vector3 rotEuler)
 	{
 		float startTime = Time.realtimeSinceStartup;
-		float angle = 100;
-		angle = Quaternion.Angle(Quaternion.Euler(transform.eulerAngles), Quaternion.Euler(rotEuler));
+		float angle = Quaternion.Angle(Quaternion.Euler(transform.eulerAngles), Quaternion.Euler(rotEuler));
 		
 
 		while(angle >= .4f)

@@ -228,15 +228,15 @@ public class ZALDEFENPirateShootout_App : TECARGame
 		//load cannon and set it id its not already loaded
 		if(mCannon == null)
 		{
-			GameObject cannonObj = Resources.Load("Apps/QualaRen/Modules/Pirate Cannon") as GameObject;
+			GameObject cannonPrefab = Resources.Load("Apps/QualaRen/Modules/Pirate Cannon") as GameObject;
 			
 			//instantiate cannon etc
-			GameObject cannonObjReal = Instantiate(cannonObj, GameObject.Find("PirateCannonSpawner").transform.position, GameObject.Find("PirateCannonSpawner").transform.rotation) as GameObject;
+			GameObject cannonObj = Instantiate(cannonPrefab, GameObject.Find("PirateCannonSpawner").transform.position, GameObject.Find("PirateCannonSpawner").transform.rotation) as GameObject;
 			
 			
-			cannonObjReal.transform.parent = GameObject.Find("PirateCannonSpawner").transform;
+			cannonObj.transform.parent = GameObject.Find("PirateCannonSpawner").transform;
 			
-			mCannon = cannonObjReal.GetComponent<PirateCannon>();
+			mCannon = cannonObj.GetComponent<PirateCannon>();
 			
 			mCannon.gameObject.SetActiveRecursively(false);
 		}
@@ -278,19 +278,19 @@ public class ZALDEFENPirateShootout_App : TECARGame
 	
 	public int GetShipsLeft()
 	{
-		int sunkCount = 0;
+		int shipsLeft = 0;
 		PirateShip[] PirateShipsArray = FindObjectsOfType(typeof(PirateShip)) as PirateShip[];
 		
-		sunkCount = PirateShipsArray.Length;
+		shipsLeft = PirateShipsArray.Length;
 		foreach(PirateShip shipObj in PirateShipsArray)
 		{
 			if(shipObj.isShipSunk)
 			{
-				sunkCount--;
+				shipsLeft--;
 			}
 		}
 		
-		return sunkCount;
+		return shipsLeft;
 	}
 	
 	IEnumerator Timer()
