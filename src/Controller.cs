@@ -215,8 +215,7 @@ public class Controller : MonoBehaviour {
 	/// clears timeOverTriggered for the next round.
 	/// </summary>
 	void manageTime () {
-		float deltaTime = Time.deltaTime;
-		timeRemaining -= deltaTime;
+		timeRemaining -= Time.deltaTime;
 		if (timeRemaining < 0.0f) {
 			timeRemaining = 0.0f;
 			if(!timeOverTriggered){

@@ -53,10 +53,10 @@ public class SoundManager : MonoBehaviour
             }
         }
 
-        Instance.StartCoroutine(PlayClip2(InName, InLooping, InVolume, delay));
+        Instance.StartCoroutine(PlayNewClip(InName, InLooping, InVolume, delay));
     }
 
-    public static IEnumerator PlayClip2(string InName, bool InLooping, float InVolume, float delay)
+    public static IEnumerator PlayNewClip(string InName, bool InLooping, float InVolume, float delay)
     {
         yield return new WaitForSeconds(delay);
 

@@ -147,9 +147,9 @@ public class TECARGameModuleManager : MonoBehaviour
 	void InvokedInitMessage()
 	{ 
 		// relvant ones on
-		foreach(ImageTargetBehaviour gameObj in _Markers)
+		foreach(ImageTargetBehaviour marker in _Markers)
 		{
-			gameObj.enabled = true;	
+			marker.enabled = true;	
 		}
 		
 		//check for other markers
@@ -324,8 +324,7 @@ public class TECARGameModuleManager : MonoBehaviour
 		{
 			if(vid.category == "QualaRen")
 			{
-				EEDownloadCache.EECacheEntry entry = null;
-				entry = EEDownloadCache.DownloadUrl(vid.video_url, "mp4");
+				EEDownloadCache.DownloadUrl(vid.video_url, "mp4");
 			}
 			
 		}

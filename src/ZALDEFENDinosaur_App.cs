@@ -18,13 +18,13 @@ public class ZALDEFENDinosaur_App : TECARGame
 
     void OnEnable()
     {
-        AnimationSequence.AnimationCompletedEvent += new AnimationSequenceManager.AnimationSequenceEvent(OnAnimCompleted);
+        AnimationSequence.AnimationCompletedEvent += OnAnimCompleted;
         Resume();
     }
 
     void OnDisable()
     {
-        AnimationSequence.AnimationCompletedEvent -= new AnimationSequenceManager.AnimationSequenceEvent(OnAnimCompleted);
+        AnimationSequence.AnimationCompletedEvent -= OnAnimCompleted;
         Pause();
     }
 
