@@ -109,16 +109,16 @@ public class ValmevexARVideoDownloadManager : MonoBehaviour
 	
 	void init()
 	{
-        var _zaldefen = EEDBRecord<ZALDEFENVideo>.All();
+        var videos = EEDBRecord<ZALDEFENVideo>.All();
 
-        Debug.LogError("YO: " + _zaldefen.Count);
+        Debug.LogError("YO: " + videos.Count);
 
-        foreach (var foo in _zaldefen)
+        foreach (var video in videos)
         {
-            if (foo.category == "Valmevex")
+            if (video.category == "Valmevex")
             {
-                Debug.LogError("Downloading: " + foo.video_url);
-                KickOffDownloader(foo.identifier, foo.video_url);
+                Debug.LogError("Downloading: " + video.video_url);
+                KickOffDownloader(video.identifier, video.video_url);
             }
         }
     }

@@ -81,11 +81,11 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 		if (isActive && Input.GetMouseButtonDown(0))
 		{
 			Raycaster.Raycast(Input.mousePosition, ARCamera);
-			var newRay = Raycaster.GetRaycastObject();
+			var hitObject = Raycaster.GetRaycastObject();
 
-			if (newRay != null)
+			if (hitObject != null)
 			{
-				if (newRay.transform.name == "Skip")
+				if (hitObject.transform.name == "Skip")
 				{
                     OnVideoComplete();
 				}

@@ -311,9 +311,9 @@ public class ValmevexSequenceManager : MonoBehaviour
                 }
                 AvatarManager.FadeInAvatar();
                 AvatarManager.SwitchState(ValmevexAvatarManager.AvatarBehaviourType.Idle);
-                foreach(var foo in RenderersForContacts)
+                foreach(var r in RenderersForContacts)
                 {
-                    foo.enabled = false;
+                    r.enabled = false;
                 }
                 break;
             }

@@ -156,9 +156,9 @@ public class ZALDEFENCleverAustraliansVideo_App : TECARGame
     }
     public ZALDEFENVideo FindVideoFromList(string vidID) 
     {
-        List<ZALDEFENVideo> zalvenexAppVid = EEDBRecord<ZALDEFENVideo>.All("");
+        List<ZALDEFENVideo> videos = EEDBRecord<ZALDEFENVideo>.All("");
 
-        foreach (ZALDEFENVideo vid in zalvenexAppVid) {
+        foreach (ZALDEFENVideo vid in videos) {
             if (vid.identifier == vidID) {
                 return vid;
             }
