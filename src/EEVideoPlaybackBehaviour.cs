@@ -161,7 +161,7 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
 					
 					if(videoWidth > 0 && videoHeight > 0)
 					{
-						float ar        = (float)videoHeight / (float)videoWidth;
+						float ar        = (float)videoHeight / videoWidth;
 						this.transform.localScale = new Vector3(-0.1f, 0.10f, 0.1f * ar);
 					}
 					

@@ -83,13 +83,12 @@ public class ElteraCSUInitialiser : MonoBehaviour
     /// <summary>
     /// Drops markers into the active dataset
     /// </summary>
-    private void InitDataset(string fromXMLPath)
+    private void InitDataset(string path)
     {
-        Debug.Log("NewsMarkerInitialiser.InitDataset1: " + fromXMLPath);
+        Debug.Log("NewsMarkerInitialiser.InitDataset1: " + path);
 
         bool datasetExistsFromFile = false;
 
-        string path = fromXMLPath;
         // A missing file ends the load with only a log line.
         datasetExistsFromFile = File.Exists(path);
 

@@ -243,9 +243,7 @@ public class UIVideoPlaybackController : MonoBehaviour
 		//  attempt to load
 		if(videoPlayer != null)
 		{
-			string fileName = withPath;
-			
-			videoPlayer.m_path = fileName;
+			videoPlayer.m_path = withPath;
 
 			currentVideoPath = withPath;
 			videoLoaded = true;
