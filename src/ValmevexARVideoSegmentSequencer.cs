@@ -32,18 +32,18 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 	{
 		if(shouldDisplaySplash)
 		{
-			Rect r = Splash_ContainerAlignment.GetCalculatedRect();
-			Rect r2 = r;
+			Rect containerRect = Splash_ContainerAlignment.GetCalculatedRect();
+			Rect rect = containerRect;
 			if(Splash_BackgroundTexture != null)
 			{
-				GUI.DrawTexture(r2, Splash_BackgroundTexture);
+				GUI.DrawTexture(rect, Splash_BackgroundTexture);
 			}
 
 			if(Splash_ExitButtonTexture != null)
 			{
-				r2 = Splash_ExitButtonAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_ExitButtonTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_ExitButtonAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_ExitButtonTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 					Exit();
 				}
@@ -51,18 +51,18 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 			
 			if(Splash_InfoTexture != null)
 			{
-				r2 = Splash_InfoAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_InfoTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_InfoAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_InfoTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 				}
 			}
 			
 			if(Splash_ExternalURLTexture != null)
 			{
-				r2 = Splash_ExternalURLAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_ExternalURLTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_ExternalURLAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_ExternalURLTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 				}
 			}

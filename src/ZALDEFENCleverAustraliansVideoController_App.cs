@@ -48,13 +48,13 @@ public class ZALDEFENCleverAustraliansVideoController_App : MonoBehaviour {
 		}
         if (TimeLabel != null && videoController != null)
         {
-            string curTime = SetTimeSpan(videoController.CurrentPlaybackPosition);
-            string endTime = SetTimeSpan(videoController.VideoLength);
+            string curTime = FormatTimeSpan(videoController.CurrentPlaybackPosition);
+            string endTime = FormatTimeSpan(videoController.VideoLength);
 
             TimeLabel.text = curTime + " / " + endTime;
         }
 	}
-    public static string SetTimeSpan(float time)
+    public static string FormatTimeSpan(float time)
     {
         var timeSpan = TimeSpan.FromSeconds(time);
 

@@ -209,7 +209,7 @@ public class ARModuleManager : MonoBehaviour, IARModuleManager, IARModuleManager
 	{
 		if (toModule != currentModule) {
 			if (currentModule != null) {
-				currentModule.ModuleLoadedEvent -= OnCurrentModuleModuleLoadedEvent;
+				currentModule.ModuleLoadedEvent -= OnCurrentModuleLoadedEvent;
 				currentModule.ModuleStartedEvent -= OnCurrentModuleStartedEvent;
 				currentModule.ModuleEndedEvent -= OnCurrentModuleEndedEvent;
 				currentModule.ModuleUnloadedEvent -= OnCurrentModuleUnloadedEvent;
@@ -219,7 +219,7 @@ public class ARModuleManager : MonoBehaviour, IARModuleManager, IARModuleManager
 			currentTrackable = trackable;
 
 			if (currentModule != null) {
-				currentModule.ModuleLoadedEvent += OnCurrentModuleModuleLoadedEvent;
+				currentModule.ModuleLoadedEvent += OnCurrentModuleLoadedEvent;
 				currentModule.ModuleStartedEvent += OnCurrentModuleStartedEvent;
 				currentModule.ModuleEndedEvent += OnCurrentModuleEndedEvent;
 				currentModule.ModuleUnloadedEvent += OnCurrentModuleUnloadedEvent;
@@ -285,7 +285,7 @@ public class ARModuleManager : MonoBehaviour, IARModuleManager, IARModuleManager
 		RaiseModuleStartedEvent(currentModule);
 	}
 	
-	private void OnCurrentModuleModuleLoadedEvent (IARModule module)
+	private void OnCurrentModuleLoadedEvent (IARModule module)
 	{
 		RaiseModuleLoadedEvent(currentModule);
 		currentModule.StartModule();
