@@ -322,7 +322,7 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
             
             // Show the video texture
 	        this.renderer.material.mainTexture = this.mVideoTexture;
-	        this.renderer.material.mainTextureScale = new Vector2(1, 1);
+	        this.renderer.material.mainTextureScale = Vector2.one;
         }
         else if (this.mKeyframeTexture != null)
         {

@@ -95,7 +95,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 	
 	void Start ()
 	{
-		ARVideoMaterial.color = new Color(0, 0, 0, 0);
+		ARVideoMaterial.color = Color.clear;
 		init();
 	}
 	
@@ -160,7 +160,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
     
     private void OnVideoComplete()
     {
-        ARVideoMaterial.color = new Color(0, 0, 0, 0);
+        ARVideoMaterial.color = Color.clear;
         SkipRenderer.enabled = false;
         isActive = false;
         if (VideoManager != null)
@@ -189,7 +189,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 
         StartVideo();
 
-		ARVideoMaterial.color = new Color(1, 1, 1, 1);
+		ARVideoMaterial.color = Color.white;
 	}
 	
 	public override void ResetSequence (float toLerpVal)

@@ -57,7 +57,7 @@ public class ValmevexSequenceManager : MonoBehaviour
     }
 	void Start ()
 	{
-		Mat.color = new Color(0,0,0,0);
+		Mat.color = Color.clear;
         AvatarTransitionParticle.enableEmission = false;
 		ButtonManager.CloseAllButtons(true);
 		TurnOffButtonParticles();
