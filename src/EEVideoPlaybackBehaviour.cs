@@ -161,7 +161,7 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
 					
 					if(videoWidth > 0 && videoHeight > 0)
 					{
-						float ar        = (float)videoHeight / (float)videoWidth;
+						float ar        = (float)videoHeight / videoWidth;
 						this.transform.localScale = new Vector3(-0.1f, 0.10f, 0.1f * ar);
 					}
 					
@@ -322,7 +322,7 @@ public class EEVideoPlaybackBehaviour : MonoBehaviour
             
             // Show the video texture
 	        this.renderer.material.mainTexture = this.mVideoTexture;
-	        this.renderer.material.mainTextureScale = new Vector2(1, 1);
+	        this.renderer.material.mainTextureScale = Vector2.one;
         }
         else if (this.mKeyframeTexture != null)
         {

@@ -32,18 +32,18 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 	{
 		if(shouldDisplaySplash)
 		{
-			Rect r = Splash_ContainerAlignment.GetCalculatedRect();
-			Rect r2 = r;
+			Rect containerRect = Splash_ContainerAlignment.GetCalculatedRect();
+			Rect rect = containerRect;
 			if(Splash_BackgroundTexture != null)
 			{
-				GUI.DrawTexture(r2, Splash_BackgroundTexture);
+				GUI.DrawTexture(rect, Splash_BackgroundTexture);
 			}
 
 			if(Splash_ExitButtonTexture != null)
 			{
-				r2 = Splash_ExitButtonAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_ExitButtonTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_ExitButtonAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_ExitButtonTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 					Exit();
 				}
@@ -51,18 +51,18 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 			
 			if(Splash_InfoTexture != null)
 			{
-				r2 = Splash_InfoAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_InfoTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_InfoAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_InfoTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 				}
 			}
 			
 			if(Splash_ExternalURLTexture != null)
 			{
-				r2 = Splash_ExternalURLAlignment.GetCalculatedRect(r);
-				GUI.DrawTexture(r2, Splash_ExternalURLTexture);
-				if(GUI.Button(r2, string.Empty, GUIStyle.none))
+				rect = Splash_ExternalURLAlignment.GetCalculatedRect(containerRect);
+				GUI.DrawTexture(rect, Splash_ExternalURLTexture);
+				if(GUI.Button(rect, string.Empty, GUIStyle.none))
 				{
 				}
 			}
@@ -81,11 +81,11 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 		if (isActive && Input.GetMouseButtonDown(0))
 		{
 			Raycaster.Raycast(Input.mousePosition, ARCamera);
-			var newRay = Raycaster.GetRaycastObject();
+			var hitObject = Raycaster.GetRaycastObject();
 
-			if (newRay != null)
+			if (hitObject != null)
 			{
-				if (newRay.transform.name == "Skip")
+				if (hitObject.transform.name == "Skip")
 				{
                     OnVideoComplete();
 				}
@@ -95,7 +95,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 	
 	void Start ()
 	{
-		ARVideoMaterial.color = new Color(0, 0, 0, 0);
+		ARVideoMaterial.color = Color.clear;
 		init();
 	}
 	
@@ -160,7 +160,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
     
     private void OnVideoComplete()
     {
-        ARVideoMaterial.color = new Color(0, 0, 0, 0);
+        ARVideoMaterial.color = Color.clear;
         SkipRenderer.enabled = false;
         isActive = false;
         if (VideoManager != null)
@@ -189,7 +189,7 @@ public class ValmevexARVideoSegmentSequencer : MonoSequencer
 
         StartVideo();
 
-		ARVideoMaterial.color = new Color(1, 1, 1, 1);
+		ARVideoMaterial.color = Color.white;
 	}
 	
 	public override void ResetSequence (float toLerpVal)

@@ -57,7 +57,7 @@ public class ValmevexSequenceManager : MonoBehaviour
     }
 	void Start ()
 	{
-		Mat.color = new Color(0,0,0,0);
+		Mat.color = Color.clear;
         AvatarTransitionParticle.enableEmission = false;
 		ButtonManager.CloseAllButtons(true);
 		TurnOffButtonParticles();
@@ -311,9 +311,9 @@ public class ValmevexSequenceManager : MonoBehaviour
                 }
                 AvatarManager.FadeInAvatar();
                 AvatarManager.SwitchState(ValmevexAvatarManager.AvatarBehaviourType.Idle);
-                foreach(var foo in RenderersForContacts)
+                foreach(var r in RenderersForContacts)
                 {
-                    foo.enabled = false;
+                    r.enabled = false;
                 }
                 break;
             }
