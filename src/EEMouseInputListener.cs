@@ -105,15 +105,15 @@ public class EEMouseInputListener : MonoBehaviour
         {
             if(forButtonState == EEMouseInputButtonState.Down)
             {
-                onState.SetCurrentPosition((Vector2)Input.mousePosition, false);
+                onState.SetCurrentPosition(Input.mousePosition, false);
             }
             else if(forButtonState == EEMouseInputButtonState.On)
             {
-                onState.SetCurrentPosition((Vector2)Input.mousePosition, false);
+                onState.SetCurrentPosition(Input.mousePosition, false);
             }
             else if(forButtonState == EEMouseInputButtonState.Up)
             {
-                onState.SetCurrentPosition ((Vector2)Input.mousePosition, true);
+                onState.SetCurrentPosition (Input.mousePosition, true);
             }
         }
     }

@@ -301,15 +301,15 @@ public class EETouchInputState
 		{
 			case EESimpleInputProcessingBehaviourType.InvertedX:
 			{
-				return new Vector2((float)Screen.width - toProcess.x, toProcess.y);
+				return new Vector2(Screen.width - toProcess.x, toProcess.y);
 			}
 			case EESimpleInputProcessingBehaviourType.InvertedY:
 			{
-				return new Vector2(toProcess.x, (float)Screen.height - toProcess.y);
+				return new Vector2(toProcess.x, Screen.height - toProcess.y);
 			}
 			case EESimpleInputProcessingBehaviourType.InvertedXY:
 			{
-				return new Vector2((float)Screen.width - toProcess.x, (float)Screen.height - toProcess.y);
+				return new Vector2(Screen.width - toProcess.x, Screen.height - toProcess.y);
 			}
 			case EESimpleInputProcessingBehaviourType.None:
 			default:
@@ -356,6 +356,6 @@ public class EETouchInputState
 	
 	private static float GetRelativeDistance(float originalDistance)
 	{
-		return originalDistance / Vector2.Distance(new Vector2((float)Screen.width, (float)Screen.height), Vector2.zero);
+		return originalDistance / Vector2.Distance(new Vector2(Screen.width, Screen.height), Vector2.zero);
 	}
 }

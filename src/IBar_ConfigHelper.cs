@@ -27,8 +27,7 @@ public class IBar_ConfigHelper {
 
         if(!File.Exists(stateFilePath)) { return false; }
 
-        String[] lines = null;
-        lines = System.IO.File.ReadAllLines(stateFilePath);
+        string[] lines = File.ReadAllLines(stateFilePath);
 
         if(lines == null || lines.Length == 0) { return false; }
 
@@ -109,8 +108,7 @@ public class IBar_ConfigHelper {
 
         if (!File.Exists(stateFilePath)) { return false; }
 
-        String[] lines = null;
-        lines = System.IO.File.ReadAllLines(stateFilePath);
+        string[] lines = File.ReadAllLines(stateFilePath);
 
         if (lines == null || lines.Length == 0) { return false; }
         
@@ -132,8 +130,6 @@ public class IBar_ConfigHelper {
 
         string profilePath = GetConfigDirectoryPath() + "inputmod.txt";
 
-        string data =  string.Empty;
-        data += StringFromAlignment(standardInputZoneAlignment) + "\n";
         
         
         StreamWriter sw = new StreamWriter(profilePath, false);

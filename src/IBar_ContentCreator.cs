@@ -183,9 +183,6 @@ public class IBar_ContentCreator : MonoBehaviour {
         Quaternion ringRotation;
         float worldRadius = IBar_WorldInformation.GetWorldRadius();
 
-        float ringYPercentOfRadius = 1;
-        float ringXZPercentOfRadius = 1;
-
         // Circle points on Vc, and mid Vt
         GameObject ring = (GameObject)Instantiate(RingPrefab);
         pointA = LatLongHelper.GetPointOnSphere(latLongA - IBar_WorldInformation.GetLatLongOffset());
@@ -215,8 +212,7 @@ public class IBar_ContentCreator : MonoBehaviour {
         ringScale = Vector3.one * (2 * trueMidToTruePoint * worldRadius);
         ringScale.y = worldRadius * 0.45f;
 
-        Vector3 ringMidPoint3DLocal = trueMidPointOnCircle;
-        ringPosition = ringMidPoint3DLocal * worldRadius;
+        ringPosition = trueMidPointOnCircle * worldRadius;
 
         // Calculate Rotation
         ringRotation = Quaternion.LookRotation(Vector3.zero - midPoint, Vector3.Cross(pointB, pointA));

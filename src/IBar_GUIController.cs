@@ -55,7 +55,7 @@ public class IBar_GUIController : MonoBehaviour {
 				IBar_UIButton button = raycastedObject.GetComponent<IBar_UIButton>();
 				if (button != null) {
 					//We performed a raycast.
-					bool buttonPressed = button.PressButton();
+					button.PressButton();
 				}
 
 				return true;

@@ -93,7 +93,7 @@ public class IBar_WebViewController : MonoBehaviour {
 
 		if (Application.isEditor) {
 			//ensure we're updating with the alignment. Improves debug experience.
-			webRect = (Rect)WebViewAlignment;
+			webRect = WebViewAlignment;
 		}
 
 		//do our fading counters
@@ -269,7 +269,7 @@ public class IBar_WebViewController : MonoBehaviour {
 	void CachedInputMoveLogic() {
 		if (currentTouches.Count == 1) {
 
-			Vector2 fingerPos = currentTouches[0].CurrentPos - CalcWebOffset(); ;
+			Vector2 fingerPos = currentTouches[0].CurrentPos - CalcWebOffset();
 
 			//Tell the webview where the mouse is. Used for webview to fire mouse over event properly
 			mapWebView.SetMousePos((int)fingerPos.x, (int)fingerPos.y);
@@ -336,8 +336,7 @@ public class IBar_WebViewController : MonoBehaviour {
 	}
 
 	bool CanInteractWithMapView() {
-		bool result = mapWebViewLoaded && mapWebView.Active;
-		return result;
+		return mapWebViewLoaded && mapWebView.Active;
 	}
 
 }

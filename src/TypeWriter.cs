@@ -23,8 +23,6 @@ public class TypeWriter : MonoBehaviour {
         if (_TextMesh == null)
             _TextMesh = base.gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 
-        char[] chararcterstoRemove = new char[] { ',' };
-
         try
         {
             _Characters = _Text.ToCharArray();
@@ -55,7 +53,6 @@ public class TypeWriter : MonoBehaviour {
 	public void ShowStartMessage()
 	{
 		_Text = newText ;
-		char[] chararcterstoRemove = new char[] { ',' };
 		
 		try
 		{
@@ -95,8 +92,6 @@ public class TypeWriter : MonoBehaviour {
 
         if (_TextMesh == null)
             _TextMesh = base.gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
-
-        char[] chararcterstoRemove = new char[] { ',' };
 
         try
         {
