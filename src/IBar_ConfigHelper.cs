@@ -171,20 +171,20 @@ public class IBar_ConfigHelper {
         return s;
     }
 
-    private static DI_GUI.Alignment AlignmentFromString(string fromObj) {
-        if (fromObj == null) { fromObj = string.Empty; }
+    private static DI_GUI.Alignment AlignmentFromString(string fromText) {
+        if (fromText == null) { fromText = string.Empty; }
 
         DI_GUI.Alignment alignment = new DI_GUI.Alignment();
-        string[] x = fromObj.Split('|');
-        if (x.Length != 15) { return alignment; }
+        string[] values = fromText.Split('|');
+        if (values.Length != 15) { return alignment; }
 
-        alignment.Dimensions = new Vector2(float.Parse(x[0]), float.Parse(x[1]));
-        alignment.Pivot = new Vector2(float.Parse(x[2]), float.Parse(x[3]));
-        alignment.PixelCap = new Vector2(float.Parse(x[4]), float.Parse(x[5]));
-        alignment.PixelOffset = new Vector2(float.Parse(x[6]), float.Parse(x[7]));
-        alignment.RatioBehaviour = (DI_GUI.RatioType)int.Parse(x[8]);
-        alignment.RelativeOffset = new Vector2(float.Parse(x[9]), float.Parse(x[10]));
-        alignment.RelativeRect = new Rect(float.Parse(x[11]), float.Parse(x[12]), float.Parse(x[13]), float.Parse(x[14]));
+        alignment.Dimensions = new Vector2(float.Parse(values[0]), float.Parse(values[1]));
+        alignment.Pivot = new Vector2(float.Parse(values[2]), float.Parse(values[3]));
+        alignment.PixelCap = new Vector2(float.Parse(values[4]), float.Parse(values[5]));
+        alignment.PixelOffset = new Vector2(float.Parse(values[6]), float.Parse(values[7]));
+        alignment.RatioBehaviour = (DI_GUI.RatioType)int.Parse(values[8]);
+        alignment.RelativeOffset = new Vector2(float.Parse(values[9]), float.Parse(values[10]));
+        alignment.RelativeRect = new Rect(float.Parse(values[11]), float.Parse(values[12]), float.Parse(values[13]), float.Parse(values[14]));
 
         return alignment;
     }
@@ -200,17 +200,17 @@ public class IBar_ConfigHelper {
         return s;
     }
 
-    private static IBar_InputMod.InputMod InputModFromString(string fromObj) {
-        if (fromObj == null) { fromObj = string.Empty; }
+    private static IBar_InputMod.InputMod InputModFromString(string fromText) {
+        if (fromText == null) { fromText = string.Empty; }
 
         IBar_InputMod.InputMod inputMod = new IBar_InputMod.InputMod();
 
-        string[] x = fromObj.Split('|');
+        string[] values = fromText.Split('|');
 
-        if (x.Length != 2) { return inputMod; }
+        if (values.Length != 2) { return inputMod; }
 
-        inputMod.ScaleMod = float.Parse(x[0]);
-        inputMod.OffsetMod = float.Parse(x[1]);
+        inputMod.ScaleMod = float.Parse(values[0]);
+        inputMod.OffsetMod = float.Parse(values[1]);
 
         return inputMod;
     }

@@ -70,26 +70,26 @@ public class IBar_ContentCreator : MonoBehaviour {
 
         Vector3 worldCentre = IBar_WorldInformation.GetWorldCentre();
 
-        foreach (IBar_Data_Node i in nodeData) {
+        foreach (IBar_Data_Node node in nodeData) {
 
-            string folderPath = i.ResourcePath();
+            string folderPath = node.ResourcePath();
             if (!string.IsNullOrEmpty(folderPath)) {
 
                 GameObject placedObj = (GameObject)GameObject.Instantiate(Resources.Load(folderPath));
 
                 //Rename to readable name
-                placedObj.name = string.IsNullOrEmpty(i.Name) ? "UnknownNode" : i.Name;
+                placedObj.name = string.IsNullOrEmpty(node.Name) ? "UnknownNode" : node.Name;
 
                 // Positions
                 Transform tx = placedObj.transform;
 
-                Vector3 pointOnSphere = LatLongHelper.GetPointOnSphere(i.LatLong - IBar_WorldInformation.GetLatLongOffset());
+                Vector3 pointOnSphere = LatLongHelper.GetPointOnSphere(node.LatLong - IBar_WorldInformation.GetLatLongOffset());
                 tx.rotation = Quaternion.LookRotation(pointOnSphere, Vector3.up);
                 tx.position = worldCentre + pointOnSphere * IBar_WorldInformation.GetWorldRadius();
                 tx.parent = ContentParent;
 
                 try {
-                    nodeGameObjects[i.NodeType].Add(placedObj);
+                    nodeGameObjects[node.NodeType].Add(placedObj);
                 }
                 catch (System.Exception ex) {
                     Debug.Log("IBar_ContentCreator.PopulateWorld Error: " + ex.Message);
@@ -195,7 +195,7 @@ public class IBar_ContentCreator : MonoBehaviour {
         Vector3 midPointOnCircle = (pointA + pointB) / 2;
 
         // True Direction of midpoint from centre
-        Vector3 triueMidDir = (midPointOnCircle - circleCentre).normalized;
+        Vector3 trueMidDir = (midPointOnCircle - circleCentre).normalized;
 
         // Distance To S
         float distanceToNearPoint = Vector3.Distance(circleCentre, pointA);
@@ -204,7 +204,7 @@ public class IBar_ContentCreator : MonoBehaviour {
 
         float distFromCentreToCircle = distanceToMidPoint * 0.5f; // jammed half way
         // True mid point on circle
-        Vector3 trueMidPointOnCircle = circleCentre + triueMidDir * distFromCentreToCircle;
+        Vector3 trueMidPointOnCircle = circleCentre + trueMidDir * distFromCentreToCircle;
 
         // Distance from midCircle to true point
         float trueMidToTruePoint = Vector3.Distance(trueMidPointOnCircle, pointA);

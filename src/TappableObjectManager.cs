@@ -24,13 +24,13 @@ public class TappableObjectManager : MonoBehaviour
     {
         Raycaster.Raycast(Input.mousePosition, cam);
 
-        GameObject obj = Raycaster.GetRaycastObject();
+        GameObject hitObject = Raycaster.GetRaycastObject();
 
-        if (obj != null)
+        if (hitObject != null)
         {
             // Only the reported object itself is checked, so a TappableObject on a parent is not
             // found.
-            TappableObject tapObj = obj.GetComponent<TappableObject>();
+            TappableObject tapObj = hitObject.GetComponent<TappableObject>();
             if (tapObj != null)
             {
                 tapObj.Perform();

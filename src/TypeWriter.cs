@@ -165,9 +165,9 @@ public class TypeWriter : MonoBehaviour {
     }
     public int GetRandomNumber()
     {
-        int randomLetterInt = UnityEngine.Random.Range(0, 10);
+        int randomNumber = UnityEngine.Random.Range(0, 10);
 
-        return randomLetterInt;
+        return randomNumber;
     }
 
     IEnumerator MoveLetterOneByOne()

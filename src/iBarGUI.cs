@@ -162,7 +162,7 @@ public class TECIBarGUI : MonoBehaviour {
 	public void OnTap(Vector2 pos) {
 		
 		Raycaster.Raycast(pos, mainAppCamera);
-		GameObject spehview = Raycaster.GetRaycastObject();
+		GameObject tappedObject = Raycaster.GetRaycastObject();
 		RaycastHit hit = Raycaster.Raycast(pos, mainAppCamera);
 		shouldIdle = false;
 		gameObject.SendMessage("InteruptIdle", SendMessageOptions.DontRequireReceiver);
@@ -174,14 +174,14 @@ public class TECIBarGUI : MonoBehaviour {
 			}
 		}
 		
-		if(spehview != null) {
-			if(spehview.transform.name == "Eltera") {
+		if(tappedObject != null) {
+			if(tappedObject.transform.name == "Eltera") {
 				Application.OpenURL("http://www.carrier.example/business-enterprise/");
 				return;
 		}
-		if(spehview.transform.name.Contains("HQ")) {
-			if(hqNode != spehview) {
-				hqNode = spehview;
+		if(tappedObject.transform.name.Contains("HQ")) {
+			if(hqNode != tappedObject) {
+				hqNode = tappedObject;
 				typeWriter.renderer.enabled = true;
 				typeWriter.StartWrite(0.1f, hqNode.name);
 				
