@@ -11,7 +11,7 @@ public class LineAnimation : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		rot += 4f;
-		rad = rot / 180f * Mathf.PI;
+		rad = rot * Mathf.Deg2Rad;
 		pos.z = 6f + (Mathf.Cos(rad) * 2);
 		transform.localPosition = pos;
 	

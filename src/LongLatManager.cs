@@ -6,7 +6,7 @@ public class LongLatManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        _TextMesh = base.gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+        _TextMesh = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 	
 	}
 	
@@ -42,7 +42,7 @@ public class LongLatManager : MonoBehaviour {
         float xzLen = new Vector2(-point.x, point.z).magnitude;
         polar.x = Mathf.Atan2(point.y, xzLen);
 
-        polar *= 180 / Mathf.PI;
+        polar *= Mathf.Rad2Deg;
 
         return string.Empty + polar.x + "," + polar.y;
     }

@@ -5,10 +5,8 @@ using UnityEngine;
 
 public class PointAtZero : MonoBehaviour {
 	
-	private Vector3 zero = new Vector3(0f, 0f, 0);
-	
 	// Update is called once per frame
 	void Update () {
-		transform.LookAt(zero, Vector3.forward);
+		transform.LookAt(Vector3.zero, Vector3.forward);
 	}
 }

@@ -43,7 +43,7 @@ public class SignalParticleController : MonoBehaviour {
 
 
                     ParticleSystem.Particle particle = particles[i];
-                    particle.position = StartPos + bendPart + (linerPart * (float)i);
+                    particle.position = StartPos + bendPart + (linerPart * i);
                     particle.velocity = Vector3.zero;
                     particle.color = Color.green;
                     particles[i] = particle;
