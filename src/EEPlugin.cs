@@ -22,9 +22,9 @@ public class EEPlugin {
 				Debug.Log("path exists=" + File.Exists(filepath));
 				
 				AndroidJavaClass ajc = new AndroidJavaClass("com.brarenia.UnityGallerySavePlugin");
-				AndroidJavaObject obj = ajc.CallStatic<AndroidJavaObject>("instance");
+				AndroidJavaObject plugin = ajc.CallStatic<AndroidJavaObject>("instance");
 				
-				bool ret = obj.Call<bool>("saveToGallery", filepath, title, 100, 0); //jpeg
+				bool ret = plugin.Call<bool>("saveToGallery", filepath, title, 100, 0); //jpeg
 				
 				return ret;
 			}

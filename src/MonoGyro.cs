@@ -30,7 +30,7 @@ public class MonoGyro : MonoBehaviour
 	/// <summary>
 	/// Static, so every instance shares the result of the last gyroscope check.
 	/// </summary>
-	public static bool gyroBool = false;	
+	public static bool gyroSupported = false;	
 	
 	
 	//==============================================================
@@ -48,9 +48,9 @@ public class MonoGyro : MonoBehaviour
 		camGrandparent.transform.parent = holder;
 		
 		//set up the gyroscope
-		gyroBool = SystemInfo.supportsGyroscope;
+		gyroSupported = SystemInfo.supportsGyroscope;
 		
-		if (gyroBool)
+		if (gyroSupported)
 		{
 			prevScreenOrientation = Screen.orientation;
 			gyro = Input.gyro;
@@ -72,7 +72,7 @@ public class MonoGyro : MonoBehaviour
 	
 	void Start()
 	{
-		if (gyroBool)
+		if (gyroSupported)
 		{
 			if (setZeroToNorth)
 			StartCoroutine(turnToFaceNorth());
@@ -99,7 +99,7 @@ public class MonoGyro : MonoBehaviour
 	//can be changed later if necessary to account for the touch method as well
 	void Update()
 	{
-		if (gyroBool)
+		if (gyroSupported)
 		{
 			quatMap = gyro.attitude;
 			transform.localRotation = quatMap * quatMult;

@@ -168,7 +168,7 @@ public class ReflectionHelper
                     if (method != null)
                     {
                         ParameterInfo[] pi = method.GetParameters();
-						string constructorSig = string.Empty;
+						string methodSig = string.Empty;
 						
 						if (pi != null)
 						{
@@ -178,14 +178,14 @@ public class ReflectionHelper
 								{
 									if (pi[i] != null)
 									{
-										constructorSig += ", " + pi[i];	
+										methodSig += ", " + pi[i];	
 									}
 								}
-								constructorSig = constructorSig.Remove(0, 2);
+								methodSig = methodSig.Remove(0, 2);
 							}
 						}
 						
-                        Debug.Log(method.Name + "(" + constructorSig + ")" + "\n" +
+                        Debug.Log(method.Name + "(" + methodSig + ")" + "\n" +
                                     "ReturnType:" + method.ReturnType + "\n" +
                                     "-+-+-+-+-+-+-+-+-");
                     }

@@ -7,14 +7,14 @@ using DORTANEX.Helper;
 namespace DORTANEX.Helper
 {
 	public class AnimationEventHelper : MonoBehaviour {
-		private List<AnimEvent> AnimationEvents2;
+		private List<AnimEvent> readAnimationEvents;
 
 		public AnimationEventCombo AnimEvent;
 
 
 		void OnEnable()
 		{
-			AnimationEvents2 = new List<AnimEvent> ();
+			readAnimationEvents = new List<AnimEvent> ();
 		}
 		
 		public AnimEvent[] GetAnimationEvents(AnimationEventCombo eventCombo)
@@ -78,7 +78,7 @@ namespace DORTANEX.Helper
 						if(AnimEvent!=null)
 							AnimEvent.AnimationEvents.Add(newEvent);//add to the list of objects.
 						
-						AnimationEvents2.Add(newEvent);//add to the list of objects.
+						readAnimationEvents.Add(newEvent);//add to the list of objects.
 					}
 					
 					

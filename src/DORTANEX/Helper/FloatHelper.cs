@@ -37,13 +37,13 @@ namespace DORTANEX.Helper
 		{
 			// A zero duration gives 1, so the interpolation completes at once; for example,
 			// duration 2 and elapsed 0.5 give 0.25.
-			float dur = (forDuration != 0f) ? (forT / forDuration) : 1f;
+			float lerpValue = (forDuration != 0f) ? (forT / forDuration) : 1f;
 			if(clamp)
 			{
-				dur = Clamp(dur, 0f, 1f);
+				lerpValue = Clamp(lerpValue, 0f, 1f);
 			}
 			
-			return dur;
+			return lerpValue;
 		}
 		
 		public static float GetLerpValueFromStartTime(float forDuration, float startTime, bool clamp = true)

@@ -38,22 +38,22 @@ namespace DORTANEX.Helper
 			where T : MonoBehaviour
 		{
 			//get the object of the type T we want to instantiate
-			T type = default(T);
+			T instance = default(T);
 			// FindObjectOfType only finds active objects. When none exists, a new object named
 			// after the type plus _Instance is created, so later calls find and reuse that one.
-			type = (T)GameObject.FindObjectOfType(typeof(T));
+			instance = (T)GameObject.FindObjectOfType(typeof(T));
 			
-			if(type == null)
+			if(instance == null)
 			{
 				GameObject newTypeObject = GameObjectHelper.CreateGameObjectWithComponent<T>(typeof(T).ToString() + "_Instance");
 				
 				if(newTypeObject != null)
 				{
-					type = newTypeObject.GetComponent<T>();
+					instance = newTypeObject.GetComponent<T>();
 				}
 			}
 			
-			return type;
+			return instance;
 		}
 		
 		public static void SetActive( GameObject toSet, bool toState = true )

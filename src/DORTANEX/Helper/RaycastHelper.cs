@@ -33,11 +33,11 @@ namespace DORTANEX.Helper
 		public static T Raycast<T>(Camera fromCamera, Vector3 atPos, int withLayerMask = -1)
 			where T : MonoBehaviour
 		{
-			GameObject obj = Raycast(fromCamera, atPos, withLayerMask);
+			GameObject hitObject = Raycast(fromCamera, atPos, withLayerMask);
 			
-			if(obj != null)
+			if(hitObject != null)
 			{
-				return obj.GetComponent<T>();
+				return hitObject.GetComponent<T>();
 			}
 			
 			return default(T);
