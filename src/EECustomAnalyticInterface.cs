@@ -41,8 +41,6 @@ public class EECustomAnalyticInterface : EEAnalyticInterface
 		WWWForm form =  new WWWForm();
 		form.headers.Add("Accept", "application/json");
 
-		string urlForUse = url;
-
 		if(parameters == null)
 		{
 			parameters = new Dictionary<string, string> ();
@@ -111,7 +109,7 @@ public class EECustomAnalyticInterface : EEAnalyticInterface
 		
 		
 		
-		WWW newWWW = new WWW(urlForUse, form);
+		WWW newWWW = new WWW(url, form);
 		
 		CoroutinePerformer.SharedInstance.PerformCoroutine(DownloadLogic(newWWW)); 
 

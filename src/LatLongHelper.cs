@@ -28,8 +28,7 @@ public class LatLongHelper {
     }
     
     public static Quaternion ConvertLatLong(Vector2 latLong, Vector2 latLongOffset) {
-        Quaternion tempRotation = Quaternion.Euler(new Vector3(-latLong.x + latLongOffset.x, -latLong.y + latLongOffset.y, 1));
-        return tempRotation;
+        return Quaternion.Euler(new Vector3(-latLong.x + latLongOffset.x, -latLong.y + latLongOffset.y, 1));
     }
 
     public static Vector3 GetPointOnSphere(Vector2 latLong) {

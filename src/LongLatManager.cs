@@ -51,13 +51,9 @@ public class LongLatManager : MonoBehaviour {
     {
 
         Vector3 point = new Vector3(0, 0, 1);
-        Quaternion rotation ;
-        rotation = Quaternion.Euler(-polar.x,-polar.y, 1);
+        Quaternion rotation = Quaternion.Euler(-polar.x,-polar.y, 1);
        
-        Vector3 result = rotation * point;
-
-
-        return result;
+        return rotation * point;
     }
 
     public static string _LonLatForGlobe;

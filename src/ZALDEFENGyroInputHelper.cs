@@ -57,9 +57,7 @@ public class ZALDEFENGyroInputHelper : MonoBehaviour
 			//grab first touch
 			var firstTouch = activeTouches[0];
 			
-			float speed = ViewerRotRate * firstTouch.CurrentDelta.x / Screen.width;
-			
-			rotVelocity = speed;
+			rotVelocity = ViewerRotRate * firstTouch.CurrentDelta.x / Screen.width;
 			
 			//clamp it
 			rotVelocity = ViewerMaxRotSpeed > 0.0f ? Mathf.Clamp ( rotVelocity, -ViewerMaxRotSpeed, ViewerMaxRotSpeed ) : rotVelocity;

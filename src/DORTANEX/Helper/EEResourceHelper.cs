@@ -18,8 +18,7 @@ namespace DORTANEX.Helper
 			T loadedRes = null;
 			if(string.IsNullOrEmpty(path) == false)
 			{
-				T prefab = Resources.Load(path, typeof(T)) as T;
-				loadedRes = prefab;
+				loadedRes = Resources.Load(path, typeof(T)) as T;
 			}
 			if(shouldInstantiate && loadedRes != null)
 			{
