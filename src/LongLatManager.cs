@@ -6,7 +6,7 @@ public class LongLatManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        _TextMesh = base.gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+        _TextMesh = gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 	
 	}
 	
@@ -42,7 +42,7 @@ public class LongLatManager : MonoBehaviour {
         float xzLen = new Vector2(-point.x, point.z).magnitude;
         polar.x = Mathf.Atan2(point.y, xzLen);
 
-        polar *= 180 / Mathf.PI;
+        polar *= Mathf.Rad2Deg;
 
         return string.Empty + polar.x + "," + polar.y;
     }
@@ -51,13 +51,9 @@ public class LongLatManager : MonoBehaviour {
     {
 
         Vector3 point = new Vector3(0, 0, 1);
-        Quaternion rotation ;
-        rotation = Quaternion.Euler(-polar.x,-polar.y, 1);
+        Quaternion rotation = Quaternion.Euler(-polar.x,-polar.y, 1);
        
-        Vector3 result = rotation * point;
-
-
-        return result;
+        return rotation * point;
     }
 
     public static string _LonLatForGlobe;
